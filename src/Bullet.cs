@@ -1,0 +1,59 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Bullet : MonoBehaviour  {
+	public int damage = 25;
+	public GameObject explosion;
+	public bool explosives = false;
+	private int tempDamage;
+	
+	public virtual void Start () {
+		if (explosives == true)
+			explosion.GetComponent<PlayerWeaponExplosion>().damage = damage;
+		// Keeps the base damage because damage is overwritten on each hit; without it the powerup
+		// would compound.
+		tempDamage = damage;
+	}
+
+	public virtual void OnTriggerEnter ( Collider other ) {
+		if (other.gameObject.CompareTag("Enemy")) {
+			if (explosives == false) {
+				if (PlayerStats.damagePowerup == true) {
+					// Example: 25 with a modifier of 1.5 gives Floor(37.5) = 37.
+					damage = (int)Mathf.Floor(tempDamage * PlayerStats.damageModifier);
+				} else
+					damage = tempDamage;
+				other.collider.transform.root.SendMessage("TakeDamage", damage);
+			} else
+				Explode();
+			// Despawns only when active, so a second trigger in the same step does not despawn an
+			// instance already returned to the pool.
+			if (this.gameObject.activeInHierarchy == true)
+				PoolManager.Pools["Projectiles"].Despawn(this.transform);
+		} else if (other.gameObject.CompareTag("DeflectBullets")) {
+			AudioController.Play("Ricochet", this.gameObject.transform);
+			int tempz = Random.Range(0, 360);
+			Quaternion temp = this.transform.rotation;
+			Vector3 tempVector = temp.eulerAngles;
+			tempVector.x = tempz;
+			temp.eulerAngles = tempVector;
+			this.transform.rotation = temp;
+			// Sends the bullet back along its new forward at the same speed, and turning its
+			// collider off stops further hits.
+			this.rigidbody.velocity = this.transform.forward * -1 * this.rigidbody.velocity.magnitude;
+			this.collider.enabled = false;
+		} else if (other.gameObject.CompareTag("DespawnBullets")) {
+			if (this.gameObject.activeInHierarchy == true)
+				PoolManager.Pools["Projectiles"].Despawn(this.transform);
+		} else if (other.gameObject.layer == 8) {
+			if (explosives == true)
+				Explode();
+			if (this.gameObject.activeInHierarchy == true)
+				PoolManager.Pools["Projectiles"].Despawn(this.transform);
+		}
+	}
+	
+	public virtual void Explode () {
+		GameObject explosionClone = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+
+[Serializable]
+public class EnemyColliders : MonoBehaviour
+{
+	
+
+
+    // Use this for initialization
+    public virtual void Start()//inherit
+    {
+        
+    }
+    
+    /// <summary>
+    /// Reports player contact to the Pincher on this object's root, which must have one.
+    /// </summary>
+    public virtual void OnTriggerEnter( Collider other ){
+    	if (other.collider.transform.root.tag == "Player"){
+    		((Pincher)transform.root.GetComponent(typeof(Pincher))).clawTrigger = true;
+    	}
+    	
+    }
+    /// <summary>
+    /// Clears the flag on exit so the claw only acts while the player is inside.
+    /// </summary>
+    public virtual void OnTriggerExit( Collider other ){
+    	if (other.collider.transform.root.tag == "Player"){
+    		((Pincher)transform.root.GetComponent(typeof(Pincher))).clawTrigger = false;
+    	}
+
+    }
+	
+}

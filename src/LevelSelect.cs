@@ -1,0 +1,55 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LevelSelect : MonoBehaviour
+    {
+        public bool levelOne=false;
+        public bool levelTwo=false;
+        public bool levelThree=false;
+        public bool levelFour=false;
+        public bool levelFive=false;
+        public bool levelSix=false;
+        public bool secretLevel = false;
+
+    public LevelSelect()
+    {
+    }
+	public void Update () {
+	
+	}
+
+        // debug stuff
+        public void OnGUI()
+        {
+            if (GUI.Button(new Rect((500), (150), (125), (50)), "Level One"))
+            {
+                Application.LoadLevel("level1");
+            }
+            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Two") && levelOne)
+            {
+                Application.LoadLevel("level2");
+            }
+            // Levels two to six share one rect and overlap, so only one is visible at a time to
+            // click.
+            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Three") && levelTwo)
+            {
+                Application.LoadLevel("level3");
+            }
+            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Four") && levelThree)
+            {
+                Application.LoadLevel("level4");
+            }
+            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Five") && levelFour)
+            {
+                Application.LoadLevel("level5");
+            }
+            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Six") && levelFive)
+            {
+                Application.LoadLevel("level6");
+            }
+            // The Secret Level button has an empty body and loads nothing.
+            if (GUI.Button(new Rect((650), (150), (125), (50)), "Secret Level") && levelSix)
+            {
+            }
+        }
+    }

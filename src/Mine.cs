@@ -1,0 +1,113 @@
+/// <summary>
+/// Dropped mine that slowly bobs and can spin; with explosives set it detonates on touching an
+/// enemy or when its fuse runs out.
+/// </summary>
+[System.Serializable]
+public class Mine : UnityEngine.MonoBehaviour
+{
+	public int damage;
+	public float maxRotationSpeed;
+	public bool rotate;
+	private UnityEngine.Vector3 rotSpeed;
+	private float powerupCountdown;
+	public UnityEngine.GameObject explosion;
+	public bool explosives;
+	public float fuseTime;
+	private UnityEngine.GameObject player;
+	private bool magRimsOn;
+	public bool depthCharge;
+	public Mine()
+	{
+		damage = 25;
+		maxRotationSpeed = 60f;
+		fuseTime = 3f;
+	}
+	public virtual void Start()
+	{
+		player = UnityEngine.GameObject.FindWithTag("Player");
+		rotSpeed = UnityEngine.Random.insideUnitSphere * maxRotationSpeed;
+		((PlayerWeaponExplosion) (explosion.GetComponent(typeof(PlayerWeaponExplosion)))).damage = damage;
+		// With magRims on, built-in gravity is switched off and FixedUpdate pushes the mine upward
+		// instead; depth charges keep the rotation they spawned with.
+		if (CarController.magRims == true)
+		{
+			((UnityEngine.Component) (this)).rigidbody.useGravity = false;
+			magRimsOn = true;
+			if (!depthCharge) 
+			{
+				var rotation = ((UnityEngine.Component) (this)).transform.rotation;
+				var angles = rotation.eulerAngles;
+				angles.x = 90;
+				rotation.eulerAngles = angles;
+				((UnityEngine.Component) (this)).transform.rotation = rotation;
+			}
+		}
+		else if (!depthCharge)
+		{
+			var rotation = ((UnityEngine.Component) (this)).transform.rotation;
+			var angles = rotation.eulerAngles;
+			angles.x = 270;
+			rotation.eulerAngles = angles;
+			((UnityEngine.Component) (this)).transform.rotation = rotation;
+		}
+		var position = ((UnityEngine.Component) (this)).transform.position;
+		// Pins the mine to the z = 0 gameplay plane.
+		position.z = 0;
+		((UnityEngine.Component) (this)).transform.position = position;
+		var moveArgs = new Boo.Lang.Hash();
+		// Ping-pongs 0.001 units along x over 3 s, which gives the bobbing motion.
+		moveArgs.Add("x", 0.001f);
+		moveArgs.Add("time", 3);
+		moveArgs.Add("looptype", "pingPong");
+		moveArgs.Add("easetype", "linear");
+		iTween.MoveBy(((UnityEngine.Component) (this)).gameObject, moveArgs);
+	}
+	public virtual void Update()
+	{
+		if (explosives)
+		{
+			fuseTime -= UnityEngine.Time.deltaTime;
+			// A fuse at or below zero detonates, so a fuseTime of 0 explodes on the first frame.
+			if (!(fuseTime > 0))
+			{
+				Explode();
+				UnityEngine.Object.Destroy(((UnityEngine.Component) (this)).gameObject);
+			}
+		}
+		if (rotate)
+		{
+			((UnityEngine.Component) (this)).transform.Rotate(rotSpeed * UnityEngine.Time.deltaTime);
+		}
+	}
+	public virtual void FixedUpdate()
+	{
+		if (magRimsOn)
+		{
+			// Adds 9 units/s of upward velocity per second, which mirrors normal gravity. For
+			// example, at a 0.02 s step velocity.y rises by 0.18 each step.
+			var velocityY = ((UnityEngine.Component) (this)).rigidbody.velocity.y + 9 * UnityEngine.Time.deltaTime;
+			var velocity = ((UnityEngine.Component) (this)).rigidbody.velocity;
+			velocity.y = velocityY;
+			((UnityEngine.Component) (this)).rigidbody.velocity = velocity;
+		}
+	}
+	/// <summary>
+	/// Touching an enemy always destroys the mine; it only explodes if explosives is set.
+	/// </summary>
+	public virtual void OnTriggerEnter(UnityEngine.Collider other)
+	{
+		if (((UnityEngine.Component) (other)).gameObject.CompareTag("Enemy"))
+		{
+			if (explosives)
+			{
+				Explode();
+			}
+			UnityEngine.Object.Destroy(((UnityEngine.Component) (this)).gameObject);
+		}
+	}
+	public virtual void Explode()
+	{
+		AudioController.Play("MineExplosion", ((UnityEngine.Component) (this)).gameObject.transform.position, null);
+		var clone = ((UnityEngine.GameObject) (UnityEngine.Object.Instantiate(explosion, ((UnityEngine.Component) (this)).transform.position, ((UnityEngine.Component) (this)).transform.rotation)));
+	}
+}

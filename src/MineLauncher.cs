@@ -1,0 +1,42 @@
+/// <summary>
+/// Drops a mine on a fresh Fire2 press, at most once per fireRate seconds, and not while dead or
+/// paused.
+/// </summary>
+[System.Serializable]
+public class MineLauncher : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.Transform projectile;
+	public float fireRate;
+	public float projectileSpeed;
+	public UnityEngine.AudioClip dropMine;
+	private float nextFire2;
+	public MineLauncher()
+	{
+		fireRate = 0.3f;
+		projectileSpeed = 3000;
+	}
+	public virtual void Update()
+	{
+		if (!(CarController.playerDead))
+		{
+			if ((UnityEngine.Input.GetButtonDown("Fire2") && !(UnityEngine.Time.time <= nextFire2) && !(PauseMenu.paused)))
+			{
+				Fire();
+			}
+		}
+	}
+	public virtual void Fire()
+	{
+		nextFire2 = UnityEngine.Time.time + fireRate;
+		var clone = ((UnityEngine.Transform) (UnityEngine.Object.Instantiate(projectile, ((UnityEngine.Component) (this)).transform.position, UnityEngine.Quaternion.identity)));
+		// Under magRims the force points upward to match the mine's inverted gravity.
+		if (CarController.magRims == true)
+		{
+			((UnityEngine.Component) (clone)).rigidbody.AddForce(UnityEngine.Vector3.up * projectileSpeed);
+		}
+		else
+		{
+			((UnityEngine.Component) (clone)).rigidbody.AddForce(UnityEngine.Vector3.down * projectileSpeed);
+		}
+	}
+}

@@ -1,0 +1,97 @@
+/*
+ * Shows an explanatory pop-up the first time a collectible of each rarity touches this object's
+ * trigger. OnTriggerEnter only raises a per-rarity text flag. OnGUI draws at most one pop-up,
+ * checking common, then uncommon, then rare, and counts down a single shared timer. When the timer
+ * runs out, that rarity's text flag clears and its done flag is set so it never shows again, and
+ * the timer resets for the next one.
+ */
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[Serializable]
+public class _FirstPickups : MonoBehaviour {
+	
+	private string commonText;
+	private bool commonTextFlag;
+	private bool commonFlag;
+	private string uncommonText;
+	private bool uncommonTextFlag;
+	private bool uncommonFlag;
+	private string rareText;
+	private bool rareTextFlag;
+	private bool rareFlag;
+	/// <summary>
+	/// Seconds each pop-up stays up; set to 10 in the constructor and copied into countDown in
+	/// Start.
+	/// </summary>
+	private float displayTime;
+	private float countDown;
+	
+	public _FirstPickups() {
+		commonText = "You have found a common collectible. Common collectibles are scattered throughout the levels.";
+		uncommonText = "You have found an uncommon collectible. Uncommon collectibles are hidden in areas throughout the levels.";
+		rareText = "You have found a rare collectible. A rare collectible is hidden in a secret area in every level.";
+		displayTime = 10;
+	}
+	
+	public virtual void Start() {
+		countDown = displayTime;
+	}
+	
+	public virtual void OnTriggerEnter(UnityEngine.Collider other) {
+		if(other.tag == "Collectible Common") {
+			commonTextFlag = true;
+		}
+		else {
+			if(other.tag == "Collectible Uncommon") {
+				uncommonTextFlag = true;
+			}
+			else {
+				if(other.tag == "Collectible Rare") {
+					rareTextFlag = true;
+				}
+			}
+		}
+	}
+	
+	public virtual void OnGUI() {
+		if(commonTextFlag && !commonFlag) {
+			GUI.Box(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 200, 200, 120), "Common Collectible Found!");
+			GUI.Label(new Rect(Screen.width / 2 - 90, Screen.height / 2 - 180, 180, 120), commonText);
+			// OnGUI can run several times per frame, so while a pop-up shows the timer falls
+			// faster than real time.
+			countDown -= 1 * Time.deltaTime;
+			if(!(countDown > 0)) {
+				commonTextFlag = false;
+				commonFlag = true;
+				countDown = displayTime;
+			}
+		}
+		else {
+			if(uncommonTextFlag && !uncommonFlag) {
+				GUI.Box(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 200, 200, 120), "Uncommon Collectible Found!");
+				GUI.Label(new Rect(Screen.width / 2 - 90, Screen.height / 2 - 180, 180, 120), uncommonText);
+				countDown -= 1 * Time.deltaTime;
+				if(!(countDown > 0)) {
+					uncommonTextFlag = false;
+					uncommonFlag = true;
+					countDown = displayTime;
+				}
+			}
+			else {
+				if(rareTextFlag && !rareFlag) {
+					GUI.Box(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 200, 200, 120), "Rare Collectible Found!");
+					GUI.Label(new Rect(Screen.width / 2 - 90, Screen.height / 2 - 180, 180, 120), rareText);
+					countDown -= 1 * Time.deltaTime;
+					if(!(countDown > 0)) {
+						rareTextFlag = false;
+						rareFlag = true;
+						countDown = displayTime;
+					}
+				}
+			}
+		}
+	}
+}
