@@ -473,3 +473,50 @@ public class PlatformerController : MonoBehaviour
 		canControl = controllable;	
 	}
 }
+
+//*********************************************************************
+//	PlatformerControllerMovement
+//
+//	the movement state that PlatformerController reads and writes;
+//	the defaults follow the examples in its comments
+[Serializable]
+public class PlatformerControllerMovement
+{
+	public	float			walkSpeed = 4.0f;
+	public	float			runSpeed = 8.0f;
+	public	float			inAirControlAcceleration = 1.0f;
+	public	float			gravity = 20.0f;
+	public	float			maxFallSpeed = 10.0f;
+	public	float			speedSmoothing = 10.0f;
+	public	float			rotationSmoothing = 10.0f;
+
+	[NonSerialized]	public	Vector3			direction = Vector3.zero;
+	[NonSerialized]	public	float			verticalSpeed = 0.0f;
+	[NonSerialized]	public	float			speed = 0.0f;
+	[NonSerialized]	public	bool			isMoving = false;
+	[NonSerialized]	public	CollisionFlags	collisionFlags;
+	[NonSerialized]	public	Vector3			velocity;
+	[NonSerialized]	public	Vector3			inAirVelocity = Vector3.zero;
+	[NonSerialized]	public	float			hangTime = 0.0f;
+}
+
+//*********************************************************************
+//	PlatformerControllerJumping
+//
+//	the jump settings and the state of the jump in progress
+[Serializable]
+public class PlatformerControllerJumping
+{
+	public	bool			enabled = true;
+	public	bool			doubleenabled = true;
+	public	float			height = 1.0f;
+	public	float			extraHeight = 1.0f;
+	public	float			repeatTime = 0.05f;
+	public	float			timeout = 0.15f;
+
+	[NonSerialized]	public	bool			jumping = false;
+	[NonSerialized]	public	bool			reachedApex = false;
+	[NonSerialized]	public	float			lastButtonTime = -10.0f;
+	[NonSerialized]	public	float			lastTime = -1.0f;
+	[NonSerialized]	public	float			lastStartHeight = 0.0f;
+}

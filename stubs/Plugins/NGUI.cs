@@ -1,0 +1,77 @@
+// Stand-in for the NGUI widgets the scripts use (UILabel, UISlider, UIPopupList, UICheckbox,
+// UICamera, TweenAlpha): each keeps the value the scripts set and read. Nothing is drawn; the
+// host's `send` plays the part of NGUI's event messages.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UILabel : MonoBehaviour
+{
+    public string text = "";
+}
+
+public class UISlider : MonoBehaviour
+{
+    float value = 1f;
+    public float sliderValue { get { return value; } set { this.value = Mathf.Clamp01(value); } }
+    // Health bars are sent SetValueF(fraction).
+    public void SetValueF(float fraction) { sliderValue = fraction; }
+}
+
+public class UIPopupList : MonoBehaviour
+{
+    public List<string> items = new List<string>();
+    public string selection;
+}
+
+public class UICheckbox : MonoBehaviour
+{
+    public bool isChecked = true;
+}
+
+public class UICamera : MonoBehaviour
+{
+    public bool useMouse = true, useController = true;
+}
+
+// Fades the object's alpha (its renderer's material, else its own value) over real time.
+public class TweenAlpha : MonoBehaviour
+{
+    float ownAlpha = 1f, from, to, duration, elapsed;
+    bool running;
+
+    public float alpha
+    {
+        get { return renderer != null ? renderer.material.color.a : ownAlpha; }
+        set
+        {
+            if (renderer == null) { ownAlpha = value; return; }
+            var c = renderer.material.color; c.a = value; renderer.material.color = c;
+        }
+    }
+
+    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+    {
+        var tween = go.GetComponent<TweenAlpha>() ?? go.AddComponent<TweenAlpha>();
+        tween.from = tween.alpha;
+        tween.to = alpha;
+        tween.duration = duration;
+        tween.elapsed = 0;
+        tween.running = true;
+        tween.enabled = true;
+        if (duration <= 0) tween.Sample(1f);
+        return tween;
+    }
+
+    void Update()
+    {
+        if (!running) return;
+        elapsed += Time.FrameLength;
+        Sample(duration > 0 ? elapsed / duration : 1f);
+    }
+
+    void Sample(float factor)
+    {
+        alpha = Mathf.Lerp(from, to, factor);
+        if (factor >= 1f) running = false;
+    }
+}

@@ -1,0 +1,50 @@
+// Each test starts the start's scenes afresh: the engine's statics and the game's statics reset,
+// PlayerPrefs in a file of its own, and the output of the command runner captured.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityStandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter Output = new StringWriter();
+    protected readonly CommandRunner Runner;
+    readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS", prefsFile);
+        Host.Reset();
+        ResetGameStatics();
+        Scenes.Register();
+        Runner = new CommandRunner(Output);
+    }
+
+    // Static fields of the game's scripts back to their initial values, as a new player run has them.
+    static void ResetGameStatics()
+    {
+        foreach (var type in typeof(CarController).Assembly.GetTypes())
+        {
+            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+        }
+    }
+
+    // Runs the commands and gives what they printed.
+    protected string Do(params string[] commands)
+    {
+        int start = Output.GetStringBuilder().Length;
+        foreach (var command in commands) Runner.Execute(command);
+        return Output.ToString().Substring(start);
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS", null);
+        if (File.Exists(prefsFile)) File.Delete(prefsFile);
+    }
+}
