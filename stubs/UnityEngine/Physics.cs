@@ -35,6 +35,7 @@ namespace UnityEngine
         public Vector3 size { get { return extents * 2f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
+        public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
     }
 
     public class Collider : Component
