@@ -19,6 +19,7 @@ public static partial class Scenes
         public readonly List<GameObject> prefabs = new List<GameObject>();
     }
 
+    static partial void PlacePlayerJobs(Level l);
     static partial void PlaceWeapons(Level l);
     static partial void PlacePickups(Level l);
     static partial void PlaceEnemies(Level l);
@@ -45,6 +46,7 @@ public static partial class Scenes
         Ui3D(l);
         Ui2D(l);
         Arena(l);
+        PlacePlayerJobs(l);
         PlaceWeapons(l);
         PlacePickups(l);
         PlaceEnemies(l);
