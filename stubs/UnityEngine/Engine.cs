@@ -40,7 +40,6 @@ namespace UnityEngine
         internal static string LoadedLevelName = "";
         internal static object PendingLoad;
         internal static float FixedAccumulator;
-        internal static event Action FrameEnded;
 
         internal sealed class Invocation { public MonoBehaviour target; public string method; public float time, repeat; }
 
@@ -243,6 +242,8 @@ namespace UnityEngine
             FrameCount++;
             Time.BeginFrame();
             Input.BeginFrame();
+            foreach (var mb in Behaviours())
+                if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
             FixedAccumulator += Time.deltaTime;
             while (FixedAccumulator >= Time.fixedDeltaTime - 1e-5f)
             {
@@ -252,8 +253,6 @@ namespace UnityEngine
                 try { foreach (var mb in Behaviours()) if (Runs(mb) && mb.started) Call(mb, "FixedUpdate", null, false); }
                 finally { Time.inFixedUpdate = false; }
             }
-            foreach (var mb in Behaviours())
-                if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
             foreach (var mb in Behaviours()) if (Runs(mb) && mb.started) Call(mb, "Update", null, false);
             foreach (var co in Coroutines.ToArray())
             {
@@ -268,7 +267,8 @@ namespace UnityEngine
                 if (inv.repeat >= 0) inv.time += Math.Max(inv.repeat, 0.0001f); else Invokes.Remove(inv);
                 Call(inv.target, inv.method, null, false);
             }
-            if (FrameEnded != null) FrameEnded();
+            foreach (var ticking in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<ITicking>()).ToArray())
+                if (!((Component)ticking).destroyed) ticking.Tick(Time.deltaTime);
             GUI.BeginPass();
             foreach (var mb in Behaviours()) if (Runs(mb) && mb.started) Call(mb, "OnGUI", null, false);
             GUI.EndPass();
