@@ -18,6 +18,7 @@ public static partial class Scenes
         Host.RegisterScene("Options Menu", OptionsMenu);
         Host.RegisterScene("_MainMenu", () => Obj("Menu").AddComponent<_MainMenu>());
         Host.RegisterScene("LevelSelect", () => Obj("LevelSelect").AddComponent<LevelSelect>());
+        Host.RegisterScene("Controls", () => Obj("Controls").AddComponent<Controls>());
     }
 
     static GameObject Obj(string name, GameObject parent = null, string tag = null, bool active = true)
@@ -93,9 +94,9 @@ public static partial class Scenes
             video = Obj("Video Options", parent, null, false)
         };
         p.audioOptions = With<AudioOptions>(p.audio);
-        p.audioOptions.sfxSlider = With<UISlider>(Obj("SFX Slider", p.audio));
-        p.audioOptions.musicSlider = With<UISlider>(Obj("Music Slider", p.audio));
-        p.audioOptions.ambienceSlider = With<UISlider>(Obj("Ambience Slider", p.audio));
+        p.audioOptions.sfxSlider = Slider("SFX Slider", p.audio, "OnSfxSliderChange");
+        p.audioOptions.musicSlider = Slider("Music Slider", p.audio, "OnMusicSliderChange");
+        p.audioOptions.ambienceSlider = Slider("Ambience Slider", p.audio, "OnAmbienceSliderChange");
         p.videoOptions = With<VideoOptions>(p.video);
         p.videoOptions.resolutionsMenu = With<UIPopupList>(Obj("Resolutions", p.video));
         p.videoOptions.aspectRatioMenu = With<UIPopupList>(Obj("Aspect Ratio", p.video));
@@ -105,6 +106,15 @@ public static partial class Scenes
         p.videoOptions.fullscreenCheckbox = With<UICheckbox>(Obj("Fullscreen", p.video));
         p.videoOptions.vsyncCheckbox = With<UICheckbox>(Obj("Vsync", p.video));
         return p;
+    }
+
+    // A slider that reports its value to its parent's AudioOptions.
+    static UISlider Slider(string name, GameObject panel, string function)
+    {
+        var slider = With<UISlider>(Obj(name, panel));
+        slider.eventReceiver = panel;
+        slider.functionName = function;
+        return slider;
     }
 
     static void MainMenuScene()
@@ -146,6 +156,5 @@ public static partial class Scenes
     static void OptionsMenu()
     {
         Obj("Volume Menu").AddComponent<_VolumeMenu>();
-        Obj("Controls").AddComponent<Controls>();
     }
 }

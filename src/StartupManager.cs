@@ -35,7 +35,7 @@ public class StartupManager : MonoBehaviour
 		}
 		
 		// VSync
-		if(PlayerPrefs.GetInt("Vsync") != 0)
+		if(PlayerPrefs.HasKey("Vsync"))
 			QualitySettings.vSyncCount = PlayerPrefs.GetInt("Vsync");
 		
 		// Antialiasing

@@ -1,6 +1,6 @@
 // Stand-in for the NGUI widgets the scripts use (UILabel, UISlider, UIPopupList, UICheckbox,
 // UICamera, TweenAlpha): each keeps the value the scripts set and read. Nothing is drawn; the
-// host's `send` plays the part of NGUI's event messages.
+// host's `send` plays the part of NGUI's event messages (a slider also sends its own, as NGUI's).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +12,20 @@ public class UILabel : MonoBehaviour
 public class UISlider : MonoBehaviour
 {
     float value = 1f;
-    public float sliderValue { get { return value; } set { this.value = Mathf.Clamp01(value); } }
+    // As NGUI does, functionName(value) goes to eventReceiver on a change and once at Start.
+    public GameObject eventReceiver;
+    public string functionName = "OnSliderChange";
+    public float sliderValue
+    {
+        get { return value; }
+        set { float old = this.value; this.value = Mathf.Clamp01(value); if (old != this.value) Notify(); }
+    }
+    void Start() { Notify(); }
+    void Notify()
+    {
+        if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+            eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+    }
     // Health bars are sent SetValueF(fraction).
     public void SetValueF(float fraction) { sliderValue = fraction; }
 }
