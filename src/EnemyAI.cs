@@ -70,9 +70,9 @@ public class EnemyAI : MonoBehaviour
                         state = "RETREAT";
 
                     }
-                    // Within 0.1 units of the start on x and y counts as home; this overrides
-                    // ATTACK and RETREAT set above in the same frame.
-                    if ((transform.position.x <= startingPosition.x + .1 && transform.position.x >= startingPosition.x - .1)
+                    // Within 0.1 units of the start on x and y counts as home, which ends a
+                    // RETREAT.
+                    if (state == "RETREAT" && (transform.position.x <= startingPosition.x + .1 && transform.position.x >= startingPosition.x - .1)
                     && (transform.position.y <= startingPosition.y + .1 && transform.position.y >= startingPosition.y - .1))
                     {
                         state = "IDLE";

@@ -48,20 +48,29 @@ namespace UnityStandIn
         public static void Stay(GameObject a, GameObject b) { Contact(a, b, "Stay"); }
         public static void Leave(GameObject a, GameObject b) { Contact(a, b, "Exit"); }
 
-        // Trigger messages when either collider is a trigger, else collision messages, to both.
+        // Trigger messages when either collider is a trigger, else collision messages, to both,
+        // and to the rigidbody's object of a child collider; a disabled collider touches nothing.
         static void Contact(GameObject a, GameObject b, string phase)
         {
             var ca = a.GetComponent<Collider>();
             var cb = b.GetComponent<Collider>();
             if (ca == null || cb == null) throw new InvalidOperationException("both objects need a collider");
+            if (!ca.enabled || !cb.enabled) return;
             if (ca.isTrigger || cb.isTrigger)
             {
-                Engine.Message(a, "OnTrigger" + phase, cb);
-                Engine.Message(b, "OnTrigger" + phase, ca);
+                Deliver(ca, "OnTrigger" + phase, cb);
+                Deliver(cb, "OnTrigger" + phase, ca);
                 return;
             }
-            Engine.Message(a, "OnCollision" + phase, MakeCollision(ca, cb));
-            Engine.Message(b, "OnCollision" + phase, MakeCollision(cb, ca));
+            Deliver(ca, "OnCollision" + phase, MakeCollision(ca, cb));
+            Deliver(cb, "OnCollision" + phase, MakeCollision(cb, ca));
+        }
+
+        static void Deliver(Collider self, string message, object arg)
+        {
+            Engine.Message(self.gameObject, message, arg);
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) Engine.Message(body.gameObject, message, arg);
         }
 
         static Collision MakeCollision(Collider self, Collider other)

@@ -43,7 +43,10 @@ namespace UnityEngine
         bool enabledFlag = true;
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Rigidbody attachedRigidbody
+        {
+            get { for (var t = transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>(); return null; }
+        }
         protected virtual Vector3 LocalSize { get { return Vector3.one; } }
         protected virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         public Bounds bounds
