@@ -35,7 +35,6 @@ public class EnemyTests : GameTest
         Assert.Equal("10", C<UILabel>("UI Root (3D)/Camera/Panel/TopRightAnchor/Score Text").text);
         Assert.Equal(10, C<Score>("Player").score);
         Assert.False(O("Spitter").collider.enabled);
-        Assert.Equal(Dead, Tint("Spitter/Mesh"));
     }
 
     [Fact]
@@ -151,5 +150,129 @@ public class EnemyTests : GameTest
         Do("set \"Spitter Drop(Clone)\" Rigidbody.velocity 0,-20", "set \"Spitter Shot(Clone)\" Rigidbody.velocity 0,-20", "step 2");
         Assert.Equal(-13, O("Spitter Drop(Clone)").rigidbody.velocity.y);
         Assert.Equal(-20, O("Spitter Shot(Clone)").rigidbody.velocity.y);
+    }
+
+    static int Count(string text, string part) { return text.Split(part).Length - 1; }
+
+    [Fact]
+    public void A_seen_spitter_lobs_pooled_acid_after_its_delays_until_unseen()
+    {
+        Level(52);
+        var output = Do("seen Spitter/Mesh", "run 0.6");
+        Assert.Equal(1, Count(output, "sound: play SpitterShoot"));
+        Near(new Vector3(-10.667f, 4.443f, 0), O("Spitter Shot(Clone)").rigidbody.velocity);
+        Assert.Equal(0, Count(Do("run 1.5"), "SpitterShoot"));
+        Assert.Equal(1, Count(Do("run 0.5"), "SpitterShoot"));
+        Assert.Equal(0, Count(Do("unseen Spitter/Mesh", "run 3"), "SpitterShoot"));
+    }
+
+    [Fact]
+    public void The_spitter_lobs_higher_when_the_player_is_close_or_below()
+    {
+        Level(57);
+        foreach (var spot in new[] { "57 2 -2.5", "45 2 -15", "57 -1 -1.5" })
+        {
+            var p = spot.Split(' ');
+            Do("move Player " + p[0] + " " + p[1], "send Spitter/enemyBulletSpawn Fire");
+            Assert.Equal(float.Parse(p[2]), O("Spitter Shot(Clone)").rigidbody.velocity.x, 2);
+            Do("active \"Spitter Shot(Clone)\" off");
+        }
+    }
+
+    [Fact]
+    public void A_spitter_flashes_when_hit_fades_when_dead_and_goes_once_off_screen()
+    {
+        Level(50);
+        Shoot("Spitter");
+        Assert.Equal(Flash, Tint("Spitter/Mesh"));
+        Do("run 0.15", "unseen Spitter/Mesh", "step");
+        Assert.Equal(new Color(0.3f, 0.6f, 0.3f), Tint("Spitter/Mesh"));
+        Do("set Spitter EnemyStats.curEnemyHealth 0", "run 1.1");
+        Assert.Equal(Dead, Tint("Spitter/Mesh"));
+        Do("unseen Spitter/Mesh", "step");
+        Assert.Null(O("Spitter"));
+    }
+
+    [Fact]
+    public void A_seen_thrasher_spins_deflects_bullets_and_its_spin_hurts_until_it_stops()
+    {
+        Level(240);
+        Do("seen Thrasher/NurbsPath_002", "run 0.3");
+        Assert.True(O("Thrasher").collider.enabled);
+        Assert.False(O("Thrasher/Hitbox").collider.enabled);
+        Assert.Contains("sound: play Ricochet", Shoot("Thrasher"));
+        var bullet = O("Bullet(Clone)");
+        Assert.False(bullet.collider.enabled);
+        Assert.Equal(60, bullet.rigidbody.velocity.magnitude, 2);
+        Assert.NotEqual(new Vector3(60, 0, 0), bullet.rigidbody.velocity);
+        Assert.Equal(100, C<EnemyStats>("Thrasher").curEnemyHealth);
+        Do("touch Player Thrasher", "run 2.5");
+        Assert.Equal(70, PlayerStats.curHealth);
+        Do("run 2");
+        Assert.Equal(70, PlayerStats.curHealth);
+        Assert.False(O("Thrasher").collider.enabled);
+        Assert.True(O("Thrasher/Hitbox").collider.enabled);
+        Assert.Equal(-1, O("Thrasher").animation["Spin"].speed);
+    }
+
+    [Fact]
+    public void A_thrasher_hitbox_flashes_and_its_death_turns_every_collider_off()
+    {
+        Level(240);
+        Shoot("Thrasher/Hitbox");
+        Assert.Equal(Flash, Tint("Thrasher/NurbsPath_002"));
+        Assert.Equal(75, C<EnemyStats>("Thrasher").curEnemyHealth);
+        Do("set Thrasher EnemyStats.curEnemyHealth 0", "run 1.1");
+        Assert.Equal(Dead, Tint("Thrasher/NurbsPath_002"));
+        foreach (var part in new[] { "Thrasher", "Thrasher/Hitbox", "Thrasher/ThrasherSpin" })
+            Assert.False(O(part).collider.enabled);
+        Assert.DoesNotContain("Trail\n", Do("list"));
+        Do("unseen Thrasher/NurbsPath_002", "step");
+        Assert.Null(O("Thrasher"));
+    }
+
+    [Fact]
+    public void A_driller_drops_on_the_player_damages_once_and_hits_the_ground()
+    {
+        Level(345);
+        var output = Do("seen Driller/Body", "run 0.5");
+        Assert.Contains("sound: play DrillerAttack", output);
+        Assert.Equal(-12, O("Driller").rigidbody.velocity.y);
+        foreach (var part in new[] { "Horns", "Ring", "Armature/Bone_002/Trail", "Armature/Bone_002/Trail2" })
+            Assert.True(O("Driller").transform.Find(part).gameObject.activeSelf);
+        Do("touch Driller Player", "touch Driller Player");
+        Assert.Equal(90, PlayerStats.curHealth);
+        Assert.Contains("sound: play DrillerImpact", Do("touch Driller \"Cave Floor\""));
+        Near(new Vector3(350, 11.2f, 0), At("Driller Ground Effect(Clone)"));
+        Do("unseen Driller/Body", "step");
+        Assert.Null(O("Driller"));
+    }
+
+    [Fact]
+    public void A_driller_opens_its_eyes_while_the_player_is_near_and_below()
+    {
+        Level(330);
+        var eyelids = O("Driller/Eyelids");
+        Do("seen Driller/Body", "step");
+        Assert.True(eyelids.activeSelf);
+        Do("move Player 341 12", "step");
+        Assert.True(eyelids.activeSelf);
+        Do("move Player 341 2", "step");
+        Assert.False(eyelids.activeSelf);
+        Do("move Player 339 2", "step");
+        Assert.True(eyelids.activeSelf);
+        Assert.False(O("Driller/Horns") != null);
+    }
+
+    [Fact]
+    public void A_driller_flashes_when_hit_and_leaves_its_death_effect()
+    {
+        Level(330);
+        Shoot("Driller");
+        Assert.Equal(Flash, Tint("Driller/Body"));
+        Do("set Driller EnemyStats.curEnemyHealth 0", "step 2");
+        Assert.NotNull(O("Driller Death Effect(Clone)"));
+        Assert.Null(O("Driller"));
+        Assert.Equal(15, C<Score>("Player").score);
     }
 }
