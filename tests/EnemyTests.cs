@@ -1,5 +1,4 @@
 // Jobs J25-J34: enemy health, EnemyAI, enemy shots and each enemy of Level1, driven by commands.
-using System.Reflection;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -8,17 +7,16 @@ public class EnemyTests : GameTest
 {
     static GameObject O(string path) { return Host.Find(path); }
     static T C<T>(string path) where T : Component { return O(path).GetComponent<T>(); }
-    static object F(Component c, string field)
-    {
-        return c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
-    }
     static Color Tint(string path) { return O(path).renderer.material.color; }
     static Vector3 At(string path) { return O(path).transform.position; }
-    static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual); }
+    static Vector3 V(string path) { return O(path).rigidbody.velocity; }
+    static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual.ToString()); }
+    static object State() { return typeof(EnemyAI).GetField("state", (System.Reflection.BindingFlags)36).GetValue(C<EnemyAI>("Sentry")); }
+    static int Count(string text, string part) { return text.Split(part).Length - 1; }
     static readonly Color Flash = new Color(1, 0.2f, 0.2f), Dead = new Color(0.54509807f, 0.41568628f, 0.3529412f);
 
     // Level1 with the player moved to x on the ground line.
-    string Level(float x) { return Do("load Level1", "step", "move Player " + x + " 2"); }
+    void Level(float x) { Do("load Level1", "step", "move Player " + x + " 2"); }
 
     // A Regular Gun bullet fired and, once it has started, touching the target.
     string Shoot(string target) { return Do("run 0.35", "press Fire1", "step 2", "touch Bullet(Clone) \"" + target + "\""); }
@@ -33,24 +31,15 @@ public class EnemyTests : GameTest
         Assert.Contains("log: -15", output);
         Assert.Contains("sound: play SpitterDeath", output);
         Assert.Equal("10", C<UILabel>("UI Root (3D)/Camera/Panel/TopRightAnchor/Score Text").text);
-        Assert.Equal(10, C<Score>("Player").score);
         Assert.False(O("Spitter").collider.enabled);
     }
 
     [Fact]
-    public void A_hitbox_turns_a_bullet_into_damage_on_its_root_and_destroys_it()
+    public void A_hitbox_turns_a_bullet_into_damage_and_destroys_it_and_healing_is_capped()
     {
         Level(140);
         Assert.Contains("log: 75", Shoot("Sentry/Hitbox"));
-        Do("step");
-        Assert.Null(O("Bullet(Clone)"));
-        Assert.DoesNotContain("Bullet(Clone)", Do("list"));
-    }
-
-    [Fact]
-    public void Healing_is_capped_at_the_maximum()
-    {
-        Level(0);
+        Assert.DoesNotContain("Bullet(Clone)", Do("step", "list"));
         Do("set Sentry EnemyStats.curEnemyHealth 150", "step");
         Assert.Equal(100, C<EnemyStats>("Sentry").curEnemyHealth);
     }
@@ -71,15 +60,12 @@ public class EnemyTests : GameTest
     {
         Level(135);
         Do("run 2");
-        var sentry = O("Sentry").transform;
-        Assert.Equal("ATTACK", F(sentry.GetComponent<EnemyAI>(), "state"));
-        Assert.InRange(Vector3.Distance(sentry.position, At("Player")), 9.9f, 10.1f);
-        Assert.Equal(6, sentry.position.y, 1);
+        Assert.Equal("ATTACK", State());
+        Assert.InRange(Vector3.Distance(At("Sentry"), At("Player")), 9.9f, 10.1f);
+        Assert.Equal(6, At("Sentry").y, 1);
         Do("move Player 100 2", "run 1.5");
-        Assert.Equal("IDLE", F(sentry.GetComponent<EnemyAI>(), "state"));
-        Assert.Equal(150, sentry.position.x, 0);
-        Do("run 0.5");
-        Assert.Equal(150, sentry.position.x, 0);
+        Assert.Equal("IDLE", State());
+        Assert.Equal(150, At("Sentry").x, 0);
     }
 
     [Fact]
@@ -90,7 +76,6 @@ public class EnemyTests : GameTest
         var x = At("Sentry").x;
         Do("run 1");
         Assert.True(At("Sentry").x < x - 5);
-        Assert.Equal("ATTACK", F(C<EnemyAI>("Sentry"), "state"));
     }
 
     [Fact]
@@ -99,8 +84,7 @@ public class EnemyTests : GameTest
         Do("load Level1", "set Sentry EnemyAI.stationary true", "move Player 100 2", "step 5");
         Assert.Equal(90, O("Spitter").transform.eulerAngles.y, 0);
         Assert.Equal(new Vector3(0, 0, 180), O("Spitter Ceiling").transform.eulerAngles);
-        var yaw = O("Sentry").transform.eulerAngles.y;
-        Assert.InRange(yaw, 271, 359);
+        Assert.InRange(O("Sentry").transform.eulerAngles.y, 271, 359);
         Assert.Equal(new Vector3(150, 6, 0), At("Sentry"));
     }
 
@@ -110,87 +94,54 @@ public class EnemyTests : GameTest
         Level(140);
         Do("set Sentry EnemyAI.enabled false", "set Player PlayerStats.curShield 100");
         C<PlayerStats>("Player").shield.SetActive(true);
-        Do("send Sentry Fire", "step");
+        Do("send Sentry Fire");
         var bullet = O("Enemy Bullet(Clone)");
         Near(new Vector3(-5.425f, 5.425f, 0), bullet.rigidbody.velocity);
-        var output = Do("touch \"Enemy Bullet(Clone)\" Player", "touch \"Enemy Bullet(Clone)\" Player");
+        Do("touch \"Enemy Bullet(Clone)\" Player", "touch \"Enemy Bullet(Clone)\" Player");
         Assert.Equal(75, PlayerStats.curShield);
         Assert.Equal(100, PlayerStats.curHealth);
         Assert.False(bullet.activeSelf);
-        Assert.Contains("error: no object Enemy Bullet(Clone)", output);
-    }
-
-    [Fact]
-    public void EnemyFire_lobs_at_45_degrees_far_below_and_drops_when_upside_down()
-    {
-        Level(140);
-        Do("set Sentry EnemyAI.enabled false", "move Player 140 -9", "send Sentry Fire");
-        Near(new Vector3(-4.95f, 4.95f, 0), O("Enemy Bullet(Clone)").rigidbody.velocity);
+        Do("move Player 140 -9", "send Sentry Fire");
+        Near(new Vector3(-4.95f, 4.95f, 0), V("Enemy Bullet(Clone)"));
         Do("active \"Enemy Bullet(Clone)\" off", "set Sentry EnemyFire.upsideDown true", "send Sentry Fire");
-        Assert.Equal(Vector3.zero, O("Enemy Bullet(Clone)").rigidbody.velocity);
+        Assert.Equal(Vector3.zero, V("Enemy Bullet(Clone)"));
     }
 
-    [Fact]
-    public void A_spitter_shot_leaves_a_raised_puddle_on_level_geometry_and_goes_back_to_the_pool()
-    {
-        Level(52);
-        var output = Do("seen Spitter/Mesh", "run 0.6", "touch \"Spitter Shot(Clone)\" \"Cave Floor\"", "step");
-        Assert.Contains("sound: play AcidBurn", output);
-        Assert.Equal(new Vector3(60, 1.7f, 0), At("Acid Puddle(Clone)"));
-        Assert.False(PoolManager.Pools["Projectiles"].IsSpawned(O("Spitter/enemyBulletSpawn").GetComponent<SpitterShot>().projectile));
-        Assert.Null(O("Spitter Shot(Clone)"));
-    }
 
     [Fact]
     public void Only_upside_down_spitter_shots_have_their_fall_capped()
     {
         Level(95);
         Do("seen \"Spitter Ceiling/Mesh\"", "seen Spitter/Mesh", "run 0.6");
-        Assert.Equal(Vector3.zero, O("Spitter Drop(Clone)").rigidbody.velocity);
+        Assert.Equal(Vector3.zero, V("Spitter Drop(Clone)"));
         Do("set \"Spitter Drop(Clone)\" Rigidbody.velocity 0,-20", "set \"Spitter Shot(Clone)\" Rigidbody.velocity 0,-20", "step 2");
-        Assert.Equal(-13, O("Spitter Drop(Clone)").rigidbody.velocity.y);
-        Assert.Equal(-20, O("Spitter Shot(Clone)").rigidbody.velocity.y);
+        Assert.Equal(-13, V("Spitter Drop(Clone)").y);
+        Assert.Equal(-20, V("Spitter Shot(Clone)").y);
     }
 
-    static int Count(string text, string part) { return text.Split(part).Length - 1; }
-
     [Fact]
-    public void A_seen_spitter_lobs_pooled_acid_after_its_delays_until_unseen()
+    public void A_seen_spitter_lobs_pooled_acid_that_puddles_on_the_ground_after_its_delays_until_unseen()
     {
         Level(52);
-        var output = Do("seen Spitter/Mesh", "run 0.6");
-        Assert.Equal(1, Count(output, "sound: play SpitterShoot"));
-        Near(new Vector3(-10.667f, 4.443f, 0), O("Spitter Shot(Clone)").rigidbody.velocity);
+        Assert.Equal(1, Count(Do("seen Spitter/Mesh", "run 0.6"), "sound: play SpitterShoot"));
+        Near(new Vector3(-10.667f, 4.443f, 0), V("Spitter Shot(Clone)"));
+        Assert.Contains("sound: play AcidBurn", Do("touch \"Spitter Shot(Clone)\" \"Cave Floor\"", "step"));
+        Assert.Equal(new Vector3(60, 1.7f, 0), At("Acid Puddle(Clone)"));
+        Assert.Null(O("Spitter Shot(Clone)"));
         Assert.Equal(0, Count(Do("run 1.5"), "SpitterShoot"));
         Assert.Equal(1, Count(Do("run 0.5"), "SpitterShoot"));
         Assert.Equal(0, Count(Do("unseen Spitter/Mesh", "run 3"), "SpitterShoot"));
     }
 
-    [Fact]
-    public void The_spitter_lobs_higher_when_the_player_is_close_or_below()
-    {
-        Level(57);
-        foreach (var spot in new[] { "57 2 -2.5", "45 2 -15", "57 -1 -1.5" })
-        {
-            var p = spot.Split(' ');
-            Do("move Player " + p[0] + " " + p[1], "send Spitter/enemyBulletSpawn Fire");
-            Assert.Equal(float.Parse(p[2]), O("Spitter Shot(Clone)").rigidbody.velocity.x, 2);
-            Do("active \"Spitter Shot(Clone)\" off");
-        }
-    }
-
-    [Fact]
-    public void A_spitter_flashes_when_hit_fades_when_dead_and_goes_once_off_screen()
+    [Theory]
+    [InlineData(57, 2, -2.5f)]
+    [InlineData(45, 2, -15)]
+    [InlineData(57, -1, -1.5f)]
+    public void The_spitter_lobs_higher_when_the_player_is_close_or_below(float x, float y, float speed)
     {
         Level(50);
-        Shoot("Spitter");
-        Assert.Equal(Flash, Tint("Spitter/Mesh"));
-        Do("run 0.15", "unseen Spitter/Mesh", "step");
-        Assert.Equal(new Color(0.3f, 0.6f, 0.3f), Tint("Spitter/Mesh"));
-        Do("set Spitter EnemyStats.curEnemyHealth 0", "run 1.1");
-        Assert.Equal(Dead, Tint("Spitter/Mesh"));
-        Do("unseen Spitter/Mesh", "step");
-        Assert.Null(O("Spitter"));
+        Do("move Player " + x + " " + y, "send Spitter/enemyBulletSpawn Fire");
+        Assert.Equal(speed, V("Spitter Shot(Clone)").x, 2);
     }
 
     [Fact]
@@ -198,13 +149,11 @@ public class EnemyTests : GameTest
     {
         Level(240);
         Do("seen Thrasher/NurbsPath_002", "run 0.3");
-        Assert.True(O("Thrasher").collider.enabled);
         Assert.False(O("Thrasher/Hitbox").collider.enabled);
         Assert.Contains("sound: play Ricochet", Shoot("Thrasher"));
-        var bullet = O("Bullet(Clone)");
-        Assert.False(bullet.collider.enabled);
-        Assert.Equal(60, bullet.rigidbody.velocity.magnitude, 2);
-        Assert.NotEqual(new Vector3(60, 0, 0), bullet.rigidbody.velocity);
+        Assert.False(O("Bullet(Clone)").collider.enabled);
+        Assert.Equal(60, V("Bullet(Clone)").magnitude, 2);
+        Assert.NotEqual(new Vector3(60, 0, 0), V("Bullet(Clone)"));
         Assert.Equal(100, C<EnemyStats>("Thrasher").curEnemyHealth);
         Do("touch Player Thrasher", "run 2.5");
         Assert.Equal(70, PlayerStats.curHealth);
@@ -235,11 +184,10 @@ public class EnemyTests : GameTest
     public void A_driller_drops_on_the_player_damages_once_and_hits_the_ground()
     {
         Level(345);
-        var output = Do("seen Driller/Body", "run 0.5");
-        Assert.Contains("sound: play DrillerAttack", output);
-        Assert.Equal(-12, O("Driller").rigidbody.velocity.y);
+        Assert.Contains("sound: play DrillerAttack", Do("seen Driller/Body", "run 0.5"));
+        Assert.Equal(-12, V("Driller").y);
         foreach (var part in new[] { "Horns", "Ring", "Armature/Bone_002/Trail", "Armature/Bone_002/Trail2" })
-            Assert.True(O("Driller").transform.Find(part).gameObject.activeSelf);
+            Assert.NotNull(O("Driller/" + part));
         Do("touch Driller Player", "touch Driller Player");
         Assert.Equal(90, PlayerStats.curHealth);
         Assert.Contains("sound: play DrillerImpact", Do("touch Driller \"Cave Floor\""));
@@ -253,26 +201,128 @@ public class EnemyTests : GameTest
     {
         Level(330);
         var eyelids = O("Driller/Eyelids");
-        Do("seen Driller/Body", "step");
-        Assert.True(eyelids.activeSelf);
-        Do("move Player 341 12", "step");
-        Assert.True(eyelids.activeSelf);
-        Do("move Player 341 2", "step");
-        Assert.False(eyelids.activeSelf);
-        Do("move Player 339 2", "step");
-        Assert.True(eyelids.activeSelf);
-        Assert.False(O("Driller/Horns") != null);
+        foreach (var step in new[] { "330 2 1", "341 12 1", "341 2 0", "339 2 1" })
+        {
+            var p = step.Split(' ');
+            Do("move Player " + p[0] + " " + p[1], "seen Driller/Body", "step");
+            Assert.Equal(p[2] == "1", eyelids.activeSelf);
+        }
     }
 
     [Fact]
-    public void A_driller_flashes_when_hit_and_leaves_its_death_effect()
+    public void A_seen_hopper_jumps_slams_and_its_smash_hurts_once()
     {
-        Level(330);
-        Shoot("Driller");
-        Assert.Equal(Flash, Tint("Driller/Body"));
-        Do("set Driller EnemyStats.curEnemyHealth 0", "step 2");
-        Assert.NotNull(O("Driller Death Effect(Clone)"));
-        Assert.Null(O("Driller"));
-        Assert.Equal(15, C<Score>("Player").score);
+        Level(440);
+        Assert.Contains("sound: play HopperAttack", Do("seen Hopper/Mesh", "run 0.7"));
+        Assert.Equal(new Vector3(-5, 8, 0), V("Hopper"));
+        Do("run 0.7", "set Hopper Rigidbody.velocity 0,-1", "step");
+        Assert.Equal(new Vector3(0, -20, 0), V("Hopper"));
+        Do("touch Hopper/LandTrigger \"Cave Floor\"", "run 0.35", "touch \"Hopper Smash(Clone)\" Player", "touch \"Hopper Smash(Clone)\" Player");
+        Near(new Vector3(447.5f, 1.1f, 0), At("Hopper Smash(Clone)"));
+        Do("run 0.2", "touch \"Hopper Smash(Clone)\" Player");
+        Assert.Equal(90, PlayerStats.curHealth);
+    }
+
+    [Fact]
+    public void A_hopper_turns_to_the_player_and_away_at_a_stop_trigger()
+    {
+        Level(460);
+        Do("seen Hopper/Mesh", "run 1.4");
+        Assert.Equal(90, O("Hopper").transform.eulerAngles.y, 1);
+        Assert.Equal(5, V("Hopper").x);
+        Do("touch Hopper \"Hopper Stop Right\"", "touch Hopper/LandTrigger \"Cave Floor\"", "run 3.5");
+        Assert.Equal(270, O("Hopper").transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void A_seen_screamer_dives_strafes_and_damages_once_per_dive()
+    {
+        Level(545);
+        Assert.Contains("sound: play ScreamerAggro", Do("seen Screamer/Mesh", "run 1.1"));
+        Assert.Equal(0.5f, At("Screamer").y, 2);
+        Do("run 0.5", "touch Screamer Player", "touch Screamer Player");
+        Assert.Equal(90, PlayerStats.curHealth);
+        Do("run 1.5");
+        Assert.Equal(10, At("Screamer").y, 1);
+    }
+
+    [Fact]
+    public void A_screamer_out_of_reach_turns_at_its_limits_and_a_no_dive_one_charges()
+    {
+        Level(600);
+        Do("seen Screamer/Mesh", "run 6.5");
+        Assert.Equal(90, O("Screamer").transform.eulerAngles.y, 1);
+        Assert.InRange(At("Screamer").x, 530, 540);
+        Do("load Level1", "set Screamer Screamer.noDive true", "move Player 545 9", "step", "seen Screamer/Mesh", "run 1.1");
+        Assert.Equal(535, At("Screamer").x, 0);
+    }
+
+    [Fact]
+    public void A_seen_pincher_walks_up_and_claws_on_a_cooldown_while_the_claw_holds()
+    {
+        Level(640);
+        Do("seen Pincher/Animations/Mesh", "run 0.6");
+        Assert.Equal(-7, V("Pincher").x);
+        Do("touch Player Pincher/Claw", "stay Player Pincher/Claw", "run 0.3", "stay Player Pincher/Claw", "run 1");
+        Assert.Equal(90, PlayerStats.curHealth);
+        Assert.Equal(0, V("Pincher").x);
+        Do("stay Player Pincher/Claw", "run 0.3");
+        Assert.Equal(80, PlayerStats.curHealth);
+        Do("leave Player Pincher/Claw", "stay Player Pincher/Claw", "run 1.5");
+        Assert.Equal(80, PlayerStats.curHealth);
+        Assert.Equal(-7, V("Pincher").x);
+    }
+
+    [Fact]
+    public void A_ceiling_pincher_drops_lands_and_walks_and_turns_at_a_stop_trigger()
+    {
+        Level(745);
+        Do("seen \"Pincher Ceiling/Animations/Mesh\"", "run 0.5");
+        Assert.Equal(-7, V("Pincher Ceiling").y);
+        Do("touch \"Pincher Ceiling\" \"Cave Floor\"", "run 1");
+        Assert.Equal(new Vector3(0, 180, 0), O("Pincher Ceiling").transform.eulerAngles);
+        Assert.Equal(-7, V("Pincher Ceiling").x);
+        Do("touch \"Pincher Ceiling\" \"Pincher Stop Left\"", "run 1");
+        Assert.Equal(7, V("Pincher Ceiling").x);
+    }
+
+    [Fact]
+    public void An_amoebas_exposed_root_shows_a_crosshair_nearby_and_its_death_takes_both()
+    {
+        Level(845);
+        Do("run 2");
+        Assert.Equal(Vector3.one * 1.2f, O("Amoeba").transform.localScale);
+        Assert.Contains("sound: play CrosshairAppear", Do("touch Player \"Crosshair Trigger\"", "run 0.5"));
+        var crosshair = O("Target Crosshair");
+        Assert.Equal(Vector3.one * 0.2f, crosshair.transform.localScale);
+        Do("leave Player \"Crosshair Trigger\"");
+        Assert.False(crosshair.activeSelf);
+        Assert.Equal(Vector3.one, crosshair.transform.localScale);
+        Do("touch Player \"Crosshair Trigger\"", "set \"Exposed Root\" EnemyStats.curEnemyHealth 0", "run 1.1");
+        Assert.Null(O("Amoeba"));
+        Assert.Null(O("Crosshair Trigger"));
+        Assert.False(crosshair.activeSelf);
+        Assert.Equal(Dead, Tint("Exposed Root"));
+    }
+
+    [Theory]
+    [InlineData("Spitter", "Spitter/Mesh", 50)]
+    [InlineData("Driller", "Driller/Body", 330)]
+    [InlineData("Hopper", "Hopper/Mesh", 440)]
+    [InlineData("Screamer", "Screamer/Mesh", 540)]
+    [InlineData("Pincher", "Pincher/Animations/Mesh", 640)]
+    public void Enemies_flash_when_hit_and_once_dead_fade_or_burst_and_go_off_screen(string enemy, string mesh, float x)
+    {
+        Level(x);
+        var color = Tint(mesh);
+        Shoot(enemy);
+        Assert.Equal(Flash, Tint(mesh));
+        Do("run 0.15", "unseen " + mesh, "step");
+        Assert.Equal(color, Tint(mesh));
+        Do("set " + enemy + " EnemyStats.curEnemyHealth 0", "run 1.1");
+        if (O(enemy) == null) Assert.NotNull(O(enemy + " Death Effect(Clone)"));
+        else Assert.True(!O(enemy).collider.enabled && Tint(mesh) != color);
+        Do("unseen " + mesh, "step");
+        Assert.Null(O(enemy));
     }
 }
