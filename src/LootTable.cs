@@ -56,8 +56,7 @@ public class LootTable : MonoBehaviour
         {
             canDropLoot = true;//allow loot to drop
             #region no weapon fix
-            // defaultWeaponFlag is never cleared, so after one Regular Gun roll, ammo stays
-            // excluded from this table for good.
+            defaultWeaponFlag = false;
             if(GameObject.FindWithTag("PrimaryWeapon").name == "Regular Gun")
             {
                 defaultWeaponFlag = true;//not allow ammo to drop seeing the standard weapon does not use it

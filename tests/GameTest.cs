@@ -1,7 +1,9 @@
 // Each test starts the start's scenes afresh: the engine's statics and the game's statics reset,
 // PlayerPrefs in a file of its own, and the output of the command runner captured.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityStandIn;
 using Xunit;
@@ -23,15 +25,17 @@ public abstract class GameTest : IDisposable
         Runner = new CommandRunner(Output);
     }
 
-    // Static fields of the game's scripts back to their initial values, as a new player run has them.
+    // Static fields of the game's scripts back to their initial values, as a new player run has them
+    // (taken before the first test runs: invoking a type initializer again does not rerun it).
+    static readonly KeyValuePair<FieldInfo, object>[] InitialStatics = (
+        from type in typeof(CarController).Assembly.GetTypes() where !type.ContainsGenericParameters
+        from f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+        where !f.IsLiteral && !f.IsInitOnly
+        select new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToArray();
+
     static void ResetGameStatics()
     {
-        foreach (var type in typeof(CarController).Assembly.GetTypes())
-        {
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
-        }
+        foreach (var pair in InitialStatics) pair.Key.SetValue(null, pair.Value);
     }
 
     // Runs the commands and gives what they printed.
