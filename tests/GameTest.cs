@@ -1,7 +1,9 @@
 // Each test starts the start's scenes afresh: the engine's statics and the game's statics reset,
 // PlayerPrefs in a file of its own, and the output of the command runner captured.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityStandIn;
 using Xunit;
@@ -23,15 +25,15 @@ public abstract class GameTest : IDisposable
         Runner = new CommandRunner(Output);
     }
 
-    // Static fields of the game's scripts back to their initial values, as a new player run has them.
+    // Static fields of the game's scripts back to their initial values, as a new player run has them:
+    // the values read before any test ran (a type initializer does not run again when invoked).
+    static readonly Dictionary<FieldInfo, object> Initial = typeof(CarController).Assembly.GetTypes()
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.DeclaringType.ContainsGenericParameters).ToDictionary(f => f, f => f.GetValue(null));
+
     static void ResetGameStatics()
     {
-        foreach (var type in typeof(CarController).Assembly.GetTypes())
-        {
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
-        }
+        foreach (var pair in Initial) pair.Key.SetValue(null, pair.Value);
     }
 
     // Runs the commands and gives what they printed.
