@@ -60,9 +60,21 @@ public class CommandRunner
 
     static GameObject Obj(string path)
     {
-        var go = Host.Find(path);
+        var go = Host.Find(path) ?? Inactive(path);
         if (go == null) throw new CommandError("no object " + path);
         return go;
+    }
+
+    // As the editor's hierarchy reaches them: an inactive object by its path from a root.
+    static GameObject Inactive(string path)
+    {
+        var parts = path.TrimStart('/').Split(new[] { '/' }, 2);
+        foreach (var root in Host.Roots().Where(r => r.name == parts[0]))
+        {
+            var t = parts.Length == 1 ? root : root.Find(parts[1]);
+            if (t != null) return t.gameObject;
+        }
+        return null;
     }
 
     static float Number(string s)
@@ -178,7 +190,7 @@ public class CommandRunner
     static string Format(object v)
     {
         if (v == null) return "null";
-        if (v is Material) return "Material " + ((Material)v).color;
+        if (v is Material) return "Material " + ((Material)v).color + string.Concat(Host.TextureOffsets((Material)v).Select(o => ", " + o.Key + " offset " + o.Value));
         if (v is UnityEngine.Object) return ((UnityEngine.Object)v) == null ? "null" : ((UnityEngine.Object)v).name;
         if (v is string) return "\"" + v + "\"";
         if (v is float) return ((float)v).ToString("0.###", Inv);
@@ -243,5 +255,6 @@ public class CommandRunner
     {
         output.WriteLine("screen {0} x {1}, fullscreen {2}, cursor {3}", Screen.width, Screen.height, Format(Screen.fullScreen), Screen.showCursor ? "shown" : "hidden");
         output.WriteLine("antialiasing {0}, vsync {1}, time scale {2}", QualitySettings.antiAliasing, QualitySettings.vSyncCount, Format(Time.timeScale));
+        output.WriteLine("fog {0}, color {1}, density {2}, skybox {3}", Format(RenderSettings.fog), RenderSettings.fogColor, Format(RenderSettings.fogDensity), Format(RenderSettings.skybox));
     }
 }

@@ -107,6 +107,7 @@ namespace UnityStandIn
         }
 
         public static Component[] Components(GameObject go) { return go.components.ToArray(); }
+        public static IEnumerable<KeyValuePair<string, Vector2>> TextureOffsets(Material m) { return m.offsets; }
         public static IEnumerable<Transform> Roots() { return Engine.SceneObjects().Where(g => g.transform.parent == null && g.hideFlags == HideFlags.None).Select(g => g.transform); }
 
         // What the last OnGUI pass drew, a line each.
