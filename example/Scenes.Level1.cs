@@ -174,67 +174,79 @@ public static partial class Scenes
         pause.cursorTexture = new Texture2D { name = "Cursor" };
     }
 
-    // The boss arena at the end of the level: its trigger, the walls either side, gates, beams,
-    // messages, the boss health bar, and Boss1 with its model, platforms and effects.
+    // The boss arena at the end of the level (x 1196 to 1242, floor at y 104): its trigger past the
+    // front gate, the StopEnemyTrigger walls either side, the gates (shut at y 107, open at
+    // 122.3), the beams, messages, the boss health bar, the six platforms of the Platforms pool,
+    // and Boss1 with its model, colliders and effects. Its loot and camera bounds: Scenes.Boss.cs.
     static void Arena(Level l)
     {
         var root = l.arenaRoot = Obj("Boss Arena");
-        var controller = At(Obj("BossArenaController", root), 1195, 112);
+        var controller = At(Obj("BossArenaController", root), 1200, 106);
         Box(controller, 2, 10, true);
         var arena = l.arena = With<BossArena>(controller);
-        foreach (var wall in new[] { "LeftCollider", "RightCollider" })
-        {
-            var go = At(Obj(wall, root, "StopEnemyTrigger"), wall == "LeftCollider" ? 1200 : 1238, 110);
-            Box(go, 1, 10, true);
-        }
-        arena.frontGate = At(Visible(Obj("Front Gate", root), new Color(0.5f, 0.5f, 0.5f)), 1197, 122.3f);
-        arena.backGate = At(Visible(Obj("Back Gate", root), new Color(0.5f, 0.5f, 0.5f)), 1240, 107);
-        arena.spaceshipBeam = At(Obj("Spaceship Beam", root, null, false), 1218, 132);
-        arena.teleportBeam = At(Emitter("Teleport Beam", root), 1218, 108);
+        Box(At(Obj("LeftCollider", root, "StopEnemyTrigger"), 1198, 106), 1, 10, true);
+        Box(At(Obj("RightCollider", root, "StopEnemyTrigger"), 1240, 106), 1, 10, true);
+        arena.frontGate = At(Visible(Obj("Front Gate", root), new Color(0.5f, 0.5f, 0.5f)), 1196, 122.3f);
+        Box(arena.frontGate, 2, 15);
+        arena.backGate = At(Visible(Obj("Back Gate", root), new Color(0.5f, 0.5f, 0.5f)), 1242, 107);
+        Box(arena.backGate, 2, 15);
+        arena.spaceshipBeam = At(Visible(Obj("Spaceship Beam", root, null, false), new Color(0.6f, 0.9f, 1f, 0.5f)), 1218, 127.4f);
+        arena.teleportBeam = At(Emitter("Teleport Beam", root), 1236, 106);
         arena.teleportBeam.particleEmitter.emit = false;
-        var messages = Obj("Messages", l.ui3D);
+        var messages = Obj("Messages", l.ui3D.transform.Find("Camera/Panel").gameObject);
         arena.defeatedMessage = Obj("Defeated Message", messages, null, false);
+        With<UILabel>(arena.defeatedMessage).text = "Boss defeated!";
         arena.paymentMessage = Obj("Payment Message", messages, null, false);
-        arena.upgradesMessage = With<UILabel>(Obj("Upgrades Message", messages));
+        With<UILabel>(arena.paymentMessage).text = "Payment received! Continue.";
+        arena.upgradesMessage = With<UILabel>(Obj("Upgrades Message", messages, null, false));
         arena.bossHealthBar = Obj("Boss Health Bar", messages, null, false);
         var bossBar = With<UISlider>(Obj("Bar", arena.bossHealthBar));
 
+        // A platform: its top, tagged Platform, is what the boss's blade meets and smashes.
         var platform = Prefab("Boss Platform", l);
-        platform.tag = "Platform";
-        Box(Visible(Obj("Top", platform), new Color(0.5f, 0.5f, 0.5f)), 4, 0.5f);
-        l.platform = platform.transform;
-        arena.platform = l.platform;
+        var top = Visible(Obj("Top", platform, "Platform"), new Color(0.5f, 0.5f, 0.5f));
+        Box(top, 4, 0.5f);
+        l.platform = arena.platform = platform.transform;
 
-        var boss = l.boss = At(Obj("Boss1", null, "Enemy"), 1236, 108);
-        With<Rigidbody>(boss).useGravity = false;
-        Box(boss, 6, 4);
+        var boss = l.boss = At(Obj("Boss1"), 1236, 106);
+        With<Rigidbody>(boss);
+        Box(boss, 6, 5, true);
         var stats = With<EnemyStats>(boss);
         stats.boss1 = true;
         stats.maxEnemyHealth = stats.curEnemyHealth = 1000;
         stats.points = 1000;
         stats.healthBar = bossBar.gameObject;
         stats.damageColor = new Color(1, 0, 0);
-        var loot = With<LootTable>(boss);
-        loot.boss = true;
-        loot.lootTable = new LootTableData[0];
+        With<LootTable>(boss).boss = true;
         var boss1 = With<Boss1>(boss);
         var model = Obj("Boss1Model", boss);
-        With<Animation>(model);
+        // The clip the intro and the enrage wait for; his other clips are timed by the script.
+        With<Animation>(model).AddClip(new AnimationClip { name = "Transition", length = 2f }, "Transition");
         Visible(Obj("Cube_010", model), new Color(0.5f, 0.3f, 0.2f));
         boss1.enrageColor = new Color(0.9f, 0.1f, 0.1f);
         boss1.platform = l.platform;
-        boss1.damageCollider = Obj("Damage Collider", boss, null, false);
-        Box(boss1.damageCollider, 6, 4, true);
+        // Where bullets hurt him, on only while he is dazed.
+        boss1.damageCollider = Obj("Damage Collider", boss, "Enemy", false);
+        Box(boss1.damageCollider, 6, 5, true);
+        With<_BossHitCollider>(boss1.damageCollider);
         boss1.leftSteam = Emitter("Left Steam", boss);
         boss1.rightSteam = Emitter("Right Steam", boss);
         boss1.leftPawDust = Emitter("Left Paw Dust", boss);
         boss1.rightPawDust = Emitter("Right Paw Dust", boss);
-        boss1.dazedEffect = Obj("Dazed Effect", boss, null, false);
+        boss1.leftPawDust.particleEmitter.emit = boss1.rightPawDust.particleEmitter.emit = false;
+        boss1.dazedEffect = Emitter("Dazed Effect", boss, false);
         boss1.platformEffect = Prefab("Platform Smash Effect", l);
+        Emitter("Debris", boss1.platformEffect);
+
+        // The six platforms, left to right, are the Platforms pool's first instances.
         var platforms = Obj("Platforms", root);
-        var positions = new[] { 1204f, 1210f, 1216f, 1222f, 1228f, 1234f };
-        boss1.platforms = new Transform[positions.Length];
-        for (int i = 0; i < positions.Length; i++)
-            boss1.platforms[i] = At(Obj("Platform Position " + (i + 1), platforms), positions[i], i % 2 == 0 ? 113 : 117).transform;
+        var xs = new[] { 1204f, 1209f, 1214f, 1222f, 1227f, 1232f };
+        boss1.platforms = new Transform[xs.Length];
+        for (int i = 0; i < xs.Length; i++)
+        {
+            var t = boss1.platforms[i] = PoolManager.Pools["Platforms"].Spawn(l.platform, new Vector3(xs[i], 109, 0), Quaternion.identity);
+            t.name = "Platform " + (i + 1);
+            t.parent = platforms.transform;
+        }
     }
 }

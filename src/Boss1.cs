@@ -299,14 +299,14 @@ public class Boss1 : MonoBehaviour
 					}
 					else
 					{
-						// we are charging right
-						if (direction > 0 && this.rightCollider.activeSelf == false)
+						// bring back the wall he charged away from
+						if (direction < 0 && this.rightCollider.activeSelf == false)
 						{
 							this.rightCollider.SetActive(true);
 						}
 						else
 						{
-							if (direction < 0 && this.leftCollider.activeSelf == false)
+							if (direction > 0 && this.leftCollider.activeSelf == false)
 							{
 								this.leftCollider.SetActive(true);
 							}
@@ -389,8 +389,8 @@ public class Boss1 : MonoBehaviour
 		this.chargeAnimationFlag = false;
 		this.walkAnimationFlag = false;
 		this.phase = 1;
-		this.leftCollider.SetActive(false);
-		this.rightCollider.SetActive(false);
+		this.leftCollider.SetActive(true);
+		this.rightCollider.SetActive(true);
 		// steam/dust effects
 		this.leftSteam.particleEmitter.emit = false;
 		this.rightSteam.particleEmitter.emit = false;

@@ -23,15 +23,22 @@ public abstract class GameTest : IDisposable
         Runner = new CommandRunner(Output);
     }
 
-    // Static fields of the game's scripts back to their initial values, as a new player run has them.
+    // Static fields of the game's scripts back to their initial values, as a new player run has them
+    // (a type initializer runs once only, so the values it gave are kept from the first test on).
+    static System.Collections.Generic.Dictionary<FieldInfo, object> initialStatics;
     static void ResetGameStatics()
     {
-        foreach (var type in typeof(CarController).Assembly.GetTypes())
+        if (initialStatics == null)
         {
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+            initialStatics = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+            foreach (var type in typeof(CarController).Assembly.GetTypes())
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = f.GetValue(null);
+            }
         }
+        foreach (var pair in initialStatics) pair.Key.SetValue(null, pair.Value);
     }
 
     // Runs the commands and gives what they printed.
