@@ -69,13 +69,8 @@ public static partial class Scenes
             With<LootTable>(enemy).lootTable = LootEntries(spreader, etank, ammo);
         }
 
-        // The boss drops from the same pickups under the spaceship beam.
-        var bossLoot = l.boss.GetComponent<LootTable>();
-        if (bossLoot.lootTable.Length == 0)
-        {
-            bossLoot.lootTable = LootEntries(spreader, etank, ammo);
-            bossLoot.beam = l.arena.spaceshipBeam;
-        }
+        // The boss drops from the same pickups (under the spaceship beam, Scenes.Boss.cs).
+        l.boss.GetComponent<LootTable>().lootTable = LootEntries(spreader, etank, ammo);
     }
 
     static LootTableData[] LootEntries(GameObject weapon, GameObject etank, GameObject ammo)
