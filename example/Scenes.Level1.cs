@@ -53,6 +53,7 @@ public static partial class Scenes
         PlaceBoss(l);
         PlaceHazards(l);
         PlaceFrontEnd(l);
+        foreach (var p in l.prefabs) Host.Prefab(p); // children added since stay out of the scene too
     }
 
     static void Player(Level l)
@@ -97,13 +98,7 @@ public static partial class Scenes
         Emitter("Sparks", l.car.doubleJumpEffect);
 
         // The bullet and casing that the guns take from the Projectiles pool.
-        var bullet = Prefab("Bullet", l);
-        bullet.tag = "Bullet";
-        Visible(bullet, Color.white);
-        With<Rigidbody>(bullet).useGravity = false;
-        Box(bullet, 0.3f, 0.3f, true);
-        With<Bullet>(bullet);
-        l.bullet = bullet.transform;
+        l.bullet = Shot(l, "Bullet", Color.white).transform;
         var casing = Prefab("Bullet Casing", l);
         Visible(casing, new Color(0.8f, 0.7f, 0.2f));
         With<Rigidbody>(casing);

@@ -38,11 +38,16 @@ namespace UnityStandIn
         public static void Click(string label) { GUI.Clicks.Add(label); }
         public static void Slider(float value) { GUI.SliderValue = value; }
 
-        // A path as GameObject.Find takes it, or tag:TAG for the first active object with it.
+        // A path as GameObject.Find takes it, or tag:TAG for the first active object with it; as in the
+        // editor's hierarchy, a path naming no active object may name an inactive one.
         public static GameObject Find(string path)
         {
-            return path.StartsWith("tag:") ? GameObject.FindWithTag(path.Substring(4)) : GameObject.Find(path);
+            if (path.StartsWith("tag:")) return GameObject.FindWithTag(path.Substring(4));
+            var p = path.TrimStart('/');
+            return GameObject.Find(path) ?? Engine.SceneObjects().FirstOrDefault(g => (p.Contains("/") ? PathOf(g.transform) : g.name) == p);
         }
+
+        static string PathOf(Transform t) { return t.parentTransform == null ? t.name : PathOf(t.parentTransform) + "/" + t.name; }
 
         public static void Touch(GameObject a, GameObject b) { Contact(a, b, "Enter"); }
         public static void Stay(GameObject a, GameObject b) { Contact(a, b, "Stay"); }
@@ -54,6 +59,7 @@ namespace UnityStandIn
             var ca = a.GetComponent<Collider>();
             var cb = b.GetComponent<Collider>();
             if (ca == null || cb == null) throw new InvalidOperationException("both objects need a collider");
+            if (!ca.enabled || !cb.enabled) return; // a disabled collider touches nothing
             if (ca.isTrigger || cb.isTrigger)
             {
                 Engine.Message(a, "OnTrigger" + phase, cb);

@@ -1,8 +1,10 @@
 // Each test starts the start's scenes afresh: the engine's statics and the game's statics reset,
 // PlayerPrefs in a file of its own, and the output of the command runner captured.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityStandIn;
 using Xunit;
 
@@ -23,15 +25,27 @@ public abstract class GameTest : IDisposable
         Runner = new CommandRunner(Output);
     }
 
-    // Static fields of the game's scripts back to their initial values, as a new player run has them.
-    static void ResetGameStatics()
+    // Static fields of the game's scripts back to their initial values, as a new player run has them:
+    // the values their type initializers gave, taken before the first test (a type initializer
+    // does not run twice).
+    static readonly List<KeyValuePair<FieldInfo, object>> InitialStatics = TakeStatics();
+
+    static List<KeyValuePair<FieldInfo, object>> TakeStatics()
     {
+        var statics = new List<KeyValuePair<FieldInfo, object>>();
         foreach (var type in typeof(CarController).Assembly.GetTypes())
         {
+            if (type.ContainsGenericParameters) continue;
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+                if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
         }
+        return statics;
+    }
+
+    static void ResetGameStatics()
+    {
+        foreach (var s in InitialStatics) s.Key.SetValue(null, s.Value);
     }
 
     // Runs the commands and gives what they printed.

@@ -3,11 +3,12 @@
 // x, y, z, time, delay, easetype (linear, easeInOutQuad; others run as linear), looptype (none,
 // loop, pingPong), space, alpha, oncomplete, oncompletetarget, oncompleteparams. Each tween is a
 // component on its object that moves it frame by frame on scaled time; a new tween of the same
-// kind replaces the running one.
+// kind replaces the running one unless it is identical.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -46,8 +47,13 @@ public class iTween : MonoBehaviour
 
     static void Launch(GameObject target, Hashtable args, Kind kind, bool relative, Space defaultSpace)
     {
-        foreach (var old in target.GetComponentsInChildren(typeof(iTween)))
-            if (old.gameObject == target && ((iTween)old).kind == kind) DestroyImmediate(old);
+        foreach (iTween old in target.GetComponentsInChildren(typeof(iTween)))
+            if (old.gameObject == target && old.kind == kind)
+            {
+                // As iTween's conflict check: an identical tween (one started every frame) runs on.
+                if (old.relative == relative && old.args.Count == args.Count && args.Keys.Cast<object>().All(k => old.args.ContainsKey(k) && Equals(old.args[k], args[k]))) return;
+                DestroyImmediate(old);
+            }
         var tween = target.AddComponent<iTween>();
         tween.kind = kind;
         tween.relative = relative;

@@ -268,6 +268,8 @@ namespace UnityEngine
                 if (inv.repeat >= 0) inv.time += Math.Max(inv.repeat, 0.0001f); else Invokes.Remove(inv);
                 Call(inv.target, inv.method, null, false);
             }
+            foreach (var t in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<ITicking>()).ToArray())
+                if (!((Component)t).destroyed) t.Tick(Time.deltaTime);
             if (FrameEnded != null) FrameEnded();
             GUI.BeginPass();
             foreach (var mb in Behaviours()) if (Runs(mb) && mb.started) Call(mb, "OnGUI", null, false);
