@@ -52,6 +52,18 @@ public class CommandRunner
 
     class CommandError : Exception { public CommandError(string message) : base(message) { } }
 
+    // As the editor's hierarchy reaches them: an inactive object by its path from a root.
+    static GameObject Inactive(string path)
+    {
+        var parts = path.TrimStart('/').Split(new[] { '/' }, 2);
+        foreach (var root in Host.Roots().Where(r => r.name == parts[0]))
+        {
+            var t = parts.Length == 1 ? root : root.Find(parts[1]);
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
     static string Arg(List<string> w, int i)
     {
         if (i >= w.Count) throw new CommandError(w[0] + ": missing argument " + i);
@@ -63,18 +75,6 @@ public class CommandRunner
         var go = Host.Find(path) ?? Inactive(path);
         if (go == null) throw new CommandError("no object " + path);
         return go;
-    }
-
-    // As the editor's hierarchy reaches them: an inactive object by its path from a root.
-    static GameObject Inactive(string path)
-    {
-        var parts = path.TrimStart('/').Split(new[] { '/' }, 2);
-        foreach (var root in Host.Roots().Where(r => r.name == parts[0]))
-        {
-            var t = parts.Length == 1 ? root : root.Find(parts[1]);
-            if (t != null) return t.gameObject;
-        }
-        return null;
     }
 
     static float Number(string s)

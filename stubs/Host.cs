@@ -54,6 +54,7 @@ namespace UnityStandIn
             var ca = a.GetComponent<Collider>();
             var cb = b.GetComponent<Collider>();
             if (ca == null || cb == null) throw new InvalidOperationException("both objects need a collider");
+            if (!ca.enabled || !cb.enabled) return; // a disabled collider touches nothing
             if (ca.isTrigger || cb.isTrigger)
             {
                 Engine.Message(a, "OnTrigger" + phase, cb);
