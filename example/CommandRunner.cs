@@ -61,6 +61,14 @@ public class CommandRunner
     static GameObject Obj(string path)
     {
         var go = Host.Find(path);
+        if (go == null && !path.StartsWith("tag:"))
+        {
+            // As the editor, reach an inactive object too: by its path from a root object.
+            var parts = path.TrimStart('/').Split(new[] { '/' }, 2);
+            var root = Host.Roots().FirstOrDefault(r => r.name == parts[0]);
+            var t = root == null || parts.Length == 1 ? root : root.Find(parts[1]);
+            go = t == null ? null : t.gameObject;
+        }
         if (go == null) throw new CommandError("no object " + path);
         return go;
     }
@@ -96,7 +104,7 @@ public class CommandRunner
             case "leave": Host.Leave(Obj(Arg(w, 1)), Obj(Arg(w, 2))); break;
             case "seen": Host.Seen(Obj(Arg(w, 1)), true); break;
             case "unseen": Host.Seen(Obj(Arg(w, 1)), false); break;
-            case "ground": Host.Ground(Obj(Arg(w, 1)), OnOff(Arg(w, 2))); break;
+            case "ground": Host.Ground(Obj(Arg(w, 1)), OnOff(Arg(w, 2)), w.Count > 3 ? Obj(w[3]) : null); break;
             case "move":
                 {
                     var t = Obj(Arg(w, 1)).transform;
@@ -184,6 +192,9 @@ public class CommandRunner
         if (v is float) return ((float)v).ToString("0.###", Inv);
         if (v is double) return ((double)v).ToString("0.###", Inv);
         if (v is IEnumerable) return "[" + string.Join(", ", ((IEnumerable)v).Cast<object>().Select(Format)) + "]";
+        // A script's serializable class, as the inspector unfolds it.
+        if (v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly == typeof(CarController).Assembly)
+            return "{" + string.Join(", ", v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + " = " + Format(f.GetValue(v)))) + "}";
         return System.Convert.ToString(v, Inv);
     }
 

@@ -74,8 +74,13 @@ public static partial class Scenes
         var colliders = Obj("Wheel Colliders", p);
         foreach (var side in new[] { "FrontLeft", "FrontRight", "RearLeft", "RearRight" })
         {
-            var wheel = Visible(Obj(side + "Wheel", wheels), Color.black);
-            With<Animation>(wheel);
+            var wheel = Visible(At(Obj(side + "Wheel", wheels), side.Contains("Front") ? 1.1f : -1.1f, 1.4f), Color.black);
+            var clips = With<Animation>(wheel);
+            foreach (var jump in new[] { "SingleJump", "DoubleJump" })
+            {
+                var clip = char.ToLower(side[0]) + side.Substring(1) + jump;
+                clips.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
+            }
             var collider = With<WheelCollider>(Obj(side + "Wheel", colliders));
             With<WheelAlignment>(wheel).CorrespondingCollider = collider;
             if (side == "FrontLeft") l.car.FrontLeftWheel = collider;

@@ -93,10 +93,15 @@ namespace UnityStandIn
             Engine.Message(controller, "OnControllerColliderHit", hit);
         }
 
-        public static void Ground(GameObject go, bool grounded)
+        // on: what a CharacterController stands on, if the host names it.
+        public static void Ground(GameObject go, bool grounded, GameObject on = null)
         {
             foreach (var w in go.transform.GetComponentsInChildren(typeof(WheelCollider), true)) ((WheelCollider)w).grounded = grounded;
-            foreach (var c in go.transform.GetComponentsInChildren(typeof(CharacterController), true)) ((CharacterController)c).grounded = grounded;
+            foreach (var c in go.transform.GetComponentsInChildren(typeof(CharacterController), true))
+            {
+                ((CharacterController)c).grounded = grounded;
+                ((CharacterController)c).ground = grounded && on != null ? on.GetComponent<Collider>() : null;
+            }
         }
 
         // Calls the object's scripts as SendMessage does.

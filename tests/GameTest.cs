@@ -1,8 +1,10 @@
 // Each test starts the start's scenes afresh: the engine's statics and the game's statics reset,
 // PlayerPrefs in a file of its own, and the output of the command runner captured.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityStandIn;
 using Xunit;
 
@@ -23,15 +25,27 @@ public abstract class GameTest : IDisposable
         Runner = new CommandRunner(Output);
     }
 
-    // Static fields of the game's scripts back to their initial values, as a new player run has them.
-    static void ResetGameStatics()
+    // The game's static fields as a new player run has them, taken before any test runs (invoking
+    // a type initializer that has run already leaves the fields as they are).
+    static readonly List<KeyValuePair<FieldInfo, object>> InitialStatics = Snapshot();
+
+    static List<KeyValuePair<FieldInfo, object>> Snapshot()
     {
+        var list = new List<KeyValuePair<FieldInfo, object>>();
         foreach (var type in typeof(CarController).Assembly.GetTypes())
         {
+            if (type.ContainsGenericParameters) continue;
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+                if (!f.IsLiteral && !f.IsInitOnly) list.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
         }
+        return list;
+    }
+
+    // Static fields of the game's scripts back to their initial values.
+    static void ResetGameStatics()
+    {
+        foreach (var pair in InitialStatics) pair.Key.SetValue(null, pair.Value);
     }
 
     // Runs the commands and gives what they printed.

@@ -1,0 +1,49 @@
+// Jobs J9-J15 (the player): what the car meets in Level1 (a magnetic zone for the mag rims, a lift
+// whose MovingPlatform trigger carries it, slime, a kill zone below the level) and a platformer
+// character of its own, its PlatformerController unchecked so that it does not take the car's input
+// (`set Platformer PlatformerController.enabled true` turns it on). The lift must hear the car
+// before the car parents itself to it (`touch "Moving Platform" Player`): a parented car's root is
+// the lift, which Elevator does not take for the player.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static partial void PlacePlayerJobs(Level l)
+    {
+        var magnetic = At(Obj("Magnetic Zone"), 40, 6);
+        Box(magnetic, 20, 12, true);
+        With<MagneticTrigger>(magnetic);
+
+        var lift = At(Obj("Moving Platform", null, "MovingPlatform"), 60, 1);
+        Visible(lift, new Color(0.5f, 0.5f, 0.5f));
+        Box(lift, 6, 2, true);
+        var elevator = l.car.elevator = With<Elevator>(lift);
+        elevator.time = 5;
+        elevator.endPositionY = 11;
+        elevator.wheel1 = Obj("Wheel 1", lift);
+        elevator.wheel2 = Obj("Wheel 2", lift);
+        foreach (var wheel in new[] { elevator.wheel1, elevator.wheel2 })
+            With<Animation>(wheel).AddClip(new AnimationClip { name = "elevatorWheel" }, "elevatorWheel");
+
+        var slime = At(Obj("Slime", null, "SlowMovement"), 80, 0.5f);
+        Visible(slime, new Color(0.3f, 0.8f, 0.2f));
+        Box(slime, 4, 1, true);
+        With<SlowPlayerMovement>(slime);
+
+        var killzone = At(Obj("Killzone"), 600, -30);
+        Box(killzone, 1400, 10, true);
+        With<Killzone>(killzone);
+
+        var spawn = At(Obj("Platformer Spawn"), 20, 1.75f);
+        Box(Visible(At(Obj("Platformer Platform"), 20, 1), new Color(0.5f, 0.5f, 0.5f)), 4, 0.5f);
+        var character = Obj("Platformer");
+        With<CharacterController>(character);
+        Visible(character, new Color(0.9f, 0.6f, 0.2f));
+        var platformer = With<PlatformerController>(character);
+        platformer.enabled = false;
+        platformer.spawnPoint = spawn.transform;
+        platformer.movement = new PlatformerControllerMovement();
+        platformer.jump = new PlatformerControllerJumping();
+        Emitter("Jump Dust", character).particleEmitter.emit = false;
+    }
+}
