@@ -223,7 +223,8 @@ namespace UnityEngine
                 Print("error: Level '" + level + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            foreach (var go in SceneObjects().Where(g => g.transform.parentTransform == null && !g.keptOnLoad).ToArray()) DestroyNow(go);
+            foreach (var go in SceneObjects().Where(g => g.transform.parentTransform == null && !g.keptOnLoad && (g.hideFlags & HideFlags.DontSave) == 0).ToArray())
+                DestroyNow(go);
             var existing = new HashSet<GameObject>(Objects);
             Building = true;
             try { Scenes[index].Value(); }
