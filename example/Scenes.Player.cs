@@ -1,5 +1,5 @@
-// Jobs J9-J15 (the player): what the car meets in Level1 (a magnetic zone for the mag rims, slime,
-// a kill zone below the level; the MovingPlatform lift is the Elevator of Scenes.Hazards.cs) and a
+// Jobs J9-J15 (the player): what the car meets in Level1 (a magnetic zone for the mag rims, a kill
+// zone below the level; the MovingPlatform lift and the slime are in Scenes.Hazards.cs) and a
 // platformer character of its own, its PlatformerController unchecked so that it does not take the
 // car's input (`set Platformer PlatformerController.enabled true` turns it on).
 using UnityEngine;
@@ -11,11 +11,6 @@ public static partial class Scenes
         var magnetic = At(Obj("Magnetic Zone"), 40, 6);
         Box(magnetic, 20, 12, true);
         With<MagneticTrigger>(magnetic);
-
-        var slime = At(Obj("Slime", null, "SlowMovement"), 80, 0.5f);
-        Visible(slime, new Color(0.3f, 0.8f, 0.2f));
-        Box(slime, 4, 1, true);
-        With<SlowPlayerMovement>(slime);
 
         var killzone = At(Obj("Killzone"), 600, -30);
         Box(killzone, 1400, 10, true);

@@ -16,7 +16,7 @@ public class iTween : MonoBehaviour
     enum Kind { Move, Rotate, Scale, Fade }
 
     Kind kind;
-    bool relative, started, reverse;
+    bool relative, begun, reverse;
     Hashtable args;
     float time = 1f, delay, elapsed;
     string easeType = "linear", loopType = "none";
@@ -86,7 +86,7 @@ public class iTween : MonoBehaviour
 
     void Begin()
     {
-        started = true;
+        begun = true;
         if (kind == Kind.Fade)
         {
             fromAlpha = renderer != null ? renderer.material.color.a : 1f;
@@ -116,7 +116,7 @@ public class iTween : MonoBehaviour
     void Update()
     {
         if (delay > 0) { delay -= Time.deltaTime; if (delay > 0) return; }
-        if (!started) Begin();
+        if (!begun) Begin();
         elapsed += Time.deltaTime;
         float t = time > 0 ? elapsed / time : 1f;
         bool finished = t >= 1f;
