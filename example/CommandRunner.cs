@@ -52,6 +52,18 @@ public class CommandRunner
 
     class CommandError : Exception { public CommandError(string message) : base(message) { } }
 
+    // As the editor's hierarchy reaches them: an inactive object by its path from a root.
+    static GameObject Inactive(string path)
+    {
+        var parts = path.TrimStart('/').Split(new[] { '/' }, 2);
+        foreach (var root in Host.Roots().Where(r => r.name == parts[0]))
+        {
+            var t = parts.Length == 1 ? root : root.Find(parts[1]);
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
     static string Arg(List<string> w, int i)
     {
         if (i >= w.Count) throw new CommandError(w[0] + ": missing argument " + i);
@@ -60,7 +72,7 @@ public class CommandRunner
 
     static GameObject Obj(string path)
     {
-        var go = Host.Find(path);
+        var go = Host.Find(path) ?? Inactive(path);
         if (go == null) throw new CommandError("no object " + path);
         return go;
     }
@@ -96,7 +108,7 @@ public class CommandRunner
             case "leave": Host.Leave(Obj(Arg(w, 1)), Obj(Arg(w, 2))); break;
             case "seen": Host.Seen(Obj(Arg(w, 1)), true); break;
             case "unseen": Host.Seen(Obj(Arg(w, 1)), false); break;
-            case "ground": Host.Ground(Obj(Arg(w, 1)), OnOff(Arg(w, 2))); break;
+            case "ground": Host.Ground(Obj(Arg(w, 1)), OnOff(Arg(w, 2)), w.Count > 3 ? Obj(w[3]) : null); break;
             case "move":
                 {
                     var t = Obj(Arg(w, 1)).transform;
@@ -178,12 +190,15 @@ public class CommandRunner
     static string Format(object v)
     {
         if (v == null) return "null";
-        if (v is Material) return "Material " + ((Material)v).color;
+        if (v is Material) return "Material " + ((Material)v).color + string.Concat(Host.TextureOffsets((Material)v).Select(o => ", " + o.Key + " offset " + o.Value));
         if (v is UnityEngine.Object) return ((UnityEngine.Object)v) == null ? "null" : ((UnityEngine.Object)v).name;
         if (v is string) return "\"" + v + "\"";
         if (v is float) return ((float)v).ToString("0.###", Inv);
         if (v is double) return ((double)v).ToString("0.###", Inv);
         if (v is IEnumerable) return "[" + string.Join(", ", ((IEnumerable)v).Cast<object>().Select(Format)) + "]";
+        // A script's serializable class, as the inspector unfolds it.
+        if (v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly == typeof(CarController).Assembly)
+            return "{" + string.Join(", ", v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + " = " + Format(f.GetValue(v)))) + "}";
         return System.Convert.ToString(v, Inv);
     }
 
@@ -243,5 +258,6 @@ public class CommandRunner
     {
         output.WriteLine("screen {0} x {1}, fullscreen {2}, cursor {3}", Screen.width, Screen.height, Format(Screen.fullScreen), Screen.showCursor ? "shown" : "hidden");
         output.WriteLine("antialiasing {0}, vsync {1}, time scale {2}", QualitySettings.antiAliasing, QualitySettings.vSyncCount, Format(Time.timeScale));
+        output.WriteLine("fog {0}, color {1}, density {2}, skybox {3}", Format(RenderSettings.fog), RenderSettings.fogColor, Format(RenderSettings.fogDensity), Format(RenderSettings.skybox));
     }
 }

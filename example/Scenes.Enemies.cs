@@ -2,7 +2,7 @@
 // type's script, animation clips and the children its scripts find, placed apart along the level
 // before the boss arena: Spitter and a ceiling one, Sentry (EnemyAI, EnemyFire), Thrasher, Driller,
 // Hopper, Screamer, Pincher and a ceiling one, and the Amoeba with its exposed root and crosshair.
-// "Cave Floor" is the level geometry (layer 8) beneath them; stop triggers either side of the
+// "Ground" is the level geometry (layer 8) beneath them; stop triggers either side of the
 // Hopper and the Pincher turn them.
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,7 +18,7 @@ public static partial class Scenes
 
         public static void Place(Level l)
         {
-            var floor = At(Obj("Cave Floor"), 590, -0.5f);
+            var floor = At(Obj("Ground"), 590, -0.5f);
             floor.layer = LevelGeometry;
             Box(floor, 1180, 1);
             var loot = Loot(l);
@@ -27,7 +27,7 @@ public static partial class Scenes
             puddle.tag = "SlowMovement";
             Box(Visible(puddle, new Color(0.4f, 0.9f, 0.2f)), 2, 0.2f, true);
             Spitter(l, "Spitter", 60, 0.5f, false, SpitterShot(l, "Spitter Shot", false, puddle), loot);
-            Spitter(l, "Spitter Ceiling", 100, 11.5f, true, SpitterShot(l, "Spitter Drop", true, puddle), loot);
+            Spitter(l, "Spitter Ceiling", 120, 11.5f, true, SpitterShot(l, "Spitter Drop", true, puddle), loot);
 
             var bullet = Prefab("Enemy Bullet", l);
             Visible(bullet, new Color(1, 0.5f, 0));

@@ -55,7 +55,7 @@ namespace UnityStandIn
             var ca = a.GetComponent<Collider>();
             var cb = b.GetComponent<Collider>();
             if (ca == null || cb == null) throw new InvalidOperationException("both objects need a collider");
-            if (!ca.enabled || !cb.enabled) return;
+            if (!ca.enabled || !cb.enabled) return; // a disabled collider touches nothing
             if (ca.isTrigger || cb.isTrigger)
             {
                 Deliver(ca, "OnTrigger" + phase, cb);
@@ -102,10 +102,15 @@ namespace UnityStandIn
             Engine.Message(controller, "OnControllerColliderHit", hit);
         }
 
-        public static void Ground(GameObject go, bool grounded)
+        // on: what a CharacterController stands on, if the host names it.
+        public static void Ground(GameObject go, bool grounded, GameObject on = null)
         {
             foreach (var w in go.transform.GetComponentsInChildren(typeof(WheelCollider), true)) ((WheelCollider)w).grounded = grounded;
-            foreach (var c in go.transform.GetComponentsInChildren(typeof(CharacterController), true)) ((CharacterController)c).grounded = grounded;
+            foreach (var c in go.transform.GetComponentsInChildren(typeof(CharacterController), true))
+            {
+                ((CharacterController)c).grounded = grounded;
+                ((CharacterController)c).ground = grounded && on != null ? on.GetComponent<Collider>() : null;
+            }
         }
 
         // Calls the object's scripts as SendMessage does.
@@ -116,6 +121,7 @@ namespace UnityStandIn
         }
 
         public static Component[] Components(GameObject go) { return go.components.ToArray(); }
+        public static IEnumerable<KeyValuePair<string, Vector2>> TextureOffsets(Material m) { return m.offsets; }
         public static IEnumerable<Transform> Roots() { return Engine.SceneObjects().Where(g => g.transform.parent == null && g.hideFlags == HideFlags.None).Select(g => g.transform); }
 
         // What the last OnGUI pass drew, a line each.

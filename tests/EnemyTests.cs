@@ -111,7 +111,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void Only_upside_down_spitter_shots_have_their_fall_capped()
     {
-        Level(95);
+        Level(115);
         Do("seen \"Spitter Ceiling/Mesh\"", "seen Spitter/Mesh", "run 0.6");
         Assert.Equal(Vector3.zero, V("Spitter Drop(Clone)"));
         Do("set \"Spitter Drop(Clone)\" Rigidbody.velocity 0,-20", "set \"Spitter Shot(Clone)\" Rigidbody.velocity 0,-20", "step 2");
@@ -125,7 +125,7 @@ public class EnemyTests : GameTest
         Level(52);
         Assert.Equal(1, Count(Do("seen Spitter/Mesh", "run 0.6"), "sound: play SpitterShoot"));
         Near(new Vector3(-10.667f, 4.443f, 0), V("Spitter Shot(Clone)"));
-        Assert.Contains("sound: play AcidBurn", Do("touch \"Spitter Shot(Clone)\" \"Cave Floor\"", "step"));
+        Assert.Contains("sound: play AcidBurn", Do("touch \"Spitter Shot(Clone)\" Ground", "step"));
         Assert.Equal(new Vector3(60, 1.7f, 0), At("Acid Puddle(Clone)"));
         Assert.Null(O("Spitter Shot(Clone)"));
         Assert.Equal(0, Count(Do("run 1.5"), "SpitterShoot"));
@@ -190,7 +190,7 @@ public class EnemyTests : GameTest
             Assert.NotNull(O("Driller/" + part));
         Do("touch Driller Player", "touch Driller Player");
         Assert.Equal(90, PlayerStats.curHealth);
-        Assert.Contains("sound: play DrillerImpact", Do("touch Driller \"Cave Floor\""));
+        Assert.Contains("sound: play DrillerImpact", Do("touch Driller Ground"));
         Near(new Vector3(350, 11.2f, 0), At("Driller Ground Effect(Clone)"));
         Do("unseen Driller/Body", "step");
         Assert.Null(O("Driller"));
@@ -217,7 +217,7 @@ public class EnemyTests : GameTest
         Assert.Equal(new Vector3(-5, 8, 0), V("Hopper"));
         Do("run 0.7", "set Hopper Rigidbody.velocity 0,-1", "step");
         Assert.Equal(new Vector3(0, -20, 0), V("Hopper"));
-        Do("touch Hopper/LandTrigger \"Cave Floor\"", "run 0.35", "touch \"Hopper Smash(Clone)\" Player", "touch \"Hopper Smash(Clone)\" Player");
+        Do("touch Hopper/LandTrigger Ground", "run 0.35", "touch \"Hopper Smash(Clone)\" Player", "touch \"Hopper Smash(Clone)\" Player");
         Near(new Vector3(447.5f, 1.1f, 0), At("Hopper Smash(Clone)"));
         Do("run 0.2", "touch \"Hopper Smash(Clone)\" Player");
         Assert.Equal(90, PlayerStats.curHealth);
@@ -230,7 +230,7 @@ public class EnemyTests : GameTest
         Do("seen Hopper/Mesh", "run 1.4");
         Assert.Equal(90, O("Hopper").transform.eulerAngles.y, 1);
         Assert.Equal(5, V("Hopper").x);
-        Do("touch Hopper \"Hopper Stop Right\"", "touch Hopper/LandTrigger \"Cave Floor\"", "run 3.5");
+        Do("touch Hopper \"Hopper Stop Right\"", "touch Hopper/LandTrigger Ground", "run 3.5");
         Assert.Equal(270, O("Hopper").transform.eulerAngles.y, 1);
     }
 
@@ -279,7 +279,7 @@ public class EnemyTests : GameTest
         Level(745);
         Do("seen \"Pincher Ceiling/Animations/Mesh\"", "run 0.5");
         Assert.Equal(-7, V("Pincher Ceiling").y);
-        Do("touch \"Pincher Ceiling\" \"Cave Floor\"", "run 1");
+        Do("touch \"Pincher Ceiling\" Ground", "run 1");
         Assert.Equal(new Vector3(0, 180, 0), O("Pincher Ceiling").transform.eulerAngles);
         Assert.Equal(-7, V("Pincher Ceiling").x);
         Do("touch \"Pincher Ceiling\" \"Pincher Stop Left\"", "run 1");

@@ -1,7 +1,9 @@
 // Each test starts the start's scenes afresh: the engine's statics and the game's statics reset,
 // PlayerPrefs in a file of its own, and the output of the command runner captured.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityStandIn;
 using Xunit;
@@ -24,21 +26,16 @@ public abstract class GameTest : IDisposable
     }
 
     // Static fields of the game's scripts back to their initial values, as a new player run has them
-    // (a type initializer runs once only, so the values it gave are kept from the first test on).
-    static System.Collections.Generic.Dictionary<FieldInfo, object> initialStatics;
+    // (taken before the first test runs: invoking a type initializer again does not rerun it).
+    static readonly KeyValuePair<FieldInfo, object>[] InitialStatics = (
+        from type in typeof(CarController).Assembly.GetTypes() where !type.ContainsGenericParameters
+        from f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+        where !f.IsLiteral && !f.IsInitOnly
+        select new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToArray();
+
     static void ResetGameStatics()
     {
-        if (initialStatics == null)
-        {
-            initialStatics = new System.Collections.Generic.Dictionary<FieldInfo, object>();
-            foreach (var type in typeof(CarController).Assembly.GetTypes())
-            {
-                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = f.GetValue(null);
-            }
-        }
-        foreach (var pair in initialStatics) pair.Key.SetValue(null, pair.Value);
+        foreach (var pair in InitialStatics) pair.Key.SetValue(null, pair.Value);
     }
 
     // Runs the commands and gives what they printed.
