@@ -47,6 +47,7 @@ public class CommandRunner
         var w = Split(trimmed);
         try { Run(w[0].ToLowerInvariant(), w); }
         catch (CommandError e) { output.WriteLine("error: " + e.Message); }
+        catch (InvalidOperationException e) { output.WriteLine("error: " + e.Message); }
         if (Host.QuitRequested) Finished = true;
     }
 

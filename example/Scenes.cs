@@ -24,7 +24,7 @@ public static partial class Scenes
     static GameObject Obj(string name, GameObject parent = null, string tag = null, bool active = true)
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.parent = parent.transform;
+        if (parent != null) { go.transform.parent = parent.transform; go.transform.localPosition = Vector3.zero; }
         if (tag != null) go.tag = tag;
         if (!active) go.SetActive(false);
         return go;
