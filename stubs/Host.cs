@@ -13,7 +13,6 @@ namespace UnityStandIn
     {
         public static TextWriter Output { get { return Engine.Output; } set { Engine.Output = value; } }
         public static bool QuitRequested { get { return Engine.QuitRequested; } }
-        public static IEnumerable<string> SceneNames { get { return Engine.Scenes.Select(s => s.Key); } }
 
         public static void RegisterScene(string name, Action build) { Engine.Scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 
@@ -88,19 +87,6 @@ namespace UnityStandIn
         }
 
         public static void Seen(GameObject go, bool visible) { Engine.Message(go, visible ? "OnBecameVisible" : "OnBecameInvisible", null); }
-
-        // A controller hit during Move, as CharacterController reports it.
-        public static void ControllerHit(GameObject controller, GameObject other, Vector3 moveDirection)
-        {
-            var cc = controller.GetComponent<CharacterController>();
-            var collider = other.GetComponent<Collider>();
-            var hit = new ControllerColliderHit
-            {
-                controller = cc, collider = collider, moveDirection = moveDirection,
-                point = collider.bounds.center, normal = (controller.transform.position - collider.bounds.center).normalized
-            };
-            Engine.Message(controller, "OnControllerColliderHit", hit);
-        }
 
         // on: what a CharacterController stands on, if the host names it.
         public static void Ground(GameObject go, bool grounded, GameObject on = null)

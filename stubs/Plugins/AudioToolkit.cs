@@ -16,7 +16,6 @@ public class AudioObject
     public void FadeIn(float fadeInTime) { this.fadeInTime = fadeInTime; }
     public void Stop() { Stop(0f); }
     public void Stop(float fadeOutLength) { playing = false; AudioController.Playing.Remove(this); }
-    public bool IsPlaying() { return playing; }
 }
 
 public class AudioController : MonoBehaviour

@@ -21,7 +21,6 @@ public class SpawnPoolsDict
             return pool;
         }
     }
-    public bool ContainsKey(string name) { return pools.ContainsKey(name); }
     internal void Clear() { pools.Clear(); }
 }
 

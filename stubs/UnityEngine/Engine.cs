@@ -212,7 +212,6 @@ namespace UnityEngine
         {
             Invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour target, string method) { return Invokes.Any(i => i.target == (object)target && i.method == method); }
 
         // ---- scenes ---------------------------------------------------------------------
         internal static void LoadLevel(object level)
@@ -293,7 +292,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float fixedTime { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
         internal static void BeginFrame()
         {
             unscaledTime += FrameLength;
@@ -320,7 +318,6 @@ namespace UnityEngine
     {
         static readonly HashSet<string> held = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         static readonly HashSet<string> down = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        static readonly HashSet<string> up = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         static readonly List<KeyValuePair<string, bool>> queued = new List<KeyValuePair<string, bool>>();
         static readonly List<string> releaseAfter = new List<string>();
         internal static readonly Dictionary<string, float> Axes = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
@@ -328,15 +325,15 @@ namespace UnityEngine
 
         internal static void Queue(string name, bool pressed) { queued.Add(new KeyValuePair<string, bool>(name, pressed)); }
         internal static void Press(string name) { Queue(name, true); releaseAfter.Add(name); }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); queued.Clear(); releaseAfter.Clear(); Axes.Clear(); Joysticks.Clear(); }
+        internal static void Reset() { held.Clear(); down.Clear(); queued.Clear(); releaseAfter.Clear(); Axes.Clear(); Joysticks.Clear(); }
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             foreach (var e in queued)
             {
                 if (e.Value) { if (held.Add(e.Key)) down.Add(e.Key); }
-                else if (held.Remove(e.Key)) up.Add(e.Key);
+                else held.Remove(e.Key);
             }
             queued.Clear();
         }
@@ -348,8 +345,6 @@ namespace UnityEngine
 
         public static bool GetButton(string name) { return held.Contains(name); }
         public static bool GetButtonDown(string name) { return down.Contains(name); }
-        public static bool GetButtonUp(string name) { return up.Contains(name); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
         public static bool GetKeyDown(string name) { return down.Contains(name); }
         public static float GetAxis(string name) { float v; return Axes.TryGetValue(name, out v) ? v : 0f; }
@@ -359,9 +354,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static int loadedLevel { get { return Engine.LoadedLevel; } }
-        public static string loadedLevelName { get { return Engine.LoadedLevelName; } }
-        public static int levelCount { get { return Engine.Scenes.Count; } }
         public static void LoadLevel(string name) { Engine.PendingLoad = name; }
         public static void LoadLevel(int index) { Engine.PendingLoad = index; }
         public static void Quit() { if (!Engine.QuitRequested) Engine.Print("quit"); Engine.QuitRequested = true; }

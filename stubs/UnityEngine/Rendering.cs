@@ -14,7 +14,6 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture { }
     public class AudioClip : Object { }
-    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -60,7 +59,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public Color backgroundColor;
-        public float fieldOfView = 60f;
         public static Camera main
         {
             get
@@ -114,7 +112,6 @@ namespace UnityEngine
         public WrapMode wrapMode;
         public AnimationBlendMode blendMode;
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
     }
 
     // Clips by name; a name the object lacks plays a blank placeholder clip of 1 s.
@@ -122,7 +119,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
 
         public AnimationState this[string name]
