@@ -175,6 +175,7 @@ public class FrontEndTests : GameTest
         Do("press Pause", "step");
         Assert.Contains("loaded: Main Menu", Do("send " + Pause + " QuitToMainMenu", "step"));
         Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1f, AudioController.GetGlobalVolume());
         Assert.False(PauseMenu.paused);
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for Audio Toolkit's AudioController and AudioObject. No sound is output and any audio
 // item name plays: it keeps what is playing (sounds until stopped, one music track), the category
-// and global volumes, and prints `sound: play NAME` / `sound: stop NAME`.
+// and global volumes, and prints `sound: play NAME` / `sound: stop NAME`. As the controller object
+// of each scene, it starts afresh when a level loads (each scene applies the saved volumes again).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

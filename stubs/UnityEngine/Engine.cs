@@ -224,6 +224,7 @@ namespace UnityEngine
             }
             foreach (var go in SceneObjects().Where(g => g.transform.parentTransform == null && !g.keptOnLoad && (g.hideFlags & HideFlags.DontSave) == 0).ToArray())
                 DestroyNow(go);
+            AudioController.Reset(); // each scene holds its own AudioController
             var existing = new HashSet<GameObject>(Objects);
             Building = true;
             try { Scenes[index].Value(); }
