@@ -8,11 +8,6 @@ public static partial class Scenes
 {
     static partial void PlacePickups(Level l)
     {
-        // The guns the weapon pickups switch to, unless the weapons' file placed them.
-        if (l.stats.spread == null) l.stats.spread = PickupGun(l, "Spreader", 3);
-        if (l.stats.chainGun == null) l.stats.chainGun = PickupGun(l, "Chain Gun", 1);
-        if (l.stats.highExplosiveRounds == null) l.stats.highExplosiveRounds = PickupGun(l, "High Explosives Gun", 1);
-
         // The pooled pickups: prefabs that the loot tables name, spawned from the Powerups pool.
         var spreader = PooledPickup(l, "Spreader Pickup", "Weapon", 0);
         var chainGun = PooledPickup(l, "Chain Gun Pickup", "Weapon", 1);
@@ -81,24 +76,6 @@ public static partial class Scenes
             new LootTableData { loot = etank, dropChance = 30 },
             new LootTableData { loot = ammo, dropChance = 60 }
         };
-    }
-
-    // An inactive gun on the car that falls back to the Regular Gun when its ammo runs out.
-    static GameObject PickupGun(Level l, string name, int spawns)
-    {
-        var fire = Gun(l, name, false, spawns);
-        var gun = fire.transform.parent.gameObject;
-        var ammo = gun.GetComponent<Ammo>();
-        ammo.defaultWeapon = l.player.transform.Find("Regular Gun").gameObject;
-        ammo.spreader = name == "Spreader";
-        for (int i = 0; i < spawns; i++)
-        {
-            var f = gun.transform.GetChild(i).GetComponent<Firearm>();
-            f.spreader = ammo.spreader;
-            f.chainGun = name == "Chain Gun";
-            f.highExplosiveGun = name == "High Explosives Gun";
-        }
-        return gun;
     }
 
     // A pickup: tagged, visible, a trigger, with a rigidbody for its loot throw.

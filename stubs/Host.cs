@@ -141,7 +141,7 @@ namespace UnityStandIn
             foreach (var go in Engine.Objects.ToArray()) go.destroyed = true;
             Engine.Objects.Clear(); Engine.Scenes.Clear(); Engine.Coroutines.Clear(); Engine.Invokes.Clear(); Engine.DestroyQueue.Clear();
             Engine.Building = Engine.QuitRequested = false;
-            Engine.LoadedLevel = -1; Engine.LoadedLevelName = ""; Engine.PendingLoad = null;
+            Engine.LoadedLevelName = ""; Engine.PendingLoad = null;
             Engine.FrameCount = 0; Engine.FixedAccumulator = 0;
             Time.scaledTime = Time.unscaledTime = Time.frameDelta = 0; Time.fixedTime = 0; Time.timeScale = 1f; Time.inFixedUpdate = false;
             Input.Reset();

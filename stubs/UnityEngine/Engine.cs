@@ -36,7 +36,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> Invokes = new List<Invocation>();
         internal static readonly List<KeyValuePair<Object, float>> DestroyQueue = new List<KeyValuePair<Object, float>>();
         internal static bool Building, QuitRequested;
-        internal static int LoadedLevel = -1, FrameCount, ObjectOrder;
+        internal static int FrameCount;
         internal static string LoadedLevelName = "";
         internal static object PendingLoad;
         internal static float FixedAccumulator;
@@ -45,7 +45,7 @@ namespace UnityEngine
 
         internal static void Print(string line) { Output.WriteLine(line); }
 
-        internal static void Register(GameObject go) { go.order = ObjectOrder++; Objects.Add(go); }
+        internal static void Register(GameObject go) { Objects.Add(go); }
         internal static IEnumerable<GameObject> SceneObjects() { return Objects.Where(g => !g.destroyed && !g.prefab).ToArray(); }
 
         static IEnumerable<MonoBehaviour> Behaviours(bool activeOnly = true)
@@ -229,7 +229,6 @@ namespace UnityEngine
             Building = true;
             try { Scenes[index].Value(); }
             finally { Building = false; }
-            LoadedLevel = index;
             LoadedLevelName = Scenes[index].Key;
             foreach (var go in Objects.Where(g => !existing.Contains(g) && !g.prefab && !g.destroyed).ToArray())
                 foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray()) Wake(mb);

@@ -58,7 +58,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeFlag = true, prefab, keptOnLoad;
-        internal int order;
         string objectTag = "Untagged";
 
         public GameObject() : this("New Game Object") { }

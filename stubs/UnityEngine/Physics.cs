@@ -87,7 +87,6 @@ namespace UnityEngine
         bool rising;
         // As in Unity, grounded means touching the ground during the last move: moving up leaves it.
         public bool isGrounded { get { return grounded && !rising; } }
-        public Vector3 velocity { get; private set; }
         // Moves the transform by motion; the host reports ground (and what it is), and standing on
         // the ground stops a downward move, which hits that collider in Unity's downward pass.
         public CollisionFlags Move(Vector3 motion)
@@ -101,7 +100,6 @@ namespace UnityEngine
                     { controller = this, collider = ground, point = transform.position, normal = Vector3.up, moveDirection = Vector3.down });
             }
             transform.position += motion;
-            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
             return flags;
         }
     }
