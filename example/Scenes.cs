@@ -63,7 +63,8 @@ public static partial class Scenes
     // A full-screen black quad that TweenAlpha fades.
     static GameObject Curtain(GameObject parent, bool active = true)
     {
-        return Visible(Obj("Curtain", parent, null, active), Color.black);
+        // One that is faded in later starts clear.
+        return Visible(Obj("Curtain", parent, null, active), active ? Color.black : new Color(0, 0, 0, 0));
     }
 
     static void Startup()

@@ -82,8 +82,10 @@ public class FrontEndTests : GameTest
         foreach (var anchor in new[] { "Top", "Center", "Bottom", "BottomLeft" })
             Assert.True(Ui("Panel/" + anchor.Replace("BottomLeft", "Bottom Left") + " Anchor")
                 .animation.IsPlaying("_MainMenu" + anchor));
-        Do("run 2");
-        Assert.Equal(1f, Alpha());
+        Do("run 1.5");
+        Assert.InRange(Alpha(), 0.01f, 0.99f); // fading in from clear
+        Do("run 0.5");
+        Assert.Equal(1f, Alpha(), 0.0001f);
         output = Do("run 0.55");
         Assert.Contains("loaded: Loading", output);
         Assert.False(Screen.showCursor);
@@ -199,8 +201,10 @@ public class FrontEndTests : GameTest
     {
         Do("load Level1", "step", "touch \"End Level\" \"Boss1\"");
         Assert.False(Ui("Curtain").activeSelf); // not the player
-        var output = Do("touch \"End Level\" Player", "run 1", "touch \"End Level\" Player");
-        Assert.Equal(1f, Alpha());
+        var output = Do("touch \"End Level\" Player", "run 0.5");
+        Assert.InRange(Alpha(), 0.01f, 0.99f); // fading in from clear
+        output += Do("run 0.5", "touch \"End Level\" Player");
+        Assert.Equal(1f, Alpha(), 0.0001f);
         output += Do("run 0.6", "run 1.5");
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "loaded: EndDemo"));
         Assert.Contains("sound: play EndDemo", output);
