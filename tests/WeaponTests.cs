@@ -39,6 +39,7 @@ public class WeaponTests : GameTest
 
         output = Do("set Player/Spreader Ammo.curAmmo 1", "press Fire1", "step 2", "show " + AmmoText);
         Assert.Contains("text = \"><\"", output);
+        Assert.Equal(1f, Find("Bullet Casing(Clone)").renderer.material.color.a); // reused, shown again
         Assert.NotNull(Find("Player/Regular Gun"));
         Assert.Null(Find("Player/Spreader"));
         Assert.NotNull(Find("UI Root (3D)/Camera/Panel/TopLeftAnchor/Weapon Icons/Regular Gun Icon"));

@@ -2,8 +2,8 @@
 // taking their arguments from a Hashtable (iTween.Hash or Boo's Hash; keys without regard to case):
 // x, y, z, time, delay, easetype (linear, easeInOutQuad; others run as linear), looptype (none,
 // loop, pingPong), space, alpha, oncomplete, oncompletetarget, oncompleteparams. Each tween is a
-// component on its object that moves it frame by frame on scaled time; a new tween of the same
-// kind replaces the running one unless it is identical.
+// component on its object that moves it frame by frame on scaled time; when a tween begins, it
+// replaces the running one of the same kind unless the two are identical.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,13 +47,6 @@ public class iTween : MonoBehaviour
 
     static void Launch(GameObject target, Hashtable args, Kind kind, bool relative, Space defaultSpace)
     {
-        foreach (iTween old in target.GetComponentsInChildren(typeof(iTween)))
-            if (old.gameObject == target && old.kind == kind)
-            {
-                // As iTween's conflict check: an identical tween (one started every frame) runs on.
-                if (old.relative == relative && old.args.Count == args.Count && args.Keys.Cast<object>().All(k => old.args.ContainsKey(k) && Equals(old.args[k], args[k]))) return;
-                DestroyImmediate(old);
-            }
         var tween = target.AddComponent<iTween>();
         tween.kind = kind;
         tween.relative = relative;
@@ -84,25 +77,38 @@ public class iTween : MonoBehaviour
         return new Vector3(Number(args, "x", current.x), Number(args, "y", current.y), Number(args, "z", current.z));
     }
 
-    void Begin()
+    // When it begins (after its delay), a tween replaces the running one of its kind, or gives way
+    // to it if the two are identical (one started every frame). Returns whether this one runs.
+    bool Begin()
     {
+        foreach (iTween old in GetComponentsInChildren(typeof(iTween)))
+            if (old != this && old.gameObject == gameObject && old.begun && old.kind == kind)
+            {
+                if (old.relative == relative && old.args.Count == args.Count && args.Keys.Cast<object>().All(k => old.args.ContainsKey(k) && Equals(old.args[k], args[k])))
+                {
+                    DestroyImmediate(this);
+                    return false;
+                }
+                DestroyImmediate(old);
+            }
         begun = true;
         if (kind == Kind.Fade)
         {
             fromAlpha = renderer != null ? renderer.material.color.a : 1f;
             toAlpha = Number(args, "alpha", 0f);
-            return;
+            return true;
         }
         if (relative)
         {
             amount = Axes(Vector3.zero);
             if (kind == Kind.Rotate) amount *= 360f;
-            return;
+            return true;
         }
         from = kind == Kind.Move ? transform.position : kind == Kind.Scale ? transform.localScale : transform.eulerAngles;
         to = Axes(from);
         if (kind == Kind.Rotate)
             for (int i = 0; i < 3; i++) to[i] = from[i] + Mathf.Repeat(to[i] - from[i] + 180f, 360f) - 180f;
+        return true;
     }
 
     float Ease(float t)
@@ -116,7 +122,7 @@ public class iTween : MonoBehaviour
     void Update()
     {
         if (delay > 0) { delay -= Time.deltaTime; if (delay > 0) return; }
-        if (!begun) Begin();
+        if (!begun && !Begin()) return;
         elapsed += Time.deltaTime;
         float t = time > 0 ? elapsed / time : 1f;
         bool finished = t >= 1f;
