@@ -5,6 +5,7 @@
 // "Ground" is the level geometry (layer 8) beneath them; stop triggers either side of the
 // Hopper and the Pincher turn them.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -95,7 +96,8 @@ public static partial class Scenes
             stats.points = points;
             stats.damageColor = Flash;
             var table = With<LootTable>(go);
-            table.lootTable = loot;
+            // Each component holds its own copy of the table, as Unity serializes one per component.
+            table.lootTable = loot.Select(e => new LootTableData { loot = e.loot, dropChance = e.dropChance }).ToArray();
             if (loot.Length == 0) table.lootDropChance = 0;
             return go;
         }

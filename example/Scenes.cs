@@ -99,14 +99,30 @@ public static partial class Scenes
         p.audioOptions.musicSlider = Slider("Music Slider", p.audio, "OnMusicSliderChange");
         p.audioOptions.ambienceSlider = Slider("Ambience Slider", p.audio, "OnAmbienceSliderChange");
         p.videoOptions = With<VideoOptions>(p.video);
-        p.videoOptions.resolutionsMenu = With<UIPopupList>(Obj("Resolutions", p.video));
-        p.videoOptions.aspectRatioMenu = With<UIPopupList>(Obj("Aspect Ratio", p.video));
-        p.videoOptions.aspectRatioMenu.items.AddRange(new[] { "16:9", "16:10", "5:4", "4:3" });
-        p.videoOptions.antialiasingMenu = With<UIPopupList>(Obj("Antialiasing", p.video));
-        p.videoOptions.antialiasingMenu.items.AddRange(new[] { "Off", "2x", "4x", "8x" });
-        p.videoOptions.fullscreenCheckbox = With<UICheckbox>(Obj("Fullscreen", p.video));
-        p.videoOptions.vsyncCheckbox = With<UICheckbox>(Obj("Vsync", p.video));
+        p.videoOptions.resolutionsMenu = Popup("Resolutions", p.video, "OnResolutionSelectionChange");
+        p.videoOptions.aspectRatioMenu = Popup("Aspect Ratio", p.video, "OnAspectRatioSelectionChange", "16:9", "16:10", "5:4", "4:3");
+        p.videoOptions.antialiasingMenu = Popup("Antialiasing", p.video, "OnAntiAliasingSelectionChange", "Off", "2x", "4x", "8x");
+        p.videoOptions.fullscreenCheckbox = Checkbox("Fullscreen", p.video, "OnFullscreenToggle");
+        p.videoOptions.vsyncCheckbox = Checkbox("Vsync", p.video, "OnVsyncToggle");
         return p;
+    }
+
+    // A popup and a checkbox that report to their parent's VideoOptions.
+    static UIPopupList Popup(string name, GameObject panel, string function, params string[] items)
+    {
+        var popup = With<UIPopupList>(Obj(name, panel));
+        popup.items.AddRange(items);
+        popup.eventReceiver = panel;
+        popup.functionName = function;
+        return popup;
+    }
+
+    static UICheckbox Checkbox(string name, GameObject panel, string function)
+    {
+        var checkbox = With<UICheckbox>(Obj(name, panel));
+        checkbox.eventReceiver = panel;
+        checkbox.functionName = function;
+        return checkbox;
     }
 
     // A slider that reports its value to its parent's AudioOptions.

@@ -48,13 +48,21 @@ namespace UnityStandIn
         public static void Leave(GameObject a, GameObject b) { Contact(a, b, "Exit"); }
 
         // Trigger messages when either collider is a trigger, else collision messages, to both,
-        // and to the rigidbody's object of a child collider; a disabled collider touches nothing.
+        // and to the rigidbody's object of a child collider; a disabled collider touches nothing,
+        // and an inactive object has no contacts. Pending Starts run first, as before a physics step.
         static void Contact(GameObject a, GameObject b, string phase)
         {
             var ca = a.GetComponent<Collider>();
             var cb = b.GetComponent<Collider>();
             if (ca == null || cb == null) throw new InvalidOperationException("both objects need a collider");
+            foreach (var go in new[] { a, b })
+                if (!go.activeInHierarchy) throw new InvalidOperationException(go.name + " is not active");
             if (!ca.enabled || !cb.enabled) return; // a disabled collider touches nothing
+            foreach (var c in new[] { ca, cb })
+            {
+                Engine.StartPending(c.gameObject);
+                if (c.attachedRigidbody != null) Engine.StartPending(c.attachedRigidbody.gameObject);
+            }
             if (ca.isTrigger || cb.isTrigger)
             {
                 Deliver(ca, "OnTrigger" + phase, cb);

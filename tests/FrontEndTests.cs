@@ -17,6 +17,7 @@ public class FrontEndTests : GameTest
 
     // Objects under UI Root (2D), inactive ones too.
     static GameObject Ui(string path) { return Host.Find("UI Root (2D)").transform.Find(path).gameObject; }
+    static string Widget(string name) { return "\"UI Root (2D)/Panel/Video Options/" + name + "\""; }
     static float Alpha() { return Ui("Curtain").renderer.material.color.a; }
 
     // J1
@@ -136,15 +137,18 @@ public class FrontEndTests : GameTest
     [Fact]
     public void Video_options_pick_a_ratio_and_size_and_the_next_start_applies_them()
     {
-        Do("load Startup", "load \"Main Menu\"", "send " + Menu + " GameOptions", "send " + Menu + " VideoOptions");
+        Do("load Startup", "load \"Main Menu\"", "send " + Menu + " GameOptions", "send " + Menu + " VideoOptions", "step");
         var sizes = Ui("Panel/Video Options/Resolutions").GetComponent<UIPopupList>();
         Assert.Equal("1920 x 1080", sizes.selection);
         Assert.Equal("16:9", Ui("Panel/Video Options/Aspect Ratio").GetComponent<UIPopupList>().selection);
-        Do("send " + Video + " OnFullscreenToggle false", "send " + Video + " OnAspectRatioSelectionChange 4:3");
+        Assert.Contains("screen 1920 x 1080, fullscreen True", Do("screen")); // its own settings change nothing
+        // The user's picks: the widgets send their messages to VideoOptions.
+        Do("set " + Widget("Fullscreen") + " UICheckbox.isChecked false", "set " + Widget("Aspect Ratio") + " UIPopupList.selection 4:3");
         Assert.Equal(new[] { "800 x 600", "1024 x 768", "1152 x 864" }, sizes.items);
         Assert.Equal("800 x 600", sizes.selection);
-        Do("send " + Video + " OnResolutionSelectionChange \"1024 x 768\"", "send " + Video + " OnVsyncToggle false",
-            "send " + Video + " OnAntiAliasingSelectionChange 4x", "send " + Video + " OnAntiAliasingSelectionChange 16x");
+        Assert.Contains("screen 800 x 600, fullscreen False", Do("screen"));
+        Do("set " + Widget("Resolutions") + " UIPopupList.selection \"1024 x 768\"", "set " + Widget("Vsync") + " UICheckbox.isChecked false",
+            "set " + Widget("Antialiasing") + " UIPopupList.selection 4x", "set " + Widget("Antialiasing") + " UIPopupList.selection 16x");
         Assert.Contains("screen 1024 x 768, fullscreen False, cursor shown\nantialiasing 4, vsync 0", Do("screen").Replace("\r", ""));
         Do("send " + Menu + " BackFromVideoOptions");
         Restart();

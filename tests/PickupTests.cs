@@ -193,6 +193,10 @@ public class PickupTests : GameTest
         Assert.Equal(new Vector3(5, 5, 0), pooled.rigidbody.velocity);
         Assert.Equal(15, O("Loot Spitter 1").GetComponent<LootTable>().lootTable[0].dropChance);
         Assert.Equal(new[] { "Spreader Pickup" }, Drops());
+
+        // Each enemy rolls a table of its own: one's boost leaves another's odds alone.
+        Do("set Spitter LootTable.lootDropChance 100", "send Spitter CalculateLoot");
+        Assert.Equal(new[] { 15, 10 }, new[] { "Spitter", "Sentry" }.Select(n => O(n).GetComponent<LootTable>().lootTable.First(e => e.loot.CompareTag("Weapon")).dropChance));
     }
 
     [Fact]
@@ -207,6 +211,9 @@ public class PickupTests : GameTest
         Assert.Equal(new[] { 10, 36, 60 }, table.Select(e => e.dropChance));
         var drop = Assert.Single(Drops());
         Assert.Contains(drop, new[] { "Spreader Pickup(Clone)", "E-tank(Clone)" });
+        // Picked up in the frame it dropped in: its Start runs first, as before a physics step.
+        Assert.DoesNotContain("exception:", Do("touch Player \"" + drop + "\""));
+        Assert.Empty(Drops());
     }
 
     [Fact]

@@ -65,7 +65,7 @@ public class WeaponTests : GameTest
     [Fact]
     public void Bullets_damage_enemies_under_the_powerup_and_despawn_on_level_bullet_stops_and_off_screen()
     {
-        var output = Do("load Level1", "press Fire1", "step 2", "touch \"Bullet(Clone)\" Target", "step");
+        var output = Do("load Level1", "press Fire1", "step", "touch \"Bullet(Clone)\" Target", "step"); // in the frame it is fired
         Assert.Contains("log: 75", output);
         Assert.Equal(0, Active("Bullet(Clone)"));
 
@@ -125,6 +125,8 @@ public class WeaponTests : GameTest
         Assert.Contains("sound: play RocketExplosion", output);
         Assert.Contains("log: 50", output);
         Assert.Null(Find("Rocket(Clone)"));
+        Assert.Equal(1, Active("Trail")); // detached, until its last particles die
+        Do("run 1");
         Assert.Equal(0, Active("Trail"));
 
         Do("set Player CarController.magRims true", "hold Fire1", "run 1");
@@ -187,9 +189,10 @@ public class WeaponTests : GameTest
         Do("run 0.6");
         Assert.True(torpedo.transform.position.y < 16);
         Assert.Equal(-1f, torpedo.rigidbody.velocity.y);
-        Assert.Equal(0, Active("Trail"));
+        Assert.Equal(1, Active("Trail")); // detached
         Do("run 3");
         Assert.Null(Find("Torpedo(Clone)"));
+        Assert.Equal(0, Active("Trail"));
 
         var output = Do("press Fire1", "step 2", "touch \"Torpedo(Clone)\" Target", "step");
         Assert.Contains("log: 50", output);

@@ -1,6 +1,7 @@
 // Stand-in for the NGUI widgets the scripts use (UILabel, UISlider, UIPopupList, UICheckbox,
 // UICamera, TweenAlpha): each keeps the value the scripts set and read. Nothing is drawn; the
-// host's `send` plays the part of NGUI's event messages (a slider also sends its own, as NGUI's).
+// host's `send` and `set` play the part of a user's clicks (sliders, popups and checkboxes send
+// their own messages, as NGUI's do).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,24 +22,43 @@ public class UISlider : MonoBehaviour
         set { float old = this.value; this.value = Mathf.Clamp01(value); if (old != this.value) Notify(); }
     }
     void Start() { Notify(); }
-    void Notify()
-    {
-        if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-            eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
-    }
+    void Notify() { Notify(eventReceiver, functionName, value); }
     // Health bars are sent SetValueF(fraction).
     public void SetValueF(float fraction) { sliderValue = fraction; }
+
+    internal static void Notify(GameObject receiver, string function, object value)
+    {
+        if (receiver != null && !string.IsNullOrEmpty(function))
+            receiver.SendMessage(function, value, SendMessageOptions.DontRequireReceiver);
+    }
 }
 
 public class UIPopupList : MonoBehaviour
 {
     public List<string> items = new List<string>();
-    public string selection;
+    string picked;
+    // As NGUI does, functionName(selection) goes to eventReceiver whenever the selection changes.
+    public GameObject eventReceiver;
+    public string functionName = "OnSelectionChange";
+    public string selection
+    {
+        get { return picked; }
+        set { if (picked == value) return; picked = value; UISlider.Notify(eventReceiver, functionName, value); }
+    }
 }
 
 public class UICheckbox : MonoBehaviour
 {
-    public bool isChecked = true;
+    bool state = true, started;
+    // As NGUI does, functionName(isChecked) goes to eventReceiver when it changes after Start.
+    public GameObject eventReceiver;
+    public string functionName = "OnActivate";
+    public bool isChecked
+    {
+        get { return state; }
+        set { if (state == value) return; state = value; if (started) UISlider.Notify(eventReceiver, functionName, value); }
+    }
+    void Start() { started = true; }
 }
 
 public class UICamera : MonoBehaviour

@@ -278,6 +278,13 @@ namespace UnityEngine
             if (PendingLoad != null) { var level = PendingLoad; PendingLoad = null; LoadLevel(level); }
         }
 
+        // An object's scripts that have not started yet start now.
+        internal static void StartPending(GameObject go)
+        {
+            foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
+                if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
+        }
+
         static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
     }
 

@@ -80,15 +80,19 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true, enabled = true;
+        public float maxEnergy = 1f; // the longest a particle lives, in seconds
     }
 
+    // With autodestruct, the object goes once the last particle has died after emission stopped.
     public class ParticleAnimator : Component, ITicking
     {
         public bool autodestruct;
+        float sinceEmission;
         void ITicking.Tick(float deltaTime)
         {
             var emitter = GetComponent<ParticleEmitter>();
-            if (autodestruct && (emitter == null || !emitter.emit)) Destroy(gameObject);
+            sinceEmission = emitter != null && emitter.emit ? 0 : sinceEmission + deltaTime;
+            if (autodestruct && (emitter == null || sinceEmission >= emitter.maxEnergy)) Destroy(gameObject);
         }
     }
 
