@@ -223,7 +223,7 @@ public class CommandRunner
                     output.WriteLine("    {0}{1} = {2}", f.IsStatic ? "static " : "", f.Name, Format(f.GetValue(f.IsStatic ? null : c)));
             if (engine)
                 foreach (var p in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                    if (p.GetIndexParameters().Length == 0 && p.Name != "sharedMaterial")
+                    if (p.GetIndexParameters().Length == 0)
                         output.WriteLine("    {0} = {1}", p.Name, Format(p.GetValue(c)));
         }
         if (c is Behaviour) output.WriteLine("    enabled = " + Format(((Behaviour)c).enabled));

@@ -10,7 +10,7 @@ public static partial class Scenes
     // What the parts of Level1 hand each other.
     public sealed class Level
     {
-        public GameObject player, spawn, camera, ui3D, ui2D, arenaRoot, boss;
+        public GameObject player, camera, ui3D, boss;
         public CarController car;
         public PlayerStats stats;
         public BossArena arena;
@@ -38,7 +38,7 @@ public static partial class Scenes
     static void Level1()
     {
         var l = new Level();
-        l.spawn = At(Obj("Player Spawn"), 0, 2);
+        At(Obj("Player Spawn"), 0, 2);
         Player(l);
         l.camera = At(Obj("Main Camera", null, "MainCamera"), 0, 5, -20);
         With<Camera>(l.camera);
@@ -154,7 +154,7 @@ public static partial class Scenes
 
     static void Ui2D(Level l)
     {
-        var root = l.ui2D = Obj("UI Root (2D)");
+        var root = Obj("UI Root (2D)");
         var tips = With<Tips>(root);
         tips.tipsHUD = Obj("Tips", root, null, false);
         tips.coinsHUD = Obj("Coins Tip", tips.tipsHUD, null, false);
@@ -180,7 +180,7 @@ public static partial class Scenes
     // and Boss1 with its model, colliders and effects. Its loot and camera bounds: Scenes.Boss.cs.
     static void Arena(Level l)
     {
-        var root = l.arenaRoot = Obj("Boss Arena");
+        var root = Obj("Boss Arena");
         var controller = At(Obj("BossArenaController", root), 1200, 106);
         Box(controller, 2, 10, true);
         var arena = l.arena = With<BossArena>(controller);

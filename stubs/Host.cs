@@ -76,13 +76,10 @@ namespace UnityStandIn
         {
             var point = other.bounds.center + (self.bounds.center - other.bounds.center) * 0.5f;
             var normal = (self.bounds.center - other.bounds.center).normalized;
-            var va = self.attachedRigidbody != null ? self.attachedRigidbody.velocity : Vector3.zero;
-            var vb = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector3.zero;
             return new Collision
             {
                 collider = other,
-                relativeVelocity = vb - va,
-                contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } }
+                contacts = new[] { new ContactPoint { point = point, normal = normal } }
             };
         }
 
@@ -149,7 +146,6 @@ namespace UnityStandIn
             PlayerPrefs.Forget();
             Screen.currentWidth = 1920; Screen.currentHeight = 1080; Screen.fullScreen = true; Screen.showCursor = true;
             QualitySettings.antiAliasing = 0; QualitySettings.vSyncCount = 1;
-            Cursor.texture = null;
             AudioListener.volume = 1f; AudioSettings.speakerMode = AudioSpeakerMode.Stereo;
             RenderSettings.fog = false; RenderSettings.fogColor = new Color(0.5f, 0.5f, 0.5f, 1f); RenderSettings.fogDensity = 0.01f; RenderSettings.skybox = null;
             Physics.gravity = new Vector3(0, -9.81f, 0);

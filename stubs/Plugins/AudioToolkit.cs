@@ -9,12 +9,8 @@ using UnityEngine;
 public class AudioObject
 {
     public string audioID;
-    public string category;
-    public Transform parent;
-    public Vector3 position;
-    public float fadeInTime;
     public bool playing = true;
-    public void FadeIn(float fadeInTime) { this.fadeInTime = fadeInTime; }
+    public void FadeIn(float fadeInTime) { }
     public void Stop() { Stop(0f); }
     public void Stop(float fadeOutLength) { playing = false; AudioController.Playing.Remove(this); }
 }
@@ -40,7 +36,7 @@ public class AudioController : MonoBehaviour
     public static AudioObject Play(string audioID, Vector3 worldPosition) { return Play(audioID, worldPosition, null); }
     public static AudioObject Play(string audioID, Vector3 worldPosition, Transform parentObj)
     {
-        var sound = new AudioObject { audioID = audioID, parent = parentObj, position = worldPosition };
+        var sound = new AudioObject { audioID = audioID };
         Playing.Add(sound);
         Engine.Print("sound: play " + audioID);
         return sound;
@@ -64,12 +60,11 @@ public class AudioController : MonoBehaviour
     public static AudioObject PlayMusic(string audioID)
     {
         if (Music != null) Music.playing = false;
-        Music = new AudioObject { audioID = audioID, category = "Music" };
+        Music = new AudioObject { audioID = audioID };
         MusicPaused = false;
         Engine.Print("sound: play " + audioID);
         return Music;
     }
-    public static bool StopMusic() { return StopMusic(0f); }
     public static bool StopMusic(float fadeOut)
     {
         if (Music == null) return false;

@@ -52,7 +52,6 @@ public class SpawnPool
         instance.gameObject.SendMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
         return instance;
     }
-    public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot) { return Spawn(prefab.transform, pos, rot); }
 
     public bool IsSpawned(Transform instance) { return instance != null && prefabOf.ContainsKey(instance) && !despawned.Contains(instance); }
 

@@ -345,7 +345,6 @@ namespace UnityEngine
 
         public static bool GetButton(string name) { return held.Contains(name); }
         public static bool GetButtonDown(string name) { return down.Contains(name); }
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
         public static bool GetKeyDown(string name) { return down.Contains(name); }
         public static float GetAxis(string name) { float v; return Axes.TryGetValue(name, out v) ? v : 0f; }
         public static float GetAxisRaw(string name) { return GetAxis(name); }

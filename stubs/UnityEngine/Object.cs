@@ -42,7 +42,6 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Cloning.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloning.Instantiate(original, position, rotation); }
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj != null) Engine.ScheduleDestroy(obj, t); }
@@ -60,7 +59,6 @@ namespace UnityEngine
         internal bool activeFlag = true, prefab, keptOnLoad;
         string objectTag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -179,13 +177,10 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public bool CompareTag(string t) { return owner.CompareTag(t); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
         public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
         public Renderer renderer { get { return owner.renderer; } }
         public Collider collider { get { return owner.collider; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
@@ -193,7 +188,6 @@ namespace UnityEngine
         public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
         public Light light { get { return owner.light; } }
         public Camera camera { get { return owner.camera; } }
-        public GUIText guiText { get { return owner.guiText; } }
     }
 
     public class Behaviour : Component
@@ -236,7 +230,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Transform parent
         {
@@ -304,7 +297,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
@@ -313,7 +305,7 @@ namespace UnityEngine
     // references into the original tree pointed at the copy.
     static class Cloning
     {
-        public static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             var sourceGo = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -321,8 +313,8 @@ namespace UnityEngine
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component) FixFields((Component)pair.Key, (Component)pair.Value, map);
             var root = copy.transform;
-            if (position.HasValue) root.position = position.Value;
-            if (rotation.HasValue) root.rotation = rotation.Value;
+            root.position = position;
+            root.rotation = rotation;
             copy.name = sourceGo.name + "(Clone)";
             Engine.Instantiated(copy);
             return original is GameObject ? (Object)copy : (Object)map[original];

@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size { get { return extents * 2f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
         public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
@@ -97,7 +96,7 @@ namespace UnityEngine
             {
                 motion.y = 0; flags |= CollisionFlags.CollidedBelow;
                 if (ground != null) Engine.Message(gameObject, "OnControllerColliderHit", new ControllerColliderHit
-                    { controller = this, collider = ground, point = transform.position, normal = Vector3.up, moveDirection = Vector3.down });
+                    { collider = ground, normal = Vector3.up, moveDirection = Vector3.down });
             }
             transform.position += motion;
             return flags;
@@ -106,28 +105,21 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public Vector3 moveDirection { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
@@ -136,7 +128,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public struct LayerMask
@@ -149,7 +140,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public const int DefaultRaycastLayers = ~4;
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
         {

@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
     public class MeshRenderer : Renderer { }
 
@@ -44,11 +43,7 @@ namespace UnityEngine
         public Vector2[] uv = new Vector2[0], uv2 = new Vector2[0];
     }
 
-    public class Light : Behaviour
-    {
-        public float intensity = 1f, range = 10f;
-        public Color color = Color.white;
-    }
+    public class Light : Behaviour { }
 
     public class GUIText : Behaviour
     {
@@ -94,7 +89,6 @@ namespace UnityEngine
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     public class AnimationClip : Object
     {
@@ -118,7 +112,6 @@ namespace UnityEngine
     public class Animation : Behaviour, ITicking
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public AnimationClip clip;
         public WrapMode wrapMode;
 
         public AnimationState this[string name]
@@ -138,13 +131,11 @@ namespace UnityEngine
         public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
         public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.enabled; }
 
-        public bool Play() { return clip != null && Play(clip.name); }
-        public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-        public bool Play(string name, PlayMode mode)
+        public bool Play(string name)
         {
             var state = this[name];
             foreach (var other in states.Values)
-                if (other != state && other.enabled && (mode == PlayMode.StopAll || other.layer == state.layer)) Rewind(other);
+                if (other != state && other.enabled && other.layer == state.layer) Rewind(other);
             state.enabled = true;
             state.weight = 1f;
             return true;
@@ -152,7 +143,6 @@ namespace UnityEngine
         public void CrossFade(string name) { Play(name); }
         public void CrossFade(string name, float fadeLength) { Play(name); }
         public void Stop() { foreach (var s in states.Values) Rewind(s); }
-        public void Stop(string name) { Rewind(this[name]); }
         static void Rewind(AnimationState s) { s.enabled = false; s.time = 0; }
 
         void ITicking.Tick(float deltaTime)
@@ -211,9 +201,7 @@ namespace UnityEngine
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
     public static class Cursor
     {
-        internal static Texture2D texture;
-        internal static Vector2 hotspot;
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; Cursor.hotspot = hotspot; }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public static class AudioListener
