@@ -28,19 +28,16 @@ public class AudioController : MonoBehaviour
         Playing.Clear(); CategoryVolumes.Clear(); Music = null; MusicPaused = false; GlobalVolume = 1f;
     }
 
-    public static AudioObject Play(string audioID) { return Play(audioID, Vector3.zero, null); }
-    public static AudioObject Play(string audioID, Transform parentObj)
-    {
-        return Play(audioID, parentObj != null ? parentObj.position : Vector3.zero, parentObj);
-    }
-    public static AudioObject Play(string audioID, Vector3 worldPosition) { return Play(audioID, worldPosition, null); }
-    public static AudioObject Play(string audioID, Vector3 worldPosition, Transform parentObj)
+    public static AudioObject Play(string audioID)
     {
         var sound = new AudioObject { audioID = audioID };
         Playing.Add(sound);
         Engine.Print("sound: play " + audioID);
         return sound;
     }
+    public static AudioObject Play(string audioID, Transform parentObj) { return Play(audioID); }
+    public static AudioObject Play(string audioID, Vector3 worldPosition) { return Play(audioID); }
+    public static AudioObject Play(string audioID, Vector3 worldPosition, Transform parentObj) { return Play(audioID); }
 
     public static bool Stop(string audioID) { return Stop(audioID, 0f); }
     public static bool Stop(string audioID, float fadeOutLength)
