@@ -9,10 +9,9 @@ using UnityEngine;
 public class AudioObject
 {
     public string audioID;
-    public bool playing = true;
     public void FadeIn(float fadeInTime) { }
     public void Stop() { Stop(0f); }
-    public void Stop(float fadeOutLength) { playing = false; AudioController.Playing.Remove(this); }
+    public void Stop(float fadeOutLength) { AudioController.Playing.Remove(this); }
 }
 
 public class AudioController : MonoBehaviour
@@ -44,7 +43,7 @@ public class AudioController : MonoBehaviour
     {
         var found = Playing.Where(s => s.audioID == audioID).ToList();
         foreach (var s in found) s.Stop();
-        if (Music != null && Music.audioID == audioID) { Music.playing = false; Music = null; found.Add(null); }
+        if (Music != null && Music.audioID == audioID) { Music = null; found.Add(null); }
         Engine.Print("sound: stop " + audioID);
         return found.Count > 0;
     }
@@ -56,7 +55,6 @@ public class AudioController : MonoBehaviour
 
     public static AudioObject PlayMusic(string audioID)
     {
-        if (Music != null) Music.playing = false;
         Music = new AudioObject { audioID = audioID };
         MusicPaused = false;
         Engine.Print("sound: play " + audioID);
@@ -66,7 +64,6 @@ public class AudioController : MonoBehaviour
     {
         if (Music == null) return false;
         Engine.Print("sound: stop " + Music.audioID);
-        Music.playing = false;
         Music = null;
         return true;
     }

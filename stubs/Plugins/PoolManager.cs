@@ -17,7 +17,7 @@ public class SpawnPoolsDict
         get
         {
             SpawnPool pool;
-            if (!pools.TryGetValue(name, out pool)) pools[name] = pool = new SpawnPool(name);
+            if (!pools.TryGetValue(name, out pool)) pools[name] = pool = new SpawnPool();
             return pool;
         }
     }
@@ -26,12 +26,9 @@ public class SpawnPoolsDict
 
 public class SpawnPool
 {
-    public readonly string poolName;
     // Each instance the pool made, with the prefab it came from.
     readonly Dictionary<Transform, Transform> prefabOf = new Dictionary<Transform, Transform>();
     readonly List<Transform> despawned = new List<Transform>();
-
-    public SpawnPool(string poolName) { this.poolName = poolName; }
 
     public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
     {

@@ -137,7 +137,6 @@ namespace UnityEngine
         public Animation animation { get { return GetComponent<Animation>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
         public Light light { get { return GetComponent<Light>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
         // A path ("a/b") from a root object, or the first active object of that name.
@@ -187,7 +186,7 @@ namespace UnityEngine
         public Animation animation { get { return owner.animation; } }
         public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
         public Light light { get { return owner.light; } }
-        public Camera camera { get { return owner.camera; } }
+        public Camera camera { get { return owner.GetComponent<Camera>(); } }
     }
 
     public class Behaviour : Component

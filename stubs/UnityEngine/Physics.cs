@@ -65,14 +65,6 @@ namespace UnityEngine
         protected override Vector3 LocalCenter { get { return center; } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        protected override Vector3 LocalSize { get { return Vector3.one * (radius * 2f); } }
-        protected override Vector3 LocalCenter { get { return center; } }
-    }
-
     public class WheelCollider : Collider
     {
         internal bool grounded = true;
@@ -125,9 +117,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
         public float distance;
-        public Collider collider;
     }
 
     public struct LayerMask
@@ -156,28 +146,26 @@ namespace UnityEngine
                          .SelectMany(g => g.components.OfType<Collider>()))
             {
                 if (!c.enabled || c.isTrigger) continue;
-                float t; Vector3 normal;
-                if (Slab(origin, dir, c.bounds, out t, out normal) && t <= best)
+                float t;
+                if (Slab(origin, dir, c.bounds, out t) && t <= best)
                 {
                     best = t; found = true;
-                    hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t, normal = normal };
+                    hitInfo = new RaycastHit { distance = t };
                 }
             }
             return found;
         }
 
-        static bool Slab(Vector3 o, Vector3 d, Bounds b, out float hit, out Vector3 normal)
+        static bool Slab(Vector3 o, Vector3 d, Bounds b, out float hit)
         {
             float tmin = 0f, tmax = float.MaxValue;
-            normal = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
                 float min = b.min[i], max = b.max[i];
                 if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < min || o[i] > max) { hit = 0; return false; } continue; }
                 float t1 = (min - o[i]) / d[i], t2 = (max - o[i]) / d[i];
-                float sign = -1f;
-                if (t1 > t2) { var tmp = t1; t1 = t2; t2 = tmp; sign = 1f; }
-                if (t1 > tmin) { tmin = t1; normal = Vector3.zero; normal[i] = sign; }
+                if (t1 > t2) { var tmp = t1; t1 = t2; t2 = tmp; }
+                tmin = Math.Max(tmin, t1);
                 tmax = Math.Min(tmax, t2);
                 if (tmin > tmax) { hit = 0; return false; }
             }

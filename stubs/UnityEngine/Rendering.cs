@@ -98,9 +98,8 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         public AnimationClip clip;
-        public float speed = 1f, time, weight = 1f;
+        public float speed = 1f, time;
         public int layer;
         public bool enabled;
         public WrapMode wrapMode;
@@ -120,13 +119,13 @@ namespace UnityEngine
             {
                 AnimationState state;
                 if (!states.TryGetValue(name, out state))
-                    states[name] = state = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+                    states[name] = state = new AnimationState { clip = new AnimationClip { name = name } };
                 return state;
             }
         }
         public void AddClip(AnimationClip clip, string newName)
         {
-            states[newName] = new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode };
+            states[newName] = new AnimationState { clip = clip, wrapMode = clip.wrapMode };
         }
         public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
         public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.enabled; }
@@ -137,7 +136,6 @@ namespace UnityEngine
             foreach (var other in states.Values)
                 if (other != state && other.enabled && other.layer == state.layer) Rewind(other);
             state.enabled = true;
-            state.weight = 1f;
             return true;
         }
         public void CrossFade(string name) { Play(name); }
