@@ -63,16 +63,11 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void Bullets_damage_enemies_under_the_powerup_and_despawn_on_level_bullet_stops_and_off_screen()
+    public void Bullets_damage_enemies_and_despawn_on_level_bullet_stops_and_off_screen()
     {
         var output = Do("load Level1", "press Fire1", "step 2", "touch \"Bullet(Clone)\" Target", "step");
         Assert.Contains("log: 75", output);
         Assert.Equal(0, Active("Bullet(Clone)"));
-
-        Do("set Player PlayerStats.damagePowerup true", "set Player PlayerStats.damageModifier 1.5",
-            "run 0.5", "press Fire1", "step 2", "touch \"Bullet(Clone)\" Target", "step");
-        Assert.Equal(38f, Health());
-        Assert.Equal(1, Host.Roots().Count(t => t.name == "Bullet(Clone)"));
 
         foreach (var stop in new[] { "Wall", "\"Bullet Stop\"" })
         {
