@@ -94,9 +94,6 @@ public class BossTests : GameTest
             "send Boss1 TakeDamage 200", "step 2", "send Boss1 TakeDamage 50", "step 2", "list");
         var drops = Regex.Matches(output, @"^(E-tank|Ammo Pickup|Spreader Pickup)\(Clone\)\r?$", RegexOptions.Multiline);
         Assert.Equal(4, drops.Count);
-        var first = Do("show \"" + drops[0].Groups[1].Value + "(Clone)\"");
-        Assert.Contains("position (1218.0, 128.4, 0.0)", first);
-        Assert.Contains("velocity = (5.0, 5.0, 0.0)", first);
 
         var enraged = Do("run 3.1", "show Boss1", "list");
         Assert.Contains("scale (1.2, 1.2, 1.2)", enraged);

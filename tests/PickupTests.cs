@@ -216,6 +216,7 @@ public class PickupTests : GameTest
         Do("set Boss1 LootTable.lootDropChance 100", "send Boss1 CalculateLoot");
         var first = Host.Roots().Single(t => t.name == "Spreader Pickup(Clone)");
         Assert.Equal(new Vector3(1218, 128.4f, 0), first.position);
+        Assert.Equal(new Vector3(5, 5, 0), first.rigidbody.velocity);
 
         Do("touch Player \"Spreader Pickup\"", "step");
         for (int i = 0; i < 6; i++) Do("send Boss1 CalculateLoot");
