@@ -29,6 +29,9 @@ public class FrontEndTests : GameTest
         Assert.Equal(1f, Alpha());
         Assert.DoesNotContain("loaded: Main Menu", Do("run 0.05"));
         Assert.Contains("loaded: Main Menu", Do("run 0.1"));
+        Do("run 0.5");
+        Assert.DoesNotContain("exception:", Output.ToString());
+        Assert.DoesNotContain("error:", Output.ToString());
     }
 
     [Fact]
