@@ -72,11 +72,17 @@ public class PickupTests : GameTest
     {
         Level();
         var first = O("Ammo Pickup");
+        // With the Regular Gun nothing changes: every gun's ammo and the text keep values set here,
+        // which a refill or a new text would overwrite.
+        var guns = new[] { "Regular Gun", "Spreader", "Chain Gun", "High Explosives Gun" };
+        Do(guns.Select(g => "set \"Player/" + g + "\" Ammo.curAmmo 7").Append("set \"UI Root (3D)/Camera/Panel/TopLeftAnchor/Ammo Text\" UILabel.text 12").ToArray());
         var output = Do("touch Player \"Ammo Pickup\"", "step");
         Assert.Contains("sound: play PickupAmmo", output);
-        Assert.False(first.activeSelf);
-        Assert.Equal("><", AmmoText);
+        Assert.All(guns, g => Assert.Equal(7, O("Player").transform.Find(g).GetComponent<Ammo>().curAmmo));
+        Assert.Equal("12", AmmoText);
         Assert.False(O("Player").transform.Find("Ammo Pickup Effect").gameObject.activeSelf);
+        Assert.False(first.activeSelf);
+        Assert.False(PoolManager.Pools["Powerups"].IsSpawned(first.transform));
 
         Do("touch Player \"Chain Gun Pickup\"", "step", "set \"Player/Chain Gun\" Ammo.curAmmo 7", "touch Player \"Ammo Pickup\"", "step");
         var gun = O("Player/Chain Gun").GetComponent<Ammo>();
