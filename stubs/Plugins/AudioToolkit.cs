@@ -9,14 +9,9 @@ using UnityEngine;
 public class AudioObject
 {
     public string audioID;
-    public string category;
-    public Transform parent;
-    public Vector3 position;
-    public float fadeInTime;
-    public bool playing = true;
-    public void FadeIn(float fadeInTime) { this.fadeInTime = fadeInTime; }
+    public void FadeIn(float fadeInTime) { }
     public void Stop() { Stop(0f); }
-    public void Stop(float fadeOutLength) { playing = false; AudioController.Playing.Remove(this); }
+    public void Stop(float fadeOutLength) { AudioController.Playing.Remove(this); }
 }
 
 public class AudioController : MonoBehaviour
@@ -32,26 +27,23 @@ public class AudioController : MonoBehaviour
         Playing.Clear(); CategoryVolumes.Clear(); Music = null; MusicPaused = false; GlobalVolume = 1f;
     }
 
-    public static AudioObject Play(string audioID) { return Play(audioID, Vector3.zero, null); }
-    public static AudioObject Play(string audioID, Transform parentObj)
+    public static AudioObject Play(string audioID)
     {
-        return Play(audioID, parentObj != null ? parentObj.position : Vector3.zero, parentObj);
-    }
-    public static AudioObject Play(string audioID, Vector3 worldPosition) { return Play(audioID, worldPosition, null); }
-    public static AudioObject Play(string audioID, Vector3 worldPosition, Transform parentObj)
-    {
-        var sound = new AudioObject { audioID = audioID, parent = parentObj, position = worldPosition };
+        var sound = new AudioObject { audioID = audioID };
         Playing.Add(sound);
         Engine.Print("sound: play " + audioID);
         return sound;
     }
+    public static AudioObject Play(string audioID, Transform parentObj) { return Play(audioID); }
+    public static AudioObject Play(string audioID, Vector3 worldPosition) { return Play(audioID); }
+    public static AudioObject Play(string audioID, Vector3 worldPosition, Transform parentObj) { return Play(audioID); }
 
     public static bool Stop(string audioID) { return Stop(audioID, 0f); }
     public static bool Stop(string audioID, float fadeOutLength)
     {
         var found = Playing.Where(s => s.audioID == audioID).ToList();
         foreach (var s in found) s.Stop();
-        if (Music != null && Music.audioID == audioID) { Music.playing = false; Music = null; found.Add(null); }
+        if (Music != null && Music.audioID == audioID) { Music = null; found.Add(null); }
         Engine.Print("sound: stop " + audioID);
         return found.Count > 0;
     }
@@ -63,18 +55,15 @@ public class AudioController : MonoBehaviour
 
     public static AudioObject PlayMusic(string audioID)
     {
-        if (Music != null) Music.playing = false;
-        Music = new AudioObject { audioID = audioID, category = "Music" };
+        Music = new AudioObject { audioID = audioID };
         MusicPaused = false;
         Engine.Print("sound: play " + audioID);
         return Music;
     }
-    public static bool StopMusic() { return StopMusic(0f); }
     public static bool StopMusic(float fadeOut)
     {
         if (Music == null) return false;
         Engine.Print("sound: stop " + Music.audioID);
-        Music.playing = false;
         Music = null;
         return true;
     }

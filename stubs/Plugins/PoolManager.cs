@@ -17,7 +17,7 @@ public class SpawnPoolsDict
         get
         {
             SpawnPool pool;
-            if (!pools.TryGetValue(name, out pool)) pools[name] = pool = new SpawnPool(name);
+            if (!pools.TryGetValue(name, out pool)) pools[name] = pool = new SpawnPool();
             return pool;
         }
     }
@@ -26,12 +26,9 @@ public class SpawnPoolsDict
 
 public class SpawnPool
 {
-    public readonly string poolName;
     // Each instance the pool made, with the prefab it came from.
     readonly Dictionary<Transform, Transform> prefabOf = new Dictionary<Transform, Transform>();
     readonly List<Transform> despawned = new List<Transform>();
-
-    public SpawnPool(string poolName) { this.poolName = poolName; }
 
     public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
     {
@@ -52,7 +49,6 @@ public class SpawnPool
         instance.gameObject.SendMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
         return instance;
     }
-    public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot) { return Spawn(prefab.transform, pos, rot); }
 
     public bool IsSpawned(Transform instance) { return instance != null && prefabOf.ContainsKey(instance) && !despawned.Contains(instance); }
 

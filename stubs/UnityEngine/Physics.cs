@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size { get { return extents * 2f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
         public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
@@ -66,14 +65,6 @@ namespace UnityEngine
         protected override Vector3 LocalCenter { get { return center; } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        protected override Vector3 LocalSize { get { return Vector3.one * (radius * 2f); } }
-        protected override Vector3 LocalCenter { get { return center; } }
-    }
-
     public class WheelCollider : Collider
     {
         internal bool grounded = true;
@@ -97,7 +88,7 @@ namespace UnityEngine
             {
                 motion.y = 0; flags |= CollisionFlags.CollidedBelow;
                 if (ground != null) Engine.Message(gameObject, "OnControllerColliderHit", new ControllerColliderHit
-                    { controller = this, collider = ground, point = transform.position, normal = Vector3.up, moveDirection = Vector3.down });
+                    { collider = ground, normal = Vector3.up, moveDirection = Vector3.down });
             }
             transform.position += motion;
             return flags;
@@ -106,37 +97,27 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public Vector3 moveDirection { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
         public float distance;
-        public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public struct LayerMask
@@ -149,7 +130,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public const int DefaultRaycastLayers = ~4;
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
         {
@@ -166,28 +146,26 @@ namespace UnityEngine
                          .SelectMany(g => g.components.OfType<Collider>()))
             {
                 if (!c.enabled || c.isTrigger) continue;
-                float t; Vector3 normal;
-                if (Slab(origin, dir, c.bounds, out t, out normal) && t <= best)
+                float t;
+                if (Slab(origin, dir, c.bounds, out t) && t <= best)
                 {
                     best = t; found = true;
-                    hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t, normal = normal };
+                    hitInfo = new RaycastHit { distance = t };
                 }
             }
             return found;
         }
 
-        static bool Slab(Vector3 o, Vector3 d, Bounds b, out float hit, out Vector3 normal)
+        static bool Slab(Vector3 o, Vector3 d, Bounds b, out float hit)
         {
             float tmin = 0f, tmax = float.MaxValue;
-            normal = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
                 float min = b.min[i], max = b.max[i];
                 if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < min || o[i] > max) { hit = 0; return false; } continue; }
                 float t1 = (min - o[i]) / d[i], t2 = (max - o[i]) / d[i];
-                float sign = -1f;
-                if (t1 > t2) { var tmp = t1; t1 = t2; t2 = tmp; sign = 1f; }
-                if (t1 > tmin) { tmin = t1; normal = Vector3.zero; normal[i] = sign; }
+                if (t1 > t2) { var tmp = t1; t1 = t2; t2 = tmp; }
+                tmin = Math.Max(tmin, t1);
                 tmax = Math.Min(tmax, t2);
                 if (tmin > tmax) { hit = 0; return false; }
             }
