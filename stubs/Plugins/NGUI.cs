@@ -49,7 +49,7 @@ public class UIPopupList : MonoBehaviour
 
 public class UICheckbox : MonoBehaviour
 {
-    bool state = true, started;
+    bool state = true;
     // As NGUI does, functionName(isChecked) goes to eventReceiver when it changes after Start.
     public GameObject eventReceiver;
     public string functionName = "OnActivate";
@@ -58,7 +58,6 @@ public class UICheckbox : MonoBehaviour
         get { return state; }
         set { if (state == value) return; state = value; if (started) UISlider.Notify(eventReceiver, functionName, value); }
     }
-    void Start() { started = true; }
 }
 
 public class UICamera : MonoBehaviour
