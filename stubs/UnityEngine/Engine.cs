@@ -242,8 +242,7 @@ namespace UnityEngine
             FrameCount++;
             Time.BeginFrame();
             Input.BeginFrame();
-            foreach (var mb in Behaviours())
-                if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
+            foreach (var mb in Behaviours()) StartOnce(mb);
             FixedAccumulator += Time.deltaTime;
             while (FixedAccumulator >= Time.fixedDeltaTime - 1e-5f)
             {
@@ -281,8 +280,12 @@ namespace UnityEngine
         // An object's scripts that have not started yet start now.
         internal static void StartPending(GameObject go)
         {
-            foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
-                if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
+            foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray()) StartOnce(mb);
+        }
+
+        static void StartOnce(MonoBehaviour mb)
+        {
+            if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start", null, false); }
         }
 
         static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
