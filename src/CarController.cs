@@ -306,6 +306,7 @@ public class CarController : MonoBehaviour {
         rotatedRight = false;
         playerDead = false;
         canMove = true;
+        magRims = false;
     }
 
     public virtual IEnumerator Death() {

@@ -49,7 +49,8 @@ public class Damage : MonoBehaviour {
 	public virtual void OnTriggerExit ( Collider player   ){
 		if (player.collider.transform.root.tag == "Player")
 		{
-				if (!player.gameObject.CompareTag("PlayerShield"))
+				// After StopDamage the count is already 0, so an exit leaves it there.
+				if (!player.gameObject.CompareTag("PlayerShield") && colliderCount > 0)
 					colliderCount--;
 				
 				// For example, two colliders enter and the count is 2. After one exits it is 1 and

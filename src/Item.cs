@@ -155,8 +155,8 @@ public class Item : MonoBehaviour
                 // can be taken later.
                 if (!(PlayerStats.curHealth >= PlayerStats.maxHealth))//make sure you do not pick up if at max health
                 {
-                    // There is no clamp here, so 90 + 25 gives 115 against a max of 100.
-                    PlayerStats.curHealth = PlayerStats.curHealth + healthPickup;
+                    // Clamped, so 90 + 25 gives the max of 100.
+                    PlayerStats.curHealth = Mathf.Min(PlayerStats.curHealth + healthPickup, PlayerStats.maxHealth);
                     ((PlayerStats)player.collider.transform.root.gameObject.GetComponent(typeof(PlayerStats))).healthBar.SendMessage("SetValueF", PlayerStats.curHealth / 100);
                     playerStats.isLowHealth = false;
                     AudioController.Stop("LowHealth");//end audio in case player was in low health

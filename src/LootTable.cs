@@ -30,6 +30,7 @@ public class LootTable : MonoBehaviour
     /// </summary>
     private bool canDropLoot;//ensures item will not drop subsequently less more then once
     private bool defaultWeaponFlag;//check for weapon flag
+    private int[] baseDropChances;//the table's weights before any boost
 
     public LootTable()
     {
@@ -55,6 +56,9 @@ public class LootTable : MonoBehaviour
         if (Random.Range(1, 101) <= lootDropChance)//determines if item should drop based on drop rate 1-100%
         {
             canDropLoot = true;//allow loot to drop
+            // Each roll boosts from the table's own weights, so the boosts below never compound.
+            if (baseDropChances == null) baseDropChances = System.Array.ConvertAll(lootTable, e => e.dropChance);
+            for (int i = 0; i < lootTable.Length; i++) lootTable[i].dropChance = baseDropChances[i];
             #region no weapon fix
             defaultWeaponFlag = false;
             if(GameObject.FindWithTag("PrimaryWeapon").name == "Regular Gun")
@@ -66,8 +70,7 @@ public class LootTable : MonoBehaviour
                     {
                         if (lootTable[i].loot.CompareTag("Weapon"))//check any items with the weapon tag and increase thier drop rate
                         {
-                            // The change is written back to the table, so the boost compounds on
-                            // each drop: 10 becomes 15, then 22 (truncated), then 33.
+                            // The boost is written into the table for this roll: 10 becomes 15.
                             lootTable[i].dropChance = (int)(lootTable[i].dropChance * 1.5f);
                         }
                     }
@@ -83,7 +86,7 @@ public class LootTable : MonoBehaviour
                 {
                     if (lootTable[i].loot.CompareTag("Consumable"))//check any items with the consumable tag and increase thier drop rate
                     {
-                        // Also permanent and compounding: 10 becomes 12, then 14, then 16.
+                        // Also for this roll only: 10 becomes 12.
                         lootTable[i].dropChance = (int)(lootTable[i].dropChance * 1.2f);
                     }
                 }

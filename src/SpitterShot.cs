@@ -70,7 +70,7 @@ public class SpitterShot : MonoBehaviour
 			lob = 1.2f;
 		else if(totalDistance <= 8)	// if medium distance, lob it more
 			lob = 1.5f;
-		else if(totalDistance >= 10) // if it's far, lob it even more
+		else // if it's far, lob it even more
 			lob = 1.0f;
 		
 		// if player is below the enemy, lob it extra high?

@@ -168,8 +168,8 @@ public class VideoOptions : MonoBehaviour {
 			}
 			CalculateResolutions();
 			// Selects the first size of the new ratio so the popup never keeps a size from the old
-			// ratio.
-			resolutionsMenu.@selection = RuntimeServices.op_Addition(RuntimeServices.op_Addition(tempResolutionWidth, " x "), tempResolutionHeight);
+			// ratio; a ratio with no sizes selects none.
+			resolutionsMenu.@selection = (resolutionsMenu.items.Count > 0) ? RuntimeServices.op_Addition(RuntimeServices.op_Addition(tempResolutionWidth, " x "), tempResolutionHeight) : "";
 		}
 	}
 	

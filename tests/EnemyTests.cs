@@ -1,4 +1,5 @@
 // Jobs J25-J34: enemy health, EnemyAI, enemy shots and each enemy of Level1, driven by commands.
+using System.Linq;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -124,7 +125,7 @@ public class EnemyTests : GameTest
     {
         Level(52);
         Assert.Equal(1, Count(Do("seen Spitter/Mesh", "run 0.6"), "sound: play SpitterShoot"));
-        Near(new Vector3(-10.667f, 4.443f, 0), V("Spitter Shot(Clone)"));
+        Near(new Vector3(-8, 5.5f, 0), V("Spitter Shot(Clone)"));
         Assert.Contains("sound: play AcidBurn", Do("touch \"Spitter Shot(Clone)\" Ground", "step"));
         Assert.Equal(new Vector3(60, 1.7f, 0), At("Acid Puddle(Clone)"));
         Assert.Null(O("Spitter Shot(Clone)"));
@@ -137,11 +138,13 @@ public class EnemyTests : GameTest
     [InlineData(57, 2, -2.5f)]
     [InlineData(45, 2, -15)]
     [InlineData(57, -1, -1.5f)]
+    [InlineData(54, -1, -4)]
     public void The_spitter_lobs_higher_when_the_player_is_close_or_below(float x, float y, float speed)
     {
         Level(50);
-        Do("move Player " + x + " " + y, "send Spitter/enemyBulletSpawn Fire");
-        Assert.Equal(speed, V("Spitter Shot(Clone)").x, 2);
+        // Fired twice: each shot's lob comes from the distance alone.
+        Do("move Player " + x + " " + y, "send Spitter/enemyBulletSpawn Fire", "send Spitter/enemyBulletSpawn Fire");
+        Assert.Equal(new[] { speed, speed }, Host.Roots().Where(t => t.name == "Spitter Shot(Clone)").Select(t => Mathf.Round(t.rigidbody.velocity.x * 100) / 100));
     }
 
     [Fact]

@@ -269,7 +269,7 @@ public class FrontEndTests : GameTest
     public void Next_level_trigger_keeps_the_player_and_the_car_resets_its_flags_and_music()
     {
         Do("load Level1", "step", "move Player 50 3", "set Player CarController.playerDead true",
-            "set Player CarController.canMove false", "set " + Pause + " PauseMenu.paused true");
+            "set Player CarController.canMove false", "set " + Pause + " PauseMenu.paused true", "set Player CarController.magRims true");
         var kept = GameObject.FindWithTag("Player");
         var output = Do("touch \"Next Level\" Player", "step");
         Assert.Contains("loaded: Level1", output);
@@ -279,6 +279,7 @@ public class FrontEndTests : GameTest
         Assert.False(CarController.playerDead);
         Assert.True(CarController.canMove);
         Assert.False(PauseMenu.paused);
+        Assert.False(CarController.magRims);
     }
 
     [Fact]

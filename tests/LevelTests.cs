@@ -38,6 +38,9 @@ public class LevelTests : GameTest
         Assert.False(Go("Player/Shield"));
         Do("send \"Hazards/Acid Pit\" StopDamage", "run 1.05");
         Assert.Equal(90, PlayerStats.curHealth);
+        // Stopped while inside: leaving, coming back and leaving again still ends the hits.
+        Do("leave tag:Player \"Hazards/Acid Pit\"", "touch tag:Player \"Hazards/Acid Pit\"", "leave tag:Player \"Hazards/Acid Pit\"", "run 2.05");
+        Assert.Equal(80, PlayerStats.curHealth);
     }
 
     [Fact]

@@ -65,6 +65,9 @@ public class PickupTests : GameTest
         Assert.False(etank.activeSelf);
         Assert.Equal(1, Items.consumable);
         Assert.Equal(1, Items.itemTotal);
+        // Near full it heals up to the max, never past it.
+        Do("set Player PlayerStats.curHealth 90", "active E-tank on", "touch Player E-tank");
+        Assert.Equal(100f, PlayerStats.curHealth);
     }
 
     [Fact]
@@ -200,8 +203,9 @@ public class PickupTests : GameTest
         Assert.Equal(15, O("Loot Spitter 1").GetComponent<LootTable>().lootTable[0].dropChance);
         Assert.Equal(new[] { "Spreader Pickup" }, Drops());
 
-        // Each enemy rolls a table of its own: one's boost leaves another's odds alone.
-        Do("set Spitter LootTable.lootDropChance 100", "send Spitter CalculateLoot");
+        // Each enemy rolls a table of its own: one's boost leaves another's odds alone, and a
+        // second roll boosts from the table's own weights again.
+        Do("set Spitter LootTable.lootDropChance 100", "send Spitter CalculateLoot", "send Spitter CalculateLoot");
         Assert.Equal(new[] { 15, 10 }, new[] { "Spitter", "Sentry" }.Select(n => O(n).GetComponent<LootTable>().lootTable.First(e => e.loot.CompareTag("Weapon")).dropChance));
     }
 
@@ -220,6 +224,10 @@ public class PickupTests : GameTest
         // Picked up in the frame it dropped in: its Start runs first, as before a physics step.
         Assert.DoesNotContain("exception:", Do("touch Player \"" + drop + "\""));
         Assert.Empty(Drops());
+
+        // Healed, the next roll gives E-tanks their own weight back.
+        Do("set Player PlayerStats.curHealth 50", "send \"Loot Spitter 1\" CalculateLoot");
+        Assert.Equal(30, table[1].dropChance);
     }
 
     [Fact]
