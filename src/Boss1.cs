@@ -739,7 +739,7 @@ public class Boss1 : MonoBehaviour
 	/// <summary>
 	/// The shake lasts 0.5 seconds at full strength for the first 75 percent of that time. The
 	/// damper then falls linearly to zero, so at 87.5 percent it is 0.5. Each offset is added to
-	/// the current position, not to originalCamPos, so the camera can drift and is never put back.
+	/// originalCamPos, so the last step, with the damper at zero, puts the camera back.
 	/// </summary>
 	public virtual IEnumerator CameraShake()
 	{
@@ -761,8 +761,8 @@ public class Boss1 : MonoBehaviour
 	        float y = UnityEngine.Random.value * 2.0f - 1.0f;
 	        x *= magnitude * damper;
 	        y *= magnitude * damper;
-			x += Camera.main.transform.position.x;
-			y += Camera.main.transform.position.y;
+			x += originalCamPos.x;
+			y += originalCamPos.y;
 	
 	       Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
 	

@@ -29,26 +29,25 @@ public class LevelSelect : MonoBehaviour
             {
                 Application.LoadLevel("level2");
             }
-            // Levels two to six share one rect and overlap, so only one is visible at a time to
-            // click.
-            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Three") && levelTwo)
+            // Levels three to six and the secret level stand in a column under Level Two.
+            if (GUI.Button(new Rect((650), (210), (125), (50)), "Level Three") && levelTwo)
             {
                 Application.LoadLevel("level3");
             }
-            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Four") && levelThree)
+            if (GUI.Button(new Rect((650), (270), (125), (50)), "Level Four") && levelThree)
             {
                 Application.LoadLevel("level4");
             }
-            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Five") && levelFour)
+            if (GUI.Button(new Rect((650), (330), (125), (50)), "Level Five") && levelFour)
             {
                 Application.LoadLevel("level5");
             }
-            if (GUI.Button(new Rect((650), (150), (125), (50)), "Level Six") && levelFive)
+            if (GUI.Button(new Rect((650), (390), (125), (50)), "Level Six") && levelFive)
             {
                 Application.LoadLevel("level6");
             }
             // The Secret Level button has an empty body and loads nothing.
-            if (GUI.Button(new Rect((650), (150), (125), (50)), "Secret Level") && levelSix)
+            if (GUI.Button(new Rect((650), (450), (125), (50)), "Secret Level") && levelSix)
             {
             }
         }

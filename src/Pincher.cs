@@ -380,7 +380,7 @@ public class Pincher : MonoBehaviour
         {
             // A bullet or player explosion flashes damageColor for 0.1 seconds, then restores the
             // color saved in Start. A ceiling pincher hit before dropping falls and attacks at
-            // once, even outside aggroDistance.
+            // once, even outside aggroDistance, unless the hit killed it.
             if (other.gameObject.CompareTag("Bullet") || other.gameObject.CompareTag("PlayerExplosion"))
             {
                 // change the color
@@ -390,7 +390,7 @@ public class Pincher : MonoBehaviour
                 // change the color
                 mesh.renderer.material.color = originalColor;
                 // if it gets shot while not flipped set it off track
-                if (!flipped && upsideDown)
+                if (!flipped && upsideDown && !dead)
                 {
                     StartCoroutine(  Flip()  );
                     StartCoroutine(  Attack()  );
@@ -422,8 +422,8 @@ public class Pincher : MonoBehaviour
                 // play the attack animation
                 animate.animation.Play("Melee");
                 yield return new WaitForSeconds(.2F);
-                // do damage
-                ((PlayerStats)other.collider.transform.root.GetComponent(typeof(PlayerStats))).TakeShieldDamage(damage);
+                // do damage unless it died during the wind-up
+                if (!dead) ((PlayerStats)other.collider.transform.root.GetComponent(typeof(PlayerStats))).TakeShieldDamage(damage);
                 // yield for 1 second
                 yield return new WaitForSeconds(1);
                 // say it didnt do damage

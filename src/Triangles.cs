@@ -35,6 +35,7 @@ using System;
 				
 				if ( HasMeshes() && currentTris == (totalWidth*totalHeight) )
 					return meshes;
+				Cleanup(); // destroys the old meshes before new ones replace them
 					
 				// There are three vertices per triangle, so 21666 triangles keep a mesh at 64998
 				// vertices. A 200 by 150 grid's 30000 triangles become two meshes of 21666 and

@@ -60,9 +60,8 @@ public class _FirstPickups : MonoBehaviour {
 		if(commonTextFlag && !commonFlag) {
 			GUI.Box(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 200, 200, 120), "Common Collectible Found!");
 			GUI.Label(new Rect(Screen.width / 2 - 90, Screen.height / 2 - 180, 180, 120), commonText);
-			// OnGUI can run several times per frame, so while a pop-up shows the timer falls
-			// faster than real time.
-			countDown -= 1 * Time.deltaTime;
+			// OnGUI can run several times per frame, so the timer falls on the repaint pass alone.
+			if(Event.current.type == EventType.Repaint) countDown -= 1 * Time.deltaTime;
 			if(!(countDown > 0)) {
 				commonTextFlag = false;
 				commonFlag = true;
@@ -73,7 +72,7 @@ public class _FirstPickups : MonoBehaviour {
 			if(uncommonTextFlag && !uncommonFlag) {
 				GUI.Box(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 200, 200, 120), "Uncommon Collectible Found!");
 				GUI.Label(new Rect(Screen.width / 2 - 90, Screen.height / 2 - 180, 180, 120), uncommonText);
-				countDown -= 1 * Time.deltaTime;
+				if(Event.current.type == EventType.Repaint) countDown -= 1 * Time.deltaTime;
 				if(!(countDown > 0)) {
 					uncommonTextFlag = false;
 					uncommonFlag = true;
@@ -84,7 +83,7 @@ public class _FirstPickups : MonoBehaviour {
 				if(rareTextFlag && !rareFlag) {
 					GUI.Box(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 200, 200, 120), "Rare Collectible Found!");
 					GUI.Label(new Rect(Screen.width / 2 - 90, Screen.height / 2 - 180, 180, 120), rareText);
-					countDown -= 1 * Time.deltaTime;
+					if(Event.current.type == EventType.Repaint) countDown -= 1 * Time.deltaTime;
 					if(!(countDown > 0)) {
 						rareTextFlag = false;
 						rareFlag = true;
