@@ -1,4 +1,4 @@
-// Level1's enemies (jobs J25-J34), each a scene root tagged Enemy with EnemyStats, a LootTable, its
+// Level1's enemies, each a scene root tagged Enemy with EnemyStats, a LootTable, its
 // type's script, animation clips and the children its scripts find, placed apart along the level
 // before the boss arena: Spitter and a ceiling one, Sentry (EnemyAI, EnemyFire), Thrasher, Driller,
 // Hopper, Screamer, Pincher and a ceiling one, and the Amoeba with its exposed root and crosshair.

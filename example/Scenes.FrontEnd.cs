@@ -1,4 +1,4 @@
-// Level1's front-end objects (jobs J6, J8): the trigger past the boss arena that ends the demo, the
+// Level1's front-end objects: the trigger past the boss arena that ends the demo, the
 // trigger that changes level keeping the car, and _Startup holding the player.
 using UnityEngine;
 

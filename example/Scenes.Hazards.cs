@@ -1,4 +1,4 @@
-// Level1's hazards and level pieces (jobs J36-J44): damage zones, checkpoints, falling rocks,
+// Level1's hazards and level pieces: damage zones, checkpoints, falling rocks,
 // bounce pads, the elevator, spike platforms, the cameras' settings, sounds and effects. Each
 // stands apart along the level, left of the boss arena (x 1190-1245).
 using UnityEngine;

@@ -1,6 +1,6 @@
 // Level1: the player's car with its weapons and effects, "Player Spawn", "Main Camera", the two
 // UI roots (HUD and tips, pause menu), the boss arena with Boss1, and the pools. The enemies,
-// pickups and hazards of the jobs are placed by the partial methods in the files beside this one.
+// pickups and hazards are placed by the partial methods in the files beside this one.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityStandIn;

@@ -1,4 +1,4 @@
-// Level1's pickups (jobs J21-J24): the Powerups pool's pickups (weapons, E-tank, ammo) with their
+// Level1's pickups: the Powerups pool's pickups (weapons, E-tank, ammo) with their
 // prefabs, the destroyed ones (amplify damage, shield, trophy, three collectible kinds), the hint
 // zones, the first-pickup pop-ups and the FPS counter, and two spitters of their own whose deaths
 // drive Score and LootTable.

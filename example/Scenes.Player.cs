@@ -1,4 +1,4 @@
-// Jobs J9-J15 (the player): what the car meets in Level1 (a magnetic zone for the mag rims, a kill
+// The player: what the car meets in Level1 (a magnetic zone for the mag rims, a kill
 // zone below the level; the MovingPlatform lift and the slime are in Scenes.Hazards.cs) and a
 // platformer character of its own, its PlatformerController unchecked so that it does not take the
 // car's input (`set Platformer PlatformerController.enabled true` turns it on).

@@ -1,4 +1,4 @@
-// Job J35: the boss fight in Level1's arena (BossArena, Boss1, EnemyStats, LootTable).
+// The boss fight in Level1's arena (BossArena, Boss1, EnemyStats, LootTable).
 using System.Text.RegularExpressions;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Jobs J25-J34: enemy health, EnemyAI, enemy shots and each enemy of Level1, driven by commands.
+// Enemy health, EnemyAI, enemy shots and each enemy of Level1, driven by commands.
 using System.Linq;
 using UnityEngine;
 using UnityStandIn;
@@ -12,7 +12,7 @@ public class EnemyTests : GameTest
     static Vector3 At(string path) { return O(path).transform.position; }
     static Vector3 V(string path) { return O(path).rigidbody.velocity; }
     static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual.ToString()); }
-    static object State() { return typeof(EnemyAI).GetField("state", (System.Reflection.BindingFlags)36).GetValue(C<EnemyAI>("Sentry")); }
+    static object State() { return typeof(EnemyAI).GetField("state", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(C<EnemyAI>("Sentry")); }
     static int Count(string text, string part) { return text.Split(part).Length - 1; }
     static readonly Color Flash = new Color(1, 0.2f, 0.2f), Dead = new Color(0.54509807f, 0.41568628f, 0.3529412f);
 

@@ -1,4 +1,4 @@
-// Jobs J1-J8: splash, menus, options, pause, end of demo, IMGUI screens, level change.
+// Splash, menus, options, pause, end of demo, IMGUI screens, level change.
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -20,7 +20,6 @@ public class FrontEndTests : GameTest
     static string Widget(string name) { return "\"UI Root (2D)/Panel/Video Options/" + name + "\""; }
     static float Alpha() { return Ui("Curtain").renderer.material.color.a; }
 
-    // J1
     [Fact]
     public void Splash_fades_the_curtain_out_and_in_and_loads_the_main_menu_at_4_5_seconds()
     {
@@ -59,7 +58,7 @@ public class FrontEndTests : GameTest
         Assert.Contains("category Music 75", Do("load Startup", "audio")); // the default written before
     }
 
-    // J1, J2, J6: with a controller the menus go through the UICamera's controller input.
+    // With a controller the menus go through the UICamera's controller input.
     [Fact]
     public void A_controller_enables_joystick_input_and_hides_the_cursor()
     {
@@ -76,7 +75,6 @@ public class FrontEndTests : GameTest
         }
     }
 
-    // J2
     [Fact]
     public void New_game_slides_the_menu_out_fades_in_and_loads_level1_through_loading()
     {
@@ -117,7 +115,6 @@ public class FrontEndTests : GameTest
         Assert.Contains("quit", Do("send " + Menu + " ExitGame"));
     }
 
-    // J3
     [Fact]
     public void Audio_options_set_the_categories_and_the_saved_volumes_come_back_after_a_restart()
     {
@@ -136,7 +133,6 @@ public class FrontEndTests : GameTest
         }
     }
 
-    // J4
     [Fact]
     public void Video_options_pick_a_ratio_and_size_and_the_next_start_applies_them()
     {
@@ -161,7 +157,6 @@ public class FrontEndTests : GameTest
         Assert.False(Ui("Panel/Video Options/Vsync").GetComponent<UICheckbox>().isChecked);
     }
 
-    // J5
     [Fact]
     public void Pause_freezes_and_mutes_resumes_from_the_main_panel_and_quits_to_the_menu()
     {
@@ -202,7 +197,6 @@ public class FrontEndTests : GameTest
         Assert.True(Ui("Pause Menu/Panel/Options").activeSelf);
     }
 
-    // J6
     [Fact]
     public void End_level_fades_in_once_and_the_end_of_the_demo_plays_its_music_and_links()
     {
@@ -221,7 +215,6 @@ public class FrontEndTests : GameTest
         Assert.Contains("loaded: Main Menu", Do("send " + Menu + " QuitToMainMenu", "step"));
     }
 
-    // J7
     [Fact]
     public void Imgui_main_menu_buttons_load_their_scenes_and_quit()
     {
@@ -264,7 +257,6 @@ public class FrontEndTests : GameTest
         Assert.Contains("loaded: Level1", Do("click \"Level One\"", "step"));
     }
 
-    // J8
     [Fact]
     public void Next_level_trigger_keeps_the_player_and_the_car_resets_its_flags_and_music()
     {

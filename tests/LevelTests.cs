@@ -1,4 +1,4 @@
-// Jobs J36-J44: damage zones, checkpoints, falling rocks, bounce pads, the elevator, spikes,
+// Damage zones, checkpoints, falling rocks, bounce pads, the elevator, spikes,
 // cameras, level sounds and effects, the Triangles mesh builder.
 using UnityEngine;
 using Xunit;

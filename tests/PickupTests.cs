@@ -1,4 +1,4 @@
-// Jobs J21-J24: pickups and ItemSystem, HUD and tips, score and killstreak, loot.
+// Pickups and ItemSystem, HUD and tips, score and killstreak, loot.
 using System.Linq;
 using UnityEngine;
 using UnityStandIn;

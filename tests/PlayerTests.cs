@@ -1,4 +1,4 @@
-// Jobs J9-J15: driving, jumping, mag rims, health/shield/death, amplify damage, platforms and slime,
+// Driving, jumping, mag rims, health/shield/death, amplify damage, platforms and slime,
 // the platformer character.
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -124,23 +124,23 @@ public class PlayerTests : GameTest
         Assert.False(Host.Find("BossArenaController").GetComponent<BossArena>().enteredArena);
     }
 
-    // J13, J17: a Regular Gun bullet into Target under the damage powerup, then after it.
+    // A Regular Gun bullet into Target under the damage powerup, then after it.
     [Fact]
     public void Amplify_damage_multiplies_bullet_damage_until_its_time_runs_out()
     {
         var output = Do("load Level1", "run 0.2", "set Player PlayerStats.damagePowerup true", "set Player PlayerStats.damageModifier 1.5",
             "press Fire1", "step 2", "touch \"Bullet(Clone)\" Target", "step");
-        // J17: 25 x 1.5 floored takes 37 of Target's 100; the bullet goes back to the pool.
+        // 25 x 1.5 floored takes 37 of Target's 100; the bullet goes back to the pool.
         Assert.Contains("log: 63", output);
         Assert.Null(Host.Find("Bullet(Clone)"));
-        // J13: the powerup ends with its sound when its time runs out, and a bullet deals 25 again.
+        // The powerup ends with its sound when its time runs out, and a bullet deals 25 again.
         Do("set Player PlayerStats.countDown 0.5", "run 0.4");
         Assert.True(PlayerStats.damagePowerup);
         output = Do("run 0.2", "press Fire1", "step 2", "touch \"Bullet(Clone)\" Target");
         Assert.Contains("sound: play AmplifyDamageEnd", output);
         Assert.False(PlayerStats.damagePowerup);
         Assert.Contains("log: 38", output);
-        // J17: both shots were the one pooled bullet.
+        // Both shots were the one pooled bullet.
         Assert.Single(Host.Roots(), t => t.name == "Bullet(Clone)");
     }
 

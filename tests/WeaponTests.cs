@@ -1,4 +1,4 @@
-// Jobs J16-J20: guns, bullets, rockets and missiles, mines and torpedoes, explosions, in Level1.
+// Guns, bullets, rockets and missiles, mines and torpedoes, explosions, in Level1.
 using System.Linq;
 using UnityEngine;
 using UnityStandIn;
