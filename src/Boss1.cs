@@ -78,21 +78,21 @@ public class Boss1 : MonoBehaviour
 		this.recoverTimeCount = this.recoverTime;
 		// getting components and gameobject
 		this.health = ((EnemyStats)this.GetComponent(typeof(EnemyStats)));
-		this.mesh = ((GameObject)this.transform.Find("Boss1Model/Cube_010").gameObject);
+		this.mesh = this.transform.Find("Boss1Model/Cube_010").gameObject;
 		this.originalColor = this.mesh.renderer.material.color; // keep track for resetting
 		this.enemyStats = ((EnemyStats)this.GetComponent(typeof(EnemyStats)));
-		this.boss1 = ((Transform)this.transform.Find("Boss1Model"));
+		this.boss1 = this.transform.Find("Boss1Model");
 		// controlling animations
 		this.boss1.animation["Charge"].speed = 1.5f;
 		this.boss1.animation["Walk"].speed = 1.2f;
-		this.boss1.animation["DazedFall"].speed = ((float)2);
+		this.boss1.animation["DazedFall"].speed = 2;
 		// A high layer with additive blending lets DazedFall play over Charge, Walk or Death
 		// without replacing them. A negative speed with time set to the clip length plays it
 		// backwards, as the upright pose.
 		this.boss1.animation["DazedFall"].layer = 10;
 		this.boss1.animation["DazedFall"].blendMode = AnimationBlendMode.Additive;
-		this.leftCollider = ((GameObject)this.bossArena.gameObject.transform.parent.transform.Find("LeftCollider").gameObject);
-		this.rightCollider = ((GameObject)this.bossArena.gameObject.transform.parent.transform.Find("RightCollider").gameObject);
+		this.leftCollider = this.bossArena.gameObject.transform.parent.transform.Find("LeftCollider").gameObject;
+		this.rightCollider = this.bossArena.gameObject.transform.parent.transform.Find("RightCollider").gameObject;
 		// steam/dust effects
 		this.leftSteam.particleEmitter.emit = false;
 		this.rightSteam.particleEmitter.emit = false;
@@ -133,7 +133,7 @@ public class Boss1 : MonoBehaviour
 				this.dead = true; // yes, he is dead
 				this.dazedEffect.SetActive(false); // turn off the dazed effect
 				// play the dazed fall animation in reverse
-				this.boss1.animation["DazedFall"].speed = ((float)- 2);
+				this.boss1.animation["DazedFall"].speed = -2;
 				this.boss1.animation["DazedFall"].time = this.boss1.animation["DazedFall"].length;
 				this.boss1.animation.Play("DazedFall");
 				// play a roar
@@ -316,7 +316,7 @@ public class Boss1 : MonoBehaviour
 						// the objects time is over, we can unfreeze the boss here and make him do his attacks again
 						if (this.dead == false && this.recoverTimeCount <= 0)
 						{
-							this.boss1.animation["DazedFall"].speed = ((float)- 2);
+							this.boss1.animation["DazedFall"].speed = -2;
 							this.boss1.animation["DazedFall"].time = this.boss1.animation["DazedFall"].length;
 							this.boss1.animation.Play("DazedFall");
 							// Boss1 is sliding to the left
@@ -401,8 +401,8 @@ public class Boss1 : MonoBehaviour
 		this.dropLoot3 = false;
 		this.dropLoot4 = false;
 		// reset anim speeds
-		this.boss1.animation["PawGroundLeft"].speed = ((float)1);
-		this.boss1.animation["PawGroundRight"].speed = ((float)1);
+		this.boss1.animation["PawGroundLeft"].speed = 1;
+		this.boss1.animation["PawGroundRight"].speed = 1;
 		// resetting in phase two, need to reset back to normal
 		if (this.phaseTransition == true)
 		{
@@ -440,7 +440,7 @@ public class Boss1 : MonoBehaviour
 		// we are in the transition
 		this.phaseTransition = true;
 		// dazedfall the boss over now - reverse it
-		this.boss1.animation["DazedFall"].speed = ((float)- 2);
+		this.boss1.animation["DazedFall"].speed = -2;
 		this.boss1.animation["DazedFall"].time = this.boss1.animation["DazedFall"].length;
 		this.boss1.animation.Play("DazedFall");
 		// turn off the dazed effect
@@ -822,8 +822,8 @@ public class Boss1 : MonoBehaviour
 				this.chargeAnimationFlag = false;
 				// play dazed fall animation
 				// this is when the user can hit boss1 only
-				this.boss1.animation["DazedFall"].speed = ((float)2);
-				this.boss1.animation["DazedFall"].time = ((float)0);
+				this.boss1.animation["DazedFall"].speed = 2;
+				this.boss1.animation["DazedFall"].time = 0;
 				this.boss1.animation.CrossFade("Dazed");
 				this.boss1.animation.CrossFade("DazedFall");
 				// turn on the players ability to give damage ot the boss while hes dazed
