@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang;
 
 [System.Serializable]
 public class Screamer : MonoBehaviour 
@@ -377,8 +375,7 @@ public class Screamer : MonoBehaviour
 
 		dead = true;
 		
-		GameObject clone;
-    	clone = (GameObject)Instantiate(deathEffect, transform.position, Quaternion.identity);
+		Instantiate(deathEffect, transform.position, Quaternion.identity);
 		
 		Destroy(gameObject);
 	}
