@@ -3,8 +3,6 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _BossHitCollider : MonoBehaviour {
