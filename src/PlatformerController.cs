@@ -154,9 +154,8 @@ public class PlatformerController : MonoBehaviour
 	//
 	//	This function is called after each physics calculation
 	public virtual void FixedUpdate() {
-		float movementZ = 0;
 		// Pins the character to z = 0 at every physics step, keeping it on the 2D play plane.
-		transform.position = new Vector3 (transform.position.x, transform.position.y, movementZ);
+		transform.position = new Vector3 (transform.position.x, transform.position.y, 0);
 	}
 	
 	//*********************************************************************
@@ -166,9 +165,6 @@ public class PlatformerController : MonoBehaviour
 	//	This will calculate the players speed if/when they are jumping
 	//	also allows for double jumping.
 	public virtual void ApplyJumping() {
-		// Always true, so the test doublejump != doublejumpCheck below just means the air jump is
-		// still unused.
-		bool doublejumpCheck = true;
 		// Prevent jumping too fast after each other
 		if (controller.isGrounded)
 		{
@@ -186,7 +182,7 @@ public class PlatformerController : MonoBehaviour
 				SendMessage("DidJump", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		else if (jump.doubleenabled && doublejump != doublejumpCheck && jumpPressed && (jump.lastTime + jump.repeatTime * 0.9f) <= Time.time) {
+		else if (jump.doubleenabled && doublejump != true && jumpPressed && (jump.lastTime + jump.repeatTime * 0.9f) <= Time.time) {
 			movement.verticalSpeed = CalculateJumpVerticalSpeed (jump.height);
 			movement.inAirVelocity = lastPlatformVelocity;
 			doublejump = true;
