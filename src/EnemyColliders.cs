@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 
 [Serializable]
@@ -10,7 +9,7 @@ public class EnemyColliders : MonoBehaviour
 
 
     // Use this for initialization
-    public virtual void Start()//inherit
+    public virtual void Start()
     {
         
     }

@@ -156,7 +156,7 @@ public class Pincher : MonoBehaviour
                 if (canMove && !upsideDown)
                 {
                     // move in the direction of moveSpeed2
-                    rigidbody.velocity = new Vector3((moveSpeed2),rigidbody.velocity.y,rigidbody.velocity.z);
+                    rigidbody.velocity = new Vector3(moveSpeed2,rigidbody.velocity.y,rigidbody.velocity.z);
                 }
                 // if we are not already attacking
                 if (!attacking && !upsideDown)
@@ -321,7 +321,7 @@ public class Pincher : MonoBehaviour
         AudioController.Play("PincherDeath",gameObject.transform);
         animate.animation.CrossFade("Death");
         // dont move
-        rigidbody.velocity = new Vector3((0),rigidbody.velocity.y,rigidbody.velocity.z);
+        rigidbody.velocity = new Vector3(0,rigidbody.velocity.y,rigidbody.velocity.z);
         // become kinematic
         rigidbody.isKinematic = true;
         // box collider off
@@ -365,7 +365,7 @@ public class Pincher : MonoBehaviour
                 if (upsideDown)
                 {
                     // dont slide if upside down
-                    rigidbody.velocity = new Vector3((0),rigidbody.velocity.y,rigidbody.velocity.z);
+                    rigidbody.velocity = new Vector3(0,rigidbody.velocity.y,rigidbody.velocity.z);
                 }
             }
         }
@@ -412,7 +412,7 @@ public class Pincher : MonoBehaviour
             // dont move on its own
             canMove = false;
             // do not allow the enemy to move towards the player either
-            rigidbody.velocity = new Vector3((0),rigidbody.velocity.y,rigidbody.velocity.z);
+            rigidbody.velocity = new Vector3(0,rigidbody.velocity.y,rigidbody.velocity.z);
             animate.animation.CrossFade("Idle");
             if (!didDamage)
             {
