@@ -52,16 +52,13 @@ public class Hopper : MonoBehaviour {
 					// At the top of the jump, horizontal drift stops and the fall is forced to -20
 					// for a straight slam.
 					if (GetComponent<Rigidbody>().velocity.y < 0){
-						var x = 0;
-						GetComponent<Rigidbody>().velocity = new Vector3(x, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
+						GetComponent<Rigidbody>().velocity = new Vector3(0, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
 						canMove = false;
-						var y = -20;
-						GetComponent<Rigidbody>().velocity = new Vector3(GetComponent<Rigidbody>().velocity.x, y, GetComponent<Rigidbody>().velocity.z);
+						GetComponent<Rigidbody>().velocity = new Vector3(GetComponent<Rigidbody>().velocity.x, -20, GetComponent<Rigidbody>().velocity.z);
 					}
 				}
 				if (canMove){
-					var y2 = forwardJumpVelocity2;
-					GetComponent<Rigidbody>().velocity = new Vector3(y2, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
+					GetComponent<Rigidbody>().velocity = new Vector3(forwardJumpVelocity2, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
 				}
 			}
 		}
@@ -73,9 +70,7 @@ public class Hopper : MonoBehaviour {
 		yield return new WaitForSeconds(0.65F);
 		if (!dead) AudioController.Play("HopperAttack", gameObject.transform);
 		if (!dead){
-			var y = 8;
-			var x = y;
-			GetComponent<Rigidbody>().velocity = new Vector3(GetComponent<Rigidbody>().velocity.x, x, GetComponent<Rigidbody>().velocity.z);
+			GetComponent<Rigidbody>().velocity = new Vector3(GetComponent<Rigidbody>().velocity.x, 8, GetComponent<Rigidbody>().velocity.z);
 		}
 		canMove = true;
 		// The land trigger is enabled only after the jump has left the ground, so take-off does
@@ -149,8 +144,7 @@ public class Hopper : MonoBehaviour {
 		// Layer 8 is treated as ground, here and by HomingMissile.
 		if (other.gameObject.layer == 8){
 			if (!landed && !dead){
-				var x = 0;
-				GetComponent<Rigidbody>().velocity = new Vector3(x, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
+				GetComponent<Rigidbody>().velocity = new Vector3(0, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
 				landed = true;
 				canMove = false;
 				landTrigger.gameObject.collider.enabled = false;
