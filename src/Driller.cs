@@ -73,12 +73,12 @@ public class Driller : MonoBehaviour {
 				if (alerted == false && Mathf.Abs((target.transform.position - transform.position).x) <= alertDistance && target.transform.position.y < transform.position.y)
 				{
 						alerted = true;
-						(eyelids).gameObject.SetActive(false);
+						eyelids.gameObject.SetActive(false);
 				}
 				else if (alerted == true && Mathf.Abs((target.transform.position - transform.position).x) > alertDistance)
 				{
 						alerted = false;
-						(eyelids).gameObject.SetActive(true);
+						eyelids.gameObject.SetActive(true);
 				}
 				
 				if (Mathf.Abs((target.transform.position - transform.position).x) <= aggroDistance && target.transform.position.y < transform.position.y)
@@ -93,15 +93,15 @@ public class Driller : MonoBehaviour {
 		attacking = true;
 		AudioController.Play("DrillerAttack", gameObject.transform);
 		animation.Play("Attack");
-		(horns).gameObject.SetActive(true);
+		horns.gameObject.SetActive(true);
 		// The 0.4 second wait lets the attack animation play before the fall begins.
 		yield return new WaitForSeconds(0.4f);
 		if (ring)
-			(ring).gameObject.SetActive(true);
+			ring.gameObject.SetActive(true);
 		if (trail && trail2)
 		{
-			(trail).gameObject.SetActive(true);
-			(trail2).gameObject.SetActive(true);
+			trail.gameObject.SetActive(true);
+			trail2.gameObject.SetActive(true);
 		}
 		// Only the y component is replaced, so any sideways velocity is kept. With the default
 		// value the fall starts at 12 units per second downward.
@@ -115,21 +115,21 @@ public class Driller : MonoBehaviour {
 		AudioController.Stop("DrillerAttack");
 		AudioController.Play("DrillerDeath");
 		dead = true;
-		GameObject effect  =  (GameObject)Instantiate(deathEffect, transform.position, Quaternion.identity);
+		Instantiate(deathEffect, transform.position, Quaternion.identity);
 		Object.Destroy(gameObject);
 	}
 	
-	public virtual IEnumerator OnTriggerEnter ( Collider player   ){
-		if (player.collider.transform.root.tag == "Player" && didDamage == false)
+	public virtual IEnumerator OnTriggerEnter ( Collider other   ){
+		if (other.collider.transform.root.tag == "Player" && didDamage == false)
 		{
-				((PlayerStats)((player.collider.transform.root.GetComponent(typeof(PlayerStats))))).TakeShieldDamage(damage);
+				((PlayerStats)other.collider.transform.root.GetComponent(typeof(PlayerStats))).TakeShieldDamage(damage);
 				didDamage = true;
 		}
 		
 		// Layer 8 is treated as level geometry. Setting hitLevel lets DrillerVisible destroy the
 		// driller once it is off screen, and the ground effect is raised 0.2 units above the
 		// driller's position.
-		if (player.gameObject.layer == 8)
+		if (other.gameObject.layer == 8)
 		{
 				AudioController.Play("DrillerImpact");
 				AudioController.Stop("DrillerAttack");
@@ -141,11 +141,11 @@ public class Driller : MonoBehaviour {
 		}
 		
 		// The colour is restored after 0.1 seconds, which gives a brief hit flash.
-		if (dead == false && (player.gameObject.CompareTag("Bullet") || player.gameObject.CompareTag("PlayerExplosion")))
+		if (dead == false && (other.gameObject.CompareTag("Bullet") || other.gameObject.CompareTag("PlayerExplosion")))
 		{
-				(mesh).renderer.material.color = damageColor;
+				mesh.renderer.material.color = damageColor;
 				yield return new WaitForSeconds(0.1f);
-				(mesh).renderer.material.color = originalColor;
+				mesh.renderer.material.color = originalColor;
 		}
 	}
 	

@@ -12,11 +12,11 @@ public class DrillerVisible : MonoBehaviour {
 	}
 	
 	public virtual void OnBecameVisible () {
-		((Driller)((transform.root.GetComponent(typeof(Driller))))).canFire  =  true;
+		((Driller)transform.root.GetComponent(typeof(Driller))).canFire  =  true;
 	}
 	
 	public virtual void OnBecameInvisible () {
-		if ((((Driller)((transform.root.GetComponent(typeof(Driller))))).hitLevel) == true)
+		if (((Driller)transform.root.GetComponent(typeof(Driller))).hitLevel == true)
 			Object.Destroy(transform.root.gameObject);
 	}
 	
