@@ -159,10 +159,10 @@ public class CarController : MonoBehaviour {
                     rearLeftWheel.animation.Play("rearLeftDoubleJump");
 
                     // Instantiate Double Jump Effect
-                    GameObject obj = (GameObject)GameObject.Instantiate(doubleJumpEffect, frontRightWheel.transform.position, Quaternion.identity);
-                    GameObject obj1 = (GameObject)GameObject.Instantiate(doubleJumpEffect, frontLeftWheel.transform.position, Quaternion.identity);
-                    GameObject obj2 = (GameObject)GameObject.Instantiate(doubleJumpEffect, rearRightWheel.transform.position, Quaternion.identity);
-                    GameObject obj3 = (GameObject)GameObject.Instantiate(doubleJumpEffect, rearLeftWheel.transform.position, Quaternion.identity);
+                    GameObject.Instantiate(doubleJumpEffect, frontRightWheel.transform.position, Quaternion.identity);
+                    GameObject.Instantiate(doubleJumpEffect, frontLeftWheel.transform.position, Quaternion.identity);
+                    GameObject.Instantiate(doubleJumpEffect, rearRightWheel.transform.position, Quaternion.identity);
+                    GameObject.Instantiate(doubleJumpEffect, rearLeftWheel.transform.position, Quaternion.identity);
     
                     AudioController.Play("DoubleJump");
                     doubleJumped = true;
@@ -191,9 +191,8 @@ public class CarController : MonoBehaviour {
     public virtual void FixedUpdate() {
         if(!playerDead && PauseMenu.paused == false) {
             // Stops z movement and prevents z-axis glitch
-            int zPos = 0;
             // Pins z to 0 every physics step so the car stays on the 2D play plane.
-            transform.position = new Vector3(transform.position.x, transform.position.y, zPos);
+            transform.position = new Vector3(transform.position.x, transform.position.y, 0);
     
             Movement();
     
@@ -280,15 +279,13 @@ public class CarController : MonoBehaviour {
 
 
     public virtual void ActivateMagRims() {
-        bool offToOn = true;
-
         // Mag rim setting
         magRimRotate = (magRimRotate != 0) ? 0 : 180;
 
         // Both flags flip together, so Unity gravity is off exactly while magRims is on after a
         // toggle.
-        rigidbody.useGravity = (rigidbody.useGravity == offToOn) ? false : true;
-        magRims = (magRims == false) ? true : false;
+        rigidbody.useGravity = !rigidbody.useGravity;
+        magRims = !magRims;
 
         if(in_direction > 0) iTween.RotateTo(gameObject, new Hash { { "y", 90 }, { "z", magRimRotate }, { "time", magRimRotateSpeed } });
         else if(in_direction < 0) iTween.RotateTo(gameObject, new Hash { { "y", 270 }, { "z", magRimRotate }, { "time", magRimRotateSpeed } });
@@ -312,7 +309,7 @@ public class CarController : MonoBehaviour {
     public virtual IEnumerator Death() {
         AudioController.Stop("LowHealth");
 
-        GameObject effect = (GameObject)GameObject.Instantiate(deathEffect, transform.position, Quaternion.identity);
+        GameObject.Instantiate(deathEffect, transform.position, Quaternion.identity);
         AudioController.Play("PlayerDeath");
         playerDead = true;
 		// Cleared now so FixedUpdate and the next Spawn start in normal gravity.
