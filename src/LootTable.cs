@@ -32,10 +32,6 @@ public class LootTable : MonoBehaviour
     private bool defaultWeaponFlag;//check for weapon flag
     private int[] baseDropChances;//the table's weights before any boost
 
-    public LootTable()
-    {
-    }
-
     // Use this for initialization
     public void Start()
     {
