@@ -7,40 +7,30 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _FirstPickups : MonoBehaviour {
 	
-	private string commonText;
+	private string commonText = "You have found a common collectible. Common collectibles are scattered throughout the levels.";
 	private bool commonTextFlag;
 	private bool commonFlag;
-	private string uncommonText;
+	private string uncommonText = "You have found an uncommon collectible. Uncommon collectibles are hidden in areas throughout the levels.";
 	private bool uncommonTextFlag;
 	private bool uncommonFlag;
-	private string rareText;
+	private string rareText = "You have found a rare collectible. A rare collectible is hidden in a secret area in every level.";
 	private bool rareTextFlag;
 	private bool rareFlag;
 	/// <summary>
-	/// Seconds each pop-up stays up; set to 10 in the constructor and copied into countDown in
-	/// Start.
+	/// Seconds each pop-up stays up; copied into countDown in Start.
 	/// </summary>
-	private float displayTime;
+	private float displayTime = 10;
 	private float countDown;
-	
-	public _FirstPickups() {
-		commonText = "You have found a common collectible. Common collectibles are scattered throughout the levels.";
-		uncommonText = "You have found an uncommon collectible. Uncommon collectibles are hidden in areas throughout the levels.";
-		rareText = "You have found a rare collectible. A rare collectible is hidden in a secret area in every level.";
-		displayTime = 10;
-	}
 	
 	public virtual void Start() {
 		countDown = displayTime;
 	}
 	
-	public virtual void OnTriggerEnter(UnityEngine.Collider other) {
+	public virtual void OnTriggerEnter(Collider other) {
 		if(other.tag == "Collectible Common") {
 			commonTextFlag = true;
 		}

@@ -5,30 +5,21 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _Hints : MonoBehaviour {
 	
-	private string displayText1;
-	private string displayText2;
-	private string displayText3;
-	private string displayText4;
+	private string displayText1 = "Health pickups will heal you.";
+	private string displayText2 = "Driving over spikes will hurt you.";
+	private string displayText3 = "Weapon powerups will make your weapons stronger.";
+	private string displayText4 = "The Amplify Damage powerup will double your weapon damage for 30 seconds.";
 	public int hintTrigger;
 	private bool displayTextFlag1;
 	private bool displayTextFlag2;
 	private bool displayTextFlag3;
 	private bool displayTextFlag4;
 	
-	public _Hints() {
-		displayText1 = "Health pickups will heal you.";
-		displayText2 = "Driving over spikes will hurt you.";
-		displayText3 = "Weapon powerups will make your weapons stronger.";
-		displayText4 = "The Amplify Damage powerup will double your weapon damage for 30 seconds.";
-	}
-	
-	public virtual void OnTriggerEnter(UnityEngine.Collider player) {
+	public virtual void OnTriggerEnter(Collider player) {
 		// Checks the root's tag so a hit on any child collider of the player counts.
 		if(player.collider.transform.root.tag == "Player") {
 			{
@@ -61,7 +52,7 @@ public class _Hints : MonoBehaviour {
 	/// <summary>
 	/// Clears the same flag enter set, so the hint disappears as soon as the player leaves.
 	/// </summary>
-	public virtual void OnTriggerExit(UnityEngine.Collider player) {
+	public virtual void OnTriggerExit(Collider player) {
 		if(player.collider.transform.root.tag == "Player") {
 			{
 				int trigger = hintTrigger;
