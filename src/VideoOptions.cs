@@ -8,7 +8,6 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]
@@ -30,7 +29,7 @@ public class VideoOptions : MonoBehaviour {
 	private string aspectRatioText;
 	private string antialiasingText;
 	private bool vsync;
-	private UnityEngine.Resolution[] resolutions;
+	private Resolution[] resolutions;
 	/// <summary>
 	/// First resolution of the current aspect ratio found by the last CalculateResolutions run;
 	/// OnAspectRatioSelectionChange selects it.
@@ -47,8 +46,8 @@ public class VideoOptions : MonoBehaviour {
 			currentResolutionHeight = PlayerPrefs.GetInt("ScreenHeight");
 			// Rounds to two decimals so the ratio can match fixed values: 1920x1080 gives 1.777… →
 			// 177.78 → 178 → 1.78, and 1024x768 gives 1.33.
-			currentAspectRatio = Mathf.Round((UnityBuiltins.parseFloat(currentResolutionWidth) / UnityBuiltins.parseFloat(currentResolutionHeight)) * 100) / 100;
-			resolutionsMenu.@selection = RuntimeServices.op_Addition(RuntimeServices.op_Addition(currentResolutionWidth, " x "), currentResolutionHeight);
+			currentAspectRatio = Mathf.Round(((float)currentResolutionWidth / (float)currentResolutionHeight) * 100) / 100;
+			resolutionsMenu.@selection = currentResolutionWidth + " x " + currentResolutionHeight;
 			// Needs currentAspectRatio from above; at its default 0 no resolution would match.
 			CalculateResolutions();
 			// A ratio outside these four leaves aspectRatioText null and the popup unchanged.
@@ -124,12 +123,12 @@ public class VideoOptions : MonoBehaviour {
 		float aspectRatio = default(float);
 		bool tempFlag = false;
 		{
-			UnityEngine.Resolution[] tempEnum_2 = resolutions;
+			Resolution[] tempEnum_2 = resolutions;
 			for (int i = 0; i < tempEnum_2.Length; i++) {
-				UnityEngine.Resolution resolution = tempEnum_2[i];
-				aspectRatio = Mathf.Round((UnityBuiltins.parseFloat(resolution.width) / UnityBuiltins.parseFloat(resolution.height)) * 100) / 100;
+				Resolution resolution = tempEnum_2[i];
+				aspectRatio = Mathf.Round(((float)resolution.width / (float)resolution.height) * 100) / 100;
 				if(aspectRatio == currentAspectRatio) {
-					resolutionsMenu.items.Add(RuntimeServices.op_Addition(RuntimeServices.op_Addition(resolution.width, " x "), resolution.height));
+					resolutionsMenu.items.Add(resolution.width + " x " + resolution.height);
 					// Only the first match is kept, in the order Screen.resolutions gives.
 					if(!tempFlag) {
 						tempFlag = true;
@@ -169,17 +168,17 @@ public class VideoOptions : MonoBehaviour {
 			CalculateResolutions();
 			// Selects the first size of the new ratio so the popup never keeps a size from the old
 			// ratio; a ratio with no sizes selects none.
-			resolutionsMenu.@selection = (resolutionsMenu.items.Count > 0) ? RuntimeServices.op_Addition(RuntimeServices.op_Addition(tempResolutionWidth, " x "), tempResolutionHeight) : "";
+			resolutionsMenu.@selection = (resolutionsMenu.items.Count > 0) ? tempResolutionWidth + " x " + tempResolutionHeight : "";
 		}
 	}
 	
 	public virtual void OnResolutionSelectionChange(string val) {
 		if(!String.IsNullOrEmpty(val)) {
-			// "1920 x 1080" splits into "1920 " and " 1080"; trimming with an empty char array
-			// strips the whitespace before parseInt.
+			// "1920 x 1080" splits into "1920 " and " 1080"; trimming strips the whitespace before
+			// parseInt.
 			string[] stringSplit = val.Split(new char[]{'x'});
-			selectedResolutionWidth = UnityBuiltins.parseInt(stringSplit[0].TrimEnd(new char[0]));
-			selectedResolutionHeight = UnityBuiltins.parseInt(stringSplit[1].TrimStart(new char[0]));
+			selectedResolutionWidth = UnityBuiltins.parseInt(stringSplit[0].TrimEnd());
+			selectedResolutionHeight = UnityBuiltins.parseInt(stringSplit[1].TrimStart());
 			// Applies only a size that differs from the last one applied, keeping the current
 			// fullscreen mode.
 			if(selectedResolutionWidth != currentResolutionWidth || selectedResolutionHeight != currentResolutionHeight) {
