@@ -34,8 +34,8 @@ public class VideoOptions : MonoBehaviour {
 	/// First resolution of the current aspect ratio found by the last CalculateResolutions run;
 	/// OnAspectRatioSelectionChange selects it.
 	/// </summary>
-	private int tempResolutionWidth;
-	private int tempResolutionHeight;
+	private int firstResolutionWidth;
+	private int firstResolutionHeight;
 	
 	public virtual void Awake() {
 		resolutions = Screen.resolutions;
@@ -118,10 +118,10 @@ public class VideoOptions : MonoBehaviour {
 	
 	public virtual void CalculateResolutions() {
 		// Rebuilds the list from scratch. If nothing matches, the list stays empty and
-		// tempResolutionWidth/Height keep their old values.
+		// firstResolutionWidth/Height keep their old values.
 		resolutionsMenu.items.Clear();
 		float aspectRatio = default(float);
-		bool tempFlag = false;
+		bool foundFirst = false;
 		{
 			Resolution[] tempEnum_2 = resolutions;
 			for (int i = 0; i < tempEnum_2.Length; i++) {
@@ -130,10 +130,10 @@ public class VideoOptions : MonoBehaviour {
 				if(aspectRatio == currentAspectRatio) {
 					resolutionsMenu.items.Add(resolution.width + " x " + resolution.height);
 					// Only the first match is kept, in the order Screen.resolutions gives.
-					if(!tempFlag) {
-						tempFlag = true;
-						tempResolutionWidth = resolution.width;
-						tempResolutionHeight = resolution.height;
+					if(!foundFirst) {
+						foundFirst = true;
+						firstResolutionWidth = resolution.width;
+						firstResolutionHeight = resolution.height;
 					}
 				}
 			}
@@ -168,7 +168,7 @@ public class VideoOptions : MonoBehaviour {
 			CalculateResolutions();
 			// Selects the first size of the new ratio so the popup never keeps a size from the old
 			// ratio; a ratio with no sizes selects none.
-			resolutionsMenu.@selection = (resolutionsMenu.items.Count > 0) ? tempResolutionWidth + " x " + tempResolutionHeight : "";
+			resolutionsMenu.@selection = (resolutionsMenu.items.Count > 0) ? firstResolutionWidth + " x " + firstResolutionHeight : "";
 		}
 	}
 	
