@@ -26,8 +26,8 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	private UICamera uiCamera;
 	public virtual void Awake()
 	{
-		cursorMode = (UnityEngine.CursorMode) (0);
-		hotSpot = new UnityEngine.Vector2((float) (2), (float) (1));
+		cursorMode = UnityEngine.CursorMode.Auto;
+		hotSpot = new UnityEngine.Vector2(2, 1);
 		UnityEngine.Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
 		// When any joystick is connected, NGUI input goes through the controller and the mouse
 		// cursor stays hidden; otherwise the cursor is shown.
@@ -35,7 +35,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 		{
 			// Expects a child named "Camera" carrying a UICamera; this lookup only runs when a
 			// joystick is present.
-			uiCamera = ((UICamera) (((UnityEngine.Component) (((UnityEngine.Component) (this)).transform.Find("Camera"))).GetComponent(typeof(UICamera))));
+			uiCamera = (UICamera)this.transform.Find("Camera").GetComponent(typeof(UICamera));
 			uiCamera.useController = true;
 			uiCamera.useMouse = false;
 			UnityEngine.Screen.showCursor = false;
@@ -74,11 +74,11 @@ public class MainMenu : UnityEngine.MonoBehaviour
 		centerAnchorGroup.animation.Play("_MainMenuCenter");
 		bottomAnchorGroup.animation.Play("_MainMenuBottom");
 		bottomLeftAnchorGroup.animation.Play("_MainMenuBottomLeft");
-		yield return new UnityEngine.WaitForSeconds((float) (1));
+		yield return new UnityEngine.WaitForSeconds(1);
 		// The curtain must be active before TweenAlpha starts, or the fade would not be visible.
 		curtain.SetActive(true);
-		TweenAlpha.Begin(curtain, (float) (1), (float) (1));
-		yield return new UnityEngine.WaitForSeconds((float) (1.5));
+		TweenAlpha.Begin(curtain, 1, 1);
+		yield return new UnityEngine.WaitForSeconds(1.5f);
 		UnityEngine.Screen.showCursor = false;
 		UnityEngine.Application.LoadLevel("Loading");
 	}

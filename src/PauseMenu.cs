@@ -26,12 +26,12 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 	private UICamera uiCamera;
 	public virtual void Awake()
 	{
-		cursorMode = (UnityEngine.CursorMode) (0);
-		hotSpot = new UnityEngine.Vector2((float) (2), (float) (1));
+		cursorMode = UnityEngine.CursorMode.Auto;
+		hotSpot = new UnityEngine.Vector2(2, 1);
 		UnityEngine.Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
 		if (UnityEngine.Input.GetJoystickNames().Length != 0)
 		{
-			uiCamera = ((UICamera) (((UnityEngine.Component) (((UnityEngine.Component) (this)).transform.Find("Camera"))).GetComponent(typeof(UICamera))));
+			uiCamera = (UICamera)this.transform.Find("Camera").GetComponent(typeof(UICamera));
 			uiCamera.useController = true;
 			uiCamera.useMouse = false;
 		}
@@ -73,8 +73,8 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 					}
 					// Setting timeScale to 0 stops Update logic that uses deltaTime and stops
 					// FixedUpdate, while this Update keeps running to read the unpause key.
-					AudioController.SetGlobalVolume((float) (0));
-					UnityEngine.Time.timeScale = (float) (0);
+					AudioController.SetGlobalVolume(0);
+					UnityEngine.Time.timeScale = 0;
 					paused = true;
 					pauseMenu.SetActive(true);
 				}
@@ -84,7 +84,7 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 					UnityEngine.Time.timeScale = 1f;
 					paused = false;
 					pauseMenu.SetActive(false);
-					AudioController.SetGlobalVolume((float) (1));
+					AudioController.SetGlobalVolume(1);
 				}
 			}
 		}
@@ -99,7 +99,7 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 		UnityEngine.Time.timeScale = 1f;
 		paused = false;
 		pauseMenu.SetActive(false);
-		AudioController.SetGlobalVolume((float) (1));
+		AudioController.SetGlobalVolume(1);
 	}
 	public virtual void Logbook()
 	{
