@@ -4,9 +4,6 @@ using System.Collections;
 [System.Serializable]
 public class LoadingScreen : MonoBehaviour
     {
-    public LoadingScreen()
-    {
-    }
 
         // Use this for initialization
         public IEnumerator Start()
