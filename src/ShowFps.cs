@@ -4,21 +4,15 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 [ExecuteInEditMode()]
 public class ShowFps : MonoBehaviour {
 	
-	private UnityEngine.GUIText gui;
-	private float updateInterval;
+	private GUIText gui;
+	private float updateInterval = 1;
 	private double lastInterval;
 	private int frames;
-	
-	public ShowFps() {
-		updateInterval = 1;
-	}
 	
 	public virtual void Start() {
 		lastInterval = Time.realtimeSinceStartup;
@@ -37,7 +31,7 @@ public class ShowFps : MonoBehaviour {
 		// Uses realtimeSinceStartup so the reading ignores Time.timeScale.
 		if(!(timeNow <= lastInterval + updateInterval)) {
 			if(!gui) {
-				UnityEngine.GameObject go = new UnityEngine.GameObject("FPS Display", new System.Type[]{typeof(GUIText)});
+				GameObject go = new GameObject("FPS Display", new System.Type[]{typeof(GUIText)});
 				go.hideFlags = HideFlags.HideAndDontSave;
 				go.transform.position = new Vector3(0, 0, 0);
 				gui = go.guiText;
@@ -47,7 +41,7 @@ public class ShowFps : MonoBehaviour {
 			// by zero.
 			float fps = (float)(frames / (timeNow - lastInterval));
 			float ms = 1000.0f / Mathf.Max(fps, 0.00001f);
-			gui.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(ms.ToString("f1"), "ms "), fps.ToString("f2")), "FPS");
+			gui.text = ms.ToString("f1") + "ms " + fps.ToString("f2") + "FPS";
 			frames = 0;
 			lastInterval = timeNow;
 		}
