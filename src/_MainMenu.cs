@@ -4,8 +4,6 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _MainMenu : MonoBehaviour {
