@@ -3,13 +3,11 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _Camera2 : MonoBehaviour {
 	
-	public UnityEngine.Transform target;
+	public Transform target;
 	public float distance;
 	public float height;
 	public float offset;

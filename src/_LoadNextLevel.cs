@@ -4,20 +4,18 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _LoadNextLevel : MonoBehaviour {
 	
 	public int level;
-	private UnityEngine.GameObject player;
+	private GameObject player;
 	
 	public virtual void Start() {
 		player = GameObject.FindWithTag("Player");
 	}
 	
-	public virtual void OnTriggerEnter(UnityEngine.Collider other) {
+	public virtual void OnTriggerEnter(Collider other) {
 		if(other.collider.transform.root.tag == "Player") {
 			UnityEngine.Object.DontDestroyOnLoad(player);
 			// level is one-based: level 3 loads build index 2.

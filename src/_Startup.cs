@@ -3,13 +3,11 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _Startup : MonoBehaviour {
 	
-	public UnityEngine.GameObject player;
+	public GameObject player;
 	
 	public virtual void OnLevelWasLoaded(int thisLevel) {
 		if(!PlayerStats.dontDestroy) {
