@@ -5,14 +5,14 @@ public class Bullet : MonoBehaviour  {
 	public int damage = 25;
 	public GameObject explosion;
 	public bool explosives = false;
-	private int tempDamage;
+	private int baseDamage;
 	
 	public virtual void Start () {
 		if (explosives == true)
 			explosion.GetComponent<PlayerWeaponExplosion>().damage = damage;
 		// Keeps the base damage because damage is overwritten on each hit; without it the powerup
 		// would compound.
-		tempDamage = damage;
+		baseDamage = damage;
 	}
 
 	public virtual void OnTriggerEnter ( Collider other ) {
@@ -20,9 +20,9 @@ public class Bullet : MonoBehaviour  {
 			if (explosives == false) {
 				if (PlayerStats.damagePowerup == true) {
 					// Example: 25 with a modifier of 1.5 gives Floor(37.5) = 37.
-					damage = (int)Mathf.Floor(tempDamage * PlayerStats.damageModifier);
+					damage = (int)Mathf.Floor(baseDamage * PlayerStats.damageModifier);
 				} else
-					damage = tempDamage;
+					damage = baseDamage;
 				other.collider.transform.root.SendMessage("TakeDamage", damage);
 			} else
 				Explode();
@@ -32,12 +32,12 @@ public class Bullet : MonoBehaviour  {
 				PoolManager.Pools["Projectiles"].Despawn(this.transform);
 		} else if (other.gameObject.CompareTag("DeflectBullets")) {
 			AudioController.Play("Ricochet", this.gameObject.transform);
-			int tempz = Random.Range(0, 360);
-			Quaternion temp = this.transform.rotation;
-			Vector3 tempVector = temp.eulerAngles;
-			tempVector.x = tempz;
-			temp.eulerAngles = tempVector;
-			this.transform.rotation = temp;
+			int xAngle = Random.Range(0, 360);
+			Quaternion rotation = this.transform.rotation;
+			Vector3 angles = rotation.eulerAngles;
+			angles.x = xAngle;
+			rotation.eulerAngles = angles;
+			this.transform.rotation = rotation;
 			// Sends the bullet back along its new forward at the same speed, and turning its
 			// collider off stops further hits.
 			this.rigidbody.velocity = this.transform.forward * -1 * this.rigidbody.velocity.magnitude;
@@ -54,6 +54,6 @@ public class Bullet : MonoBehaviour  {
 	}
 	
 	public virtual void Explode () {
-		GameObject explosionClone = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
+		Instantiate(explosion, transform.position, Quaternion.identity);
 	}
 }
