@@ -19,15 +19,15 @@ public class HomingMissile : MonoBehaviour {
 	/// Squared distances avoid square roots; 375 is a squared range of about 19.4 units.
 	/// </summary>
 	public void  Start (){
-		var clone = GameObject.FindGameObjectsWithTag("Enemy");
+		var enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		var distance = Mathf.Infinity;
 		((PlayerWeaponExplosion)explosion.GetComponent(typeof(PlayerWeaponExplosion))).damage = damage;
-		for (var i = 0; i < clone.Length; i++){
-			var diff = transform.position - clone[i].transform.position;
+		for (var i = 0; i < enemies.Length; i++){
+			var diff = transform.position - enemies[i].transform.position;
 			var curDistance = diff.sqrMagnitude;
 			if (curDistance < distance){
 				distance = curDistance;
-				closest = clone[i];
+				closest = enemies[i];
 				// Tracking is tested only when a new nearest enemy is found, and once set it stays
 				// set even if a later nearer enemy lies farther than that range.
 				if ((closest.transform.position - transform.position).sqrMagnitude < 375){
@@ -63,7 +63,7 @@ public class HomingMissile : MonoBehaviour {
 	}
 	
 	public void  Explode (){
-		GameObject explode = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
+		Instantiate(explosion, transform.position, Quaternion.identity);
 	}
 	
 	/// <summary>

@@ -58,7 +58,7 @@ public class Rocket : MonoBehaviour
 	
 	public 	void Explode ()
 	{
-		GameObject exp = Instantiate (explosion, transform.position, Quaternion.identity) as GameObject;
+		Instantiate (explosion, transform.position, Quaternion.identity);
 	}
 	
 	public 	void DetachParticles ()

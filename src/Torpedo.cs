@@ -53,7 +53,7 @@ public class Torpedo : MonoBehaviour
 	}
 	
 	public virtual void  Explode (){
-		GameObject exp = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
+		Instantiate(explosion, transform.position, Quaternion.identity);
 	}
 	
 	public virtual void  DisableTorpedo (){
