@@ -6,15 +6,10 @@
 public class MineLauncher : UnityEngine.MonoBehaviour
 {
 	public UnityEngine.Transform projectile;
-	public float fireRate;
-	public float projectileSpeed;
+	public float fireRate = 0.3f;
+	public float projectileSpeed = 3000;
 	public UnityEngine.AudioClip dropMine;
 	private float nextFire2;
-	public MineLauncher()
-	{
-		fireRate = 0.3f;
-		projectileSpeed = 3000;
-	}
 	public virtual void Update()
 	{
 		if (!(CarController.playerDead))
@@ -28,15 +23,15 @@ public class MineLauncher : UnityEngine.MonoBehaviour
 	public virtual void Fire()
 	{
 		nextFire2 = UnityEngine.Time.time + fireRate;
-		var clone = ((UnityEngine.Transform) (UnityEngine.Object.Instantiate(projectile, ((UnityEngine.Component) (this)).transform.position, UnityEngine.Quaternion.identity)));
+		var clone = (UnityEngine.Transform)UnityEngine.Object.Instantiate(projectile, this.transform.position, UnityEngine.Quaternion.identity);
 		// Under magRims the force points upward to match the mine's inverted gravity.
 		if (CarController.magRims == true)
 		{
-			((UnityEngine.Component) (clone)).rigidbody.AddForce(UnityEngine.Vector3.up * projectileSpeed);
+			clone.rigidbody.AddForce(UnityEngine.Vector3.up * projectileSpeed);
 		}
 		else
 		{
-			((UnityEngine.Component) (clone)).rigidbody.AddForce(UnityEngine.Vector3.down * projectileSpeed);
+			clone.rigidbody.AddForce(UnityEngine.Vector3.down * projectileSpeed);
 		}
 	}
 }

@@ -6,16 +6,11 @@
 public class MissileLauncher : UnityEngine.MonoBehaviour
 {
 	public UnityEngine.Transform projectile;
-	public float fireRate;
-	public float holdDownFireRate;
+	public float fireRate = 0.3f;
+	public float holdDownFireRate = 0.4f;
 	public UnityEngine.AudioClip rocketThrust;
 	private float nextFire;
 	private float nextFire2;
-	public MissileLauncher()
-	{
-		fireRate = 0.3f;
-		holdDownFireRate = 0.4f;
-	}
 	public virtual void Update()
 	{
 		if (!(CarController.playerDead))
@@ -36,25 +31,25 @@ public class MissileLauncher : UnityEngine.MonoBehaviour
 		// a held button from 10.4 s.
 		nextFire = UnityEngine.Time.time + holdDownFireRate;
 		nextFire2 = UnityEngine.Time.time + fireRate;
-		var clone = ((UnityEngine.Transform) (UnityEngine.Object.Instantiate(projectile, ((UnityEngine.Component) (this)).transform.position, ((UnityEngine.Component) (this)).transform.rotation)));
-		var position = ((UnityEngine.Component) (clone)).transform.position;
+		var clone = (UnityEngine.Transform)UnityEngine.Object.Instantiate(projectile, this.transform.position, this.transform.rotation);
+		var position = clone.transform.position;
 		position.z = 0;
-		((UnityEngine.Component) (clone)).transform.position = position;
+		clone.transform.position = position;
 		// The x angle is flipped (90 versus 270) so the missile faces the opposite vertical
 		// direction when gravity is inverted.
 		if (CarController.magRims == true)
 		{
-			var angles = new UnityEngine.Vector3((float) (90), (float) (90), (float) (0));
-			var rotation = ((UnityEngine.Component) (clone)).transform.rotation;
+			var angles = new UnityEngine.Vector3(90, 90, 0);
+			var rotation = clone.transform.rotation;
 			rotation.eulerAngles = angles;
-			((UnityEngine.Component) (clone)).transform.rotation = rotation;
+			clone.transform.rotation = rotation;
 		}
 		else
 		{
-			var angles = new UnityEngine.Vector3((float) (270), (float) (90), (float) (0));
-			var rotation = ((UnityEngine.Component) (clone)).transform.rotation;
+			var angles = new UnityEngine.Vector3(270, 90, 0);
+			var rotation = clone.transform.rotation;
 			rotation.eulerAngles = angles;
-			((UnityEngine.Component) (clone)).transform.rotation = rotation;
+			clone.transform.rotation = rotation;
 		}
 	}
 }
