@@ -5,62 +5,56 @@
 [System.Serializable]
 public class Mine : UnityEngine.MonoBehaviour
 {
-	public int damage;
-	public float maxRotationSpeed;
+	public int damage = 25;
+	public float maxRotationSpeed = 60f;
 	public bool rotate;
 	private UnityEngine.Vector3 rotSpeed;
 	private float powerupCountdown;
 	public UnityEngine.GameObject explosion;
 	public bool explosives;
-	public float fuseTime;
+	public float fuseTime = 3f;
 	private UnityEngine.GameObject player;
 	private bool magRimsOn;
 	public bool depthCharge;
-	public Mine()
-	{
-		damage = 25;
-		maxRotationSpeed = 60f;
-		fuseTime = 3f;
-	}
 	public virtual void Start()
 	{
 		player = UnityEngine.GameObject.FindWithTag("Player");
 		rotSpeed = UnityEngine.Random.insideUnitSphere * maxRotationSpeed;
-		((PlayerWeaponExplosion) (explosion.GetComponent(typeof(PlayerWeaponExplosion)))).damage = damage;
+		((PlayerWeaponExplosion)explosion.GetComponent(typeof(PlayerWeaponExplosion))).damage = damage;
 		// With magRims on, built-in gravity is switched off and FixedUpdate pushes the mine upward
 		// instead; depth charges keep the rotation they spawned with.
 		if (CarController.magRims == true)
 		{
-			((UnityEngine.Component) (this)).rigidbody.useGravity = false;
+			this.rigidbody.useGravity = false;
 			magRimsOn = true;
 			if (!depthCharge) 
 			{
-				var rotation = ((UnityEngine.Component) (this)).transform.rotation;
+				var rotation = this.transform.rotation;
 				var angles = rotation.eulerAngles;
 				angles.x = 90;
 				rotation.eulerAngles = angles;
-				((UnityEngine.Component) (this)).transform.rotation = rotation;
+				this.transform.rotation = rotation;
 			}
 		}
 		else if (!depthCharge)
 		{
-			var rotation = ((UnityEngine.Component) (this)).transform.rotation;
+			var rotation = this.transform.rotation;
 			var angles = rotation.eulerAngles;
 			angles.x = 270;
 			rotation.eulerAngles = angles;
-			((UnityEngine.Component) (this)).transform.rotation = rotation;
+			this.transform.rotation = rotation;
 		}
-		var position = ((UnityEngine.Component) (this)).transform.position;
+		var position = this.transform.position;
 		// Pins the mine to the z = 0 gameplay plane.
 		position.z = 0;
-		((UnityEngine.Component) (this)).transform.position = position;
+		this.transform.position = position;
 		var moveArgs = new Boo.Lang.Hash();
 		// Ping-pongs 0.001 units along x over 3 s, which gives the bobbing motion.
 		moveArgs.Add("x", 0.001f);
 		moveArgs.Add("time", 3);
 		moveArgs.Add("looptype", "pingPong");
 		moveArgs.Add("easetype", "linear");
-		iTween.MoveBy(((UnityEngine.Component) (this)).gameObject, moveArgs);
+		iTween.MoveBy(this.gameObject, moveArgs);
 	}
 	public virtual void Update()
 	{
@@ -71,12 +65,12 @@ public class Mine : UnityEngine.MonoBehaviour
 			if (!(fuseTime > 0))
 			{
 				Explode();
-				UnityEngine.Object.Destroy(((UnityEngine.Component) (this)).gameObject);
+				UnityEngine.Object.Destroy(this.gameObject);
 			}
 		}
 		if (rotate)
 		{
-			((UnityEngine.Component) (this)).transform.Rotate(rotSpeed * UnityEngine.Time.deltaTime);
+			this.transform.Rotate(rotSpeed * UnityEngine.Time.deltaTime);
 		}
 	}
 	public virtual void FixedUpdate()
@@ -85,10 +79,10 @@ public class Mine : UnityEngine.MonoBehaviour
 		{
 			// Adds 9 units/s of upward velocity per second, which mirrors normal gravity. For
 			// example, at a 0.02 s step velocity.y rises by 0.18 each step.
-			var velocityY = ((UnityEngine.Component) (this)).rigidbody.velocity.y + 9 * UnityEngine.Time.deltaTime;
-			var velocity = ((UnityEngine.Component) (this)).rigidbody.velocity;
+			var velocityY = this.rigidbody.velocity.y + 9 * UnityEngine.Time.deltaTime;
+			var velocity = this.rigidbody.velocity;
 			velocity.y = velocityY;
-			((UnityEngine.Component) (this)).rigidbody.velocity = velocity;
+			this.rigidbody.velocity = velocity;
 		}
 	}
 	/// <summary>
@@ -96,18 +90,18 @@ public class Mine : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if (((UnityEngine.Component) (other)).gameObject.CompareTag("Enemy"))
+		if (other.gameObject.CompareTag("Enemy"))
 		{
 			if (explosives)
 			{
 				Explode();
 			}
-			UnityEngine.Object.Destroy(((UnityEngine.Component) (this)).gameObject);
+			UnityEngine.Object.Destroy(this.gameObject);
 		}
 	}
 	public virtual void Explode()
 	{
-		AudioController.Play("MineExplosion", ((UnityEngine.Component) (this)).gameObject.transform.position, null);
-		var clone = ((UnityEngine.GameObject) (UnityEngine.Object.Instantiate(explosion, ((UnityEngine.Component) (this)).transform.position, ((UnityEngine.Component) (this)).transform.rotation)));
+		AudioController.Play("MineExplosion", this.gameObject.transform.position, null);
+		UnityEngine.Object.Instantiate(explosion, this.transform.position, this.transform.rotation);
 	}
 }
