@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 
 [Serializable]
@@ -14,7 +13,7 @@ public class Explosion : MonoBehaviour
     private Vector3 explosionLocation;
     private Quaternion explosionDirection;
 
-    public virtual void OnCollisionEnter(Collision collision)//inherit
+    public virtual void OnCollisionEnter(Collision collision)
     {
 
         Debug.Log("explosion");
@@ -31,11 +30,8 @@ public class Explosion : MonoBehaviour
         // surface.
         Quaternion rotation = Quaternion.FromToRotation(Vector3.up, contact.normal);
         explosionDirection = rotation;
-        float num = ((Detonator)explosion.GetComponent("Detonator")).size / 3;
-        explosionLocation = contact.point + Vector3.Scale(contact.normal, new Vector3(num, num, num));
-
-        float newTime = Time.fixedTime + countdown;
-        bool isReady = true;
+        float offset = ((Detonator)explosion.GetComponent("Detonator")).size / 3;
+        explosionLocation = contact.point + Vector3.Scale(contact.normal, new Vector3(offset, offset, offset));
 
         // The object that was hit is removed after one second.
         Destroy(collision.gameObject, 1.0f);	// Destroys the projectile deleting the object it collided with
