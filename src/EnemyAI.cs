@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 
 
@@ -24,7 +23,7 @@ public class EnemyAI : MonoBehaviour
     public bool upsideDown;
 
     // Use this for initialization
-    public virtual void Start() //inherit
+    public virtual void Start()
     {
         target = GameObject.FindWithTag("Player");
         startingPosition = transform.position;
@@ -32,7 +31,7 @@ public class EnemyAI : MonoBehaviour
     }
 
     // Update is called once per frame
-    public virtual void Update()//inherit
+    public virtual void Update()
     {
 
         // Requires an EnemyStats on the same object; dead enemies stop turning and moving.
@@ -131,7 +130,7 @@ public class EnemyAI : MonoBehaviour
     /// Pins y to the start height so movement stays on the enemy's original horizontal line, then
     /// steps movementSpeed per frame, not per second.
     /// </summary>
-    public virtual void Move()//inherit
+    public virtual void Move()
     {
         Vector3 position = transform.position;
         position.y = startingPosition.y;

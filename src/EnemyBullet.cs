@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 
 
@@ -19,7 +18,7 @@ public class EnemyBullet : MonoBehaviour
     private bool didDamage = false;
 
     // Use this for initialization
-    public virtual void Start()//inherit
+    public virtual void Start()
     {
     	if (spitter){
 	             ParticleEmitter mask = transform.Find("mask ball 13").gameObject.particleEmitter;
@@ -27,12 +26,12 @@ public class EnemyBullet : MonoBehaviour
     }
 
     // Update is called once per frame
-    public virtual void Update()//inherit
+    public virtual void Update()
     {
 
     }
 
-    public virtual void FixedUpdate()//inherit
+    public virtual void FixedUpdate()
     {
     	// Only upside-down spitter shots are capped, so shots fired without a ballistic velocity
     	// do not fall too fast.
@@ -46,15 +45,15 @@ public class EnemyBullet : MonoBehaviour
     }
 
 
-    public virtual void OnTriggerEnter( Collider player )//inherit
+    public virtual void OnTriggerEnter( Collider other )
     {
-    	if (player.collider.transform.root.tag == "Player"){
+    	if (other.collider.transform.root.tag == "Player"){
             if (spitter) {
         	    AudioController.Play("AcidBurn", gameObject.transform.position);
         	}
             // didDamage stops a second trigger before despawn from hitting the shield twice.
             if(!didDamage) {
-                ((PlayerStats)player.collider.transform.root.GetComponent(typeof(PlayerStats))).TakeShieldDamage (damage);
+                ((PlayerStats)other.collider.transform.root.GetComponent(typeof(PlayerStats))).TakeShieldDamage (damage);
                 didDamage = true;
             }
             // Despawning an inactive pooled object is avoided; didDamage is reset here so the
@@ -63,7 +62,7 @@ public class EnemyBullet : MonoBehaviour
     	       PoolManager.Pools["Projectiles"].Despawn(gameObject.transform);
                 didDamage = false;
             }
-        } else if (player.gameObject.layer == 8){
+        } else if (other.gameObject.layer == 8){
         	 if (spitter){
             	Puddle();
 				AudioController.Play("AcidBurn", gameObject.transform.position);
@@ -74,7 +73,7 @@ public class EnemyBullet : MonoBehaviour
         }
     }
 
-    public virtual void Puddle(){//inherit
+    public virtual void Puddle(){
         GameObject m_puddle = (GameObject)Instantiate(puddle, transform.position, Quaternion.identity);
         Vector3 puddlePosition = m_puddle.transform.position;
         // Raises the puddle 0.2 units so it sits above the surface rather than inside it.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
 
 
 
@@ -16,13 +15,13 @@ public class EnemyFire : MonoBehaviour
     public float lastFired;
 
     // Use this for initialization
-    public virtual void Start()//inherit
+    public virtual void Start()
     {
         target = GameObject.FindWithTag("Player");
     }
 
     // Update is called once per frame
-    public virtual void Update()//inherit
+    public virtual void Update()
     {
         // Only refreshes lastFired every 1.5 seconds while canFire; Fire is not called here.
         if (Time.time > lastFired + 1.5f)
@@ -52,14 +51,12 @@ public class EnemyFire : MonoBehaviour
         var h = dir.y; // get height difference
         dir.y = 0; // retain only the horizontal direction
         float dist = dir.magnitude; // horizontal distance to the target
-        float totalDistance = dir.magnitude;
             // Setting y equal to the horizontal distance makes the launch direction 45° up.
             dir.y = dist;
             dist += h;
             // A target far enough below gives a negative sum; Abs keeps Sqrt from returning NaN.
             // E.g. distance 10, h -15 gives 5.
             if (!(dist >= 0)) dist = Mathf.Abs(dist);
-            totalDistance += Mathf.Abs(h);
 
         
         // With gravity 9.81 and dist 10 the launch speed is about 9.9.
