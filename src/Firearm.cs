@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System;
 
 /// <summary>
 /// Fires pooled projectiles from the player's primary weapon; ammo and its on-screen counter are
@@ -62,7 +61,7 @@ public class Firearm : MonoBehaviour {
 		if (chainGun){
 			// The chain gun picks a random barrel per shot; bulletSpawn must hold at least one
 			// entry or Random.Range(0, 0) indexes out of range.
-			clone = PoolManager.Pools["Projectiles"].Spawn(projectile, bulletSpawn[UnityEngine.Random.Range(0, bulletSpawn.Length)].position, transform.rotation);
+			clone = PoolManager.Pools["Projectiles"].Spawn(projectile, bulletSpawn[Random.Range(0, bulletSpawn.Length)].position, transform.rotation);
 			AudioController.Play("MachineGunFire");
 		}else{
 			if (highExplosiveGun){

@@ -4,8 +4,6 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _EnemyHitbox : MonoBehaviour {
@@ -13,7 +11,7 @@ public class _EnemyHitbox : MonoBehaviour {
 	public virtual void Start() {
 	}
 	
-	public virtual void OnTriggerEnter(UnityEngine.Collider other) {
+	public virtual void OnTriggerEnter(Collider other) {
 		if(other.gameObject.CompareTag("Bullet")) {
 			int damage = ((Bullet)other.gameObject.GetComponent(typeof(Bullet))).damage;
 			// TakeDamage is a coroutine, so it must run through StartCoroutine.
