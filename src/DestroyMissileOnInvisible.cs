@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class DestroyMissileOnInvisible : MonoBehaviour {
 	public virtual void OnBecameInvisible () {
-		if ((((HomingMissile)((transform.root.GetComponent(typeof(HomingMissile))))).detatched) == false && PlayerStats.levelLoading != true &&  (((HomingMissile)((transform.root.GetComponent(typeof(HomingMissile))))).canDetatchParticles) == true && gameObject.activeInHierarchy == true)
+		if (((HomingMissile)transform.root.GetComponent(typeof(HomingMissile))).detatched == false && PlayerStats.levelLoading != true &&  ((HomingMissile)transform.root.GetComponent(typeof(HomingMissile))).canDetatchParticles == true && gameObject.activeInHierarchy == true)
 			transform.root.gameObject.SendMessage("DetachParticles");
 		Object.Destroy(transform.root.gameObject);
 	}

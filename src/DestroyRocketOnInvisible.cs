@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class DestroyRocketOnInvisible : MonoBehaviour {
 	public virtual void OnBecameInvisible () {
-		if ((((Rocket)((transform.root.GetComponent(typeof(Rocket))))).detatched) == false && PlayerStats.levelLoading != true && gameObject.activeInHierarchy == true)
+		if (((Rocket)transform.root.GetComponent(typeof(Rocket))).detatched == false && PlayerStats.levelLoading != true && gameObject.activeInHierarchy == true)
 			transform.root.gameObject.SendMessage("DetachParticles");
 		Object.Destroy(transform.root.gameObject);
 	}

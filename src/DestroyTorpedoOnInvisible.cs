@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class DestroyTorpedoOnInvisible : MonoBehaviour {
 	public virtual void OnBecameInvisible () {
-		if ((((Torpedo)((transform.root.GetComponent(typeof(Torpedo))))).detatched) == false && PlayerStats.levelLoading != true)
+		if (((Torpedo)transform.root.GetComponent(typeof(Torpedo))).detatched == false && PlayerStats.levelLoading != true)
 			transform.root.gameObject.SendMessage("DetachParticles");
 		Object.Destroy(transform.root.gameObject);
 	}
