@@ -1,20 +1,13 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang;
 
 [Serializable]
 public class Fade : MonoBehaviour 
 {
-    public float fadeTimer;
-    
-    public Fade()
-    {
-        // Set in the constructor; inspector values replace it on serialized instances.
-        fadeTimer = 2.0f;
-    }
+    public float fadeTimer = 2.0f;
 
-	public virtual void Start() //inherit 
+	public virtual void Start()
 	{
 
         // pingPong makes the object fade out and back in forever, each way taking fadeTimer
@@ -27,12 +20,12 @@ public class Fade : MonoBehaviour
     });
 	}
 
-	public virtual void Update() //inherit 
+	public virtual void Update()
 	{
 	    
 	}
 
-	public virtual void destroy() //inherit 
+	public virtual void destroy()
 	{
 		Destroy(this.gameObject);
 	}

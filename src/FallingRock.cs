@@ -1,32 +1,25 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang;
 
 
 [Serializable]
 public class FallingRock : MonoBehaviour
 {
-    public int damage;
+    public int damage = 25;
     /// <summary>
     /// Static, so once any rock hurts the player no rock in the scene can again until it is reset.
     /// </summary>
     public static bool rockDamageTaken;
     public bool canDamage;
 
-
-    public FallingRock()
-    {
-        damage = 25;
-    }
-
     // Use this for initialization
-    public virtual void Start() //inherit
+    public virtual void Start()
     {
     }
 
     // Update is called once per frame
-    public virtual void Update() //inherit
+    public virtual void Update()
     {
         // After the first hit, every rock keeps scheduling a layer switch each frame.
         if(rockDamageTaken) {
