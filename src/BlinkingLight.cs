@@ -8,11 +8,7 @@ using System.Collections;
 		[Serializable]
 		public class BlinkingLight : MonoBehaviour {
 
-				public float timer;
-				
-				public BlinkingLight () {
-					timer = 1;
-				}
+				public float timer = 1;
 				
 				public virtual IEnumerator Start () {
 					while (true) {

@@ -6,29 +6,19 @@
  */
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class _PlatformSpikeSequence : MonoBehaviour {
 	
-	public UnityEngine.GameObject[] spikes;
+	public GameObject[] spikes;
 	public float[] firstDelay;
 	public float[] secondDelay;
 	public bool[] startBottom;
-	public float moveTime;
-	public float animationDelay;
-	public bool canMove;
-	private float firstMove;
-	private float secondMove;
-	
-	public _PlatformSpikeSequence() {
-		moveTime = 0.1f;
-		animationDelay = 1.0f;
-		canMove = true;
-		firstMove = -1.5f;
-		secondMove = 1.5f;
-	}
+	public float moveTime = 0.1f;
+	public float animationDelay = 1.0f;
+	public bool canMove = true;
+	private float firstMove = -1.5f;
+	private float secondMove = 1.5f;
 	
 	public virtual void Start() {
 		StartSequence();
@@ -36,7 +26,7 @@ public class _PlatformSpikeSequence : MonoBehaviour {
 	
 	public virtual void StartSequence() {
 		if(canMove) {
-			for(int i = 0; i < ((System.Array)spikes).Length; i++) {
+			for(int i = 0; i < spikes.Length; i++) {
 				StartCoroutine(Move(i));
 			}
 		}
