@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang;
 
 
 [Serializable]
