@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang;
 
 
 /// <summary>
@@ -26,7 +24,7 @@ public class Elevator : MonoBehaviour
 	private string loopText;
 	public bool finished = false;
 	private bool moving;
-	private CarController springs;
+	private CarController carController;
 	private bool movingDown = false;
 	
 	void  Start (){
@@ -39,7 +37,7 @@ public class Elevator : MonoBehaviour
 		}
 		// Assumes exactly one object tagged Player carrying a CarController; Start throws
 		// otherwise.
-		springs = (CarController)GameObject.FindWithTag("Player").GetComponent(typeof(CarController));
+		carController = (CarController)GameObject.FindWithTag("Player").GetComponent(typeof(CarController));
 		
 	}
 	
@@ -136,8 +134,8 @@ public class Elevator : MonoBehaviour
 		AudioController.Stop("ElevatorMove");
 		AudioController.Play("ElevatorStop", gameObject.transform);
 		finished = true;
-		springs.ToggleSprings(true);
-		springs.onElevator = false;
+		carController.ToggleSprings(true);
+		carController.onElevator = false;
 		wheel1.animation["elevatorWheel"].speed = 0;
 		wheel2.animation["elevatorWheel"].speed = 0;
 	}
