@@ -23,20 +23,20 @@ public class Damage : MonoBehaviour {
 		player = GameObject.FindWithTag("Player");
 	}
 	
-	public virtual void OnTriggerEnter ( Collider player   ){
-		if (player.collider.transform.root.tag == "Player")
+	public virtual void OnTriggerEnter ( Collider other   ){
+		if (other.collider.transform.root.tag == "Player")
 		{
 				// The collider tagged PlayerShield is left out of the count, so only body
 				// colliders decide when contact has ended.
-				if (!player.gameObject.CompareTag("PlayerShield"))
+				if (!other.gameObject.CompareTag("PlayerShield"))
 					colliderCount++;
 				
 				if (didDamage == false)
 				{
 						if (ignoreShield == true)
-							(player.collider.transform.root.gameObject).SendMessage("TakeDamage", damage);
+							other.collider.transform.root.gameObject.SendMessage("TakeDamage", damage);
 						else
-							(player.collider.transform.root.gameObject).SendMessage("TakeShieldDamage", damage);
+							other.collider.transform.root.gameObject.SendMessage("TakeShieldDamage", damage);
 						InvokeRepeating("SendDamage", 1, 1);
 						didDamage = true;
 				}
@@ -46,11 +46,11 @@ public class Damage : MonoBehaviour {
 		
 	}
 	
-	public virtual void OnTriggerExit ( Collider player   ){
-		if (player.collider.transform.root.tag == "Player")
+	public virtual void OnTriggerExit ( Collider other   ){
+		if (other.collider.transform.root.tag == "Player")
 		{
 				// After StopDamage the count is already 0, so an exit leaves it there.
-				if (!player.gameObject.CompareTag("PlayerShield") && colliderCount > 0)
+				if (!other.gameObject.CompareTag("PlayerShield") && colliderCount > 0)
 					colliderCount--;
 				
 				// For example, two colliders enter and the count is 2. After one exits it is 1 and
