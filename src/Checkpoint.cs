@@ -42,9 +42,9 @@ public class Checkpoint : MonoBehaviour {
 				// The facing chosen here is stored on the player's CarController so the next
 				// respawn uses it.
 				if (faceLeft == true)
-					(carController.spawnFacingLeft) = true;
+					carController.spawnFacingLeft = true;
 				else
-					(carController.spawnFacingLeft) = false;
+					carController.spawnFacingLeft = false;
 				
 				Vector3 spawnPosition = spawnPoint.position;
 				spawnPosition.x = transform.position.x;
