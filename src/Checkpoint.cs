@@ -62,6 +62,4 @@ public class Checkpoint : MonoBehaviour {
 		}
 		
 	}
-	
-	public virtual void Main(){}
 }

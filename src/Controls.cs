@@ -114,6 +114,4 @@ public class Controls : MonoBehaviour {
 		
 		
 	}
-	
-	public virtual void Main(){}
 }

@@ -78,6 +78,4 @@ public class Damage : MonoBehaviour {
 		else
 			player.gameObject.SendMessage("TakeShieldDamage", damage);
 	}
-	
-	public virtual void Main(){}
 }

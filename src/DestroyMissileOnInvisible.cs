@@ -11,6 +11,4 @@ public class DestroyMissileOnInvisible : MonoBehaviour {
 			transform.root.gameObject.SendMessage("DetachParticles");
 		Object.Destroy(transform.root.gameObject);
 	}
-	
-	public virtual void Main(){}
 }

@@ -21,6 +21,4 @@ public class DestroyOnInvisible : MonoBehaviour {
 		else if (bullet == false && gameObject.activeInHierarchy == true)
 			Object.Destroy(transform.root.gameObject);
 	}
-	
-	public virtual void Main(){}
 }

@@ -10,6 +10,4 @@ public class DestroyTorpedoOnInvisible : MonoBehaviour {
 			transform.root.gameObject.SendMessage("DetachParticles");
 		Object.Destroy(transform.root.gameObject);
 	}
-
-	public virtual void Main(){}
 }

@@ -148,6 +148,4 @@ public class Driller : MonoBehaviour {
 				mesh.renderer.material.color = originalColor;
 		}
 	}
-	
-	public virtual void Main(){}
 }

@@ -19,6 +19,4 @@ public class DrillerVisible : MonoBehaviour {
 		if (((Driller)transform.root.GetComponent(typeof(Driller))).hitLevel == true)
 			Object.Destroy(transform.root.gameObject);
 	}
-	
-	public virtual void Main(){}
 }
