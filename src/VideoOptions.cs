@@ -123,9 +123,8 @@ public class VideoOptions : MonoBehaviour {
 		float aspectRatio = default(float);
 		bool foundFirst = false;
 		{
-			Resolution[] tempEnum_2 = resolutions;
-			for (int i = 0; i < tempEnum_2.Length; i++) {
-				Resolution resolution = tempEnum_2[i];
+			for (int i = 0; i < resolutions.Length; i++) {
+				Resolution resolution = resolutions[i];
 				aspectRatio = Mathf.Round(((float)resolution.width / (float)resolution.height) * 100) / 100;
 				if(aspectRatio == currentAspectRatio) {
 					resolutionsMenu.items.Add(resolution.width + " x " + resolution.height);
