@@ -1,63 +1,65 @@
+using UnityEngine;
+
 /// <summary>
 /// Main menu controller: restores saved audio volumes on load, switches between menu panels, and
 /// writes audio and video choices to PlayerPrefs when leaving those panels.
 /// </summary>
 [System.Serializable]
-public class MainMenu : UnityEngine.MonoBehaviour
+public class MainMenu : MonoBehaviour
 {
-	public UnityEngine.GameObject panel;
-	public UnityEngine.GameObject mainMenu;
-	public UnityEngine.GameObject logbook;
-	public UnityEngine.GameObject optionsMenu;
-	public UnityEngine.GameObject audioMenu;
-	public UnityEngine.GameObject videoMenu;
-	public UnityEngine.GameObject topAnchorGroup;
-	public UnityEngine.GameObject centerAnchorGroup;
-	public UnityEngine.GameObject bottomAnchorGroup;
-	public UnityEngine.GameObject bottomLeftAnchorGroup;
-	public UnityEngine.GameObject spaceship;
-	public UnityEngine.GameObject mainCamera;
-	public UnityEngine.GameObject curtain;
-	public UnityEngine.Texture2D cursorTexture;
-	public UnityEngine.CursorMode cursorMode;
-	public UnityEngine.Vector2 hotSpot;
+	public GameObject panel;
+	public GameObject mainMenu;
+	public GameObject logbook;
+	public GameObject optionsMenu;
+	public GameObject audioMenu;
+	public GameObject videoMenu;
+	public GameObject topAnchorGroup;
+	public GameObject centerAnchorGroup;
+	public GameObject bottomAnchorGroup;
+	public GameObject bottomLeftAnchorGroup;
+	public GameObject spaceship;
+	public GameObject mainCamera;
+	public GameObject curtain;
+	public Texture2D cursorTexture;
+	public CursorMode cursorMode;
+	public Vector2 hotSpot;
 	public AudioOptions audioOptions;
 	public VideoOptions videoOptions;
 	private UICamera uiCamera;
 	public virtual void Awake()
 	{
-		cursorMode = UnityEngine.CursorMode.Auto;
-		hotSpot = new UnityEngine.Vector2(2, 1);
-		UnityEngine.Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
+		cursorMode = CursorMode.Auto;
+		hotSpot = new Vector2(2, 1);
+		Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
 		// When any joystick is connected, NGUI input goes through the controller and the mouse
 		// cursor stays hidden; otherwise the cursor is shown.
-		if (UnityEngine.Input.GetJoystickNames().Length != 0)
+		if (Input.GetJoystickNames().Length != 0)
 		{
 			// Expects a child named "Camera" carrying a UICamera; this lookup only runs when a
 			// joystick is present.
 			uiCamera = (UICamera)this.transform.Find("Camera").GetComponent(typeof(UICamera));
 			uiCamera.useController = true;
 			uiCamera.useMouse = false;
-			UnityEngine.Screen.showCursor = false;
+			Screen.showCursor = false;
 		}
 		else
 		{
-			UnityEngine.Screen.showCursor = true;
+			Screen.showCursor = true;
 		}
 		panel.SetActive(true);
 		// Each volume is applied only if it was saved earlier, so on a first run the Audio Toolkit
 		// category defaults stay in effect.
-		if (UnityEngine.PlayerPrefs.HasKey("SfxVolume"))
+		if (PlayerPrefs.HasKey("SfxVolume"))
 		{
-			AudioController.SetCategoryVolume("SFX", UnityEngine.PlayerPrefs.GetFloat("SfxVolume"));
+			AudioController.SetCategoryVolume("SFX", PlayerPrefs.GetFloat("SfxVolume"));
 		}
-		if (UnityEngine.PlayerPrefs.HasKey("MusicVolume"))
+		if (PlayerPrefs.HasKey("MusicVolume"))
 		{
-			AudioController.SetCategoryVolume("Music", UnityEngine.PlayerPrefs.GetFloat("MusicVolume"));
+			AudioController.SetCategoryVolume("Music", PlayerPrefs.GetFloat("MusicVolume"));
 		}
-		if (UnityEngine.PlayerPrefs.HasKey("AmbienceVolume"))
+		if (PlayerPrefs.HasKey("AmbienceVolume"))
 		{
-			AudioController.SetCategoryVolume("Ambience", UnityEngine.PlayerPrefs.GetFloat("AmbienceVolume"));
+			AudioController.SetCategoryVolume("Ambience", PlayerPrefs.GetFloat("AmbienceVolume"));
 		}
 	}
 	public virtual void Start()
@@ -74,13 +76,13 @@ public class MainMenu : UnityEngine.MonoBehaviour
 		centerAnchorGroup.animation.Play("_MainMenuCenter");
 		bottomAnchorGroup.animation.Play("_MainMenuBottom");
 		bottomLeftAnchorGroup.animation.Play("_MainMenuBottomLeft");
-		yield return new UnityEngine.WaitForSeconds(1);
+		yield return new WaitForSeconds(1);
 		// The curtain must be active before TweenAlpha starts, or the fade would not be visible.
 		curtain.SetActive(true);
 		TweenAlpha.Begin(curtain, 1, 1);
-		yield return new UnityEngine.WaitForSeconds(1.5f);
-		UnityEngine.Screen.showCursor = false;
-		UnityEngine.Application.LoadLevel("Loading");
+		yield return new WaitForSeconds(1.5f);
+		Screen.showCursor = false;
+		Application.LoadLevel("Loading");
 	}
 	public virtual void Logbook()
 	{
@@ -94,7 +96,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	}
 	public virtual void ExitGame()
 	{
-		UnityEngine.Application.Quit();
+		Application.Quit();
 	}
 	public virtual void VideoOptions()
 	{
@@ -122,17 +124,17 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void BackFromVideoOptions()
 	{
-		UnityEngine.PlayerPrefs.SetInt("ScreenWidth", videoOptions.currentResolutionWidth);
-		UnityEngine.PlayerPrefs.SetInt("ScreenHeight", videoOptions.currentResolutionHeight);
-		UnityEngine.PlayerPrefs.SetInt("Antialiasing", UnityEngine.QualitySettings.antiAliasing);
-		UnityEngine.PlayerPrefs.SetInt("Vsync", UnityEngine.QualitySettings.vSyncCount);
-		if (UnityEngine.Screen.fullScreen)
+		PlayerPrefs.SetInt("ScreenWidth", videoOptions.currentResolutionWidth);
+		PlayerPrefs.SetInt("ScreenHeight", videoOptions.currentResolutionHeight);
+		PlayerPrefs.SetInt("Antialiasing", QualitySettings.antiAliasing);
+		PlayerPrefs.SetInt("Vsync", QualitySettings.vSyncCount);
+		if (Screen.fullScreen)
 		{
-			UnityEngine.PlayerPrefs.SetInt("Fullscreen", 1);
+			PlayerPrefs.SetInt("Fullscreen", 1);
 		}
 		else
 		{
-			UnityEngine.PlayerPrefs.SetInt("Fullscreen", 0);
+			PlayerPrefs.SetInt("Fullscreen", 0);
 		}
 		videoMenu.SetActive(false);
 		optionsMenu.SetActive(true);
@@ -143,9 +145,9 @@ public class MainMenu : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void BackFromAudioOptions()
 	{
-		UnityEngine.PlayerPrefs.SetFloat("SfxVolume", audioOptions.sfxVolume);
-		UnityEngine.PlayerPrefs.SetFloat("MusicVolume", audioOptions.musicVolume);
-		UnityEngine.PlayerPrefs.SetFloat("AmbienceVolume", audioOptions.ambienceVolume);
+		PlayerPrefs.SetFloat("SfxVolume", audioOptions.sfxVolume);
+		PlayerPrefs.SetFloat("MusicVolume", audioOptions.musicVolume);
+		PlayerPrefs.SetFloat("AmbienceVolume", audioOptions.ambienceVolume);
 		audioMenu.SetActive(false);
 		optionsMenu.SetActive(true);
 	}

@@ -1,25 +1,27 @@
+using UnityEngine;
+
 /// <summary>
 /// Dropped mine that slowly bobs and can spin; with explosives set it detonates on touching an
 /// enemy or when its fuse runs out.
 /// </summary>
 [System.Serializable]
-public class Mine : UnityEngine.MonoBehaviour
+public class Mine : MonoBehaviour
 {
 	public int damage = 25;
 	public float maxRotationSpeed = 60f;
 	public bool rotate;
-	private UnityEngine.Vector3 rotSpeed;
+	private Vector3 rotSpeed;
 	private float powerupCountdown;
-	public UnityEngine.GameObject explosion;
+	public GameObject explosion;
 	public bool explosives;
 	public float fuseTime = 3f;
-	private UnityEngine.GameObject player;
+	private GameObject player;
 	private bool magRimsOn;
 	public bool depthCharge;
 	public virtual void Start()
 	{
-		player = UnityEngine.GameObject.FindWithTag("Player");
-		rotSpeed = UnityEngine.Random.insideUnitSphere * maxRotationSpeed;
+		player = GameObject.FindWithTag("Player");
+		rotSpeed = Random.insideUnitSphere * maxRotationSpeed;
 		((PlayerWeaponExplosion)explosion.GetComponent(typeof(PlayerWeaponExplosion))).damage = damage;
 		// With magRims on, built-in gravity is switched off and FixedUpdate pushes the mine upward
 		// instead; depth charges keep the rotation they spawned with.
@@ -60,17 +62,17 @@ public class Mine : UnityEngine.MonoBehaviour
 	{
 		if (explosives)
 		{
-			fuseTime -= UnityEngine.Time.deltaTime;
+			fuseTime -= Time.deltaTime;
 			// A fuse at or below zero detonates, so a fuseTime of 0 explodes on the first frame.
 			if (!(fuseTime > 0))
 			{
 				Explode();
-				UnityEngine.Object.Destroy(this.gameObject);
+				Object.Destroy(this.gameObject);
 			}
 		}
 		if (rotate)
 		{
-			this.transform.Rotate(rotSpeed * UnityEngine.Time.deltaTime);
+			this.transform.Rotate(rotSpeed * Time.deltaTime);
 		}
 	}
 	public virtual void FixedUpdate()
@@ -79,7 +81,7 @@ public class Mine : UnityEngine.MonoBehaviour
 		{
 			// Adds 9 units/s of upward velocity per second, which mirrors normal gravity. For
 			// example, at a 0.02 s step velocity.y rises by 0.18 each step.
-			var velocityY = this.rigidbody.velocity.y + 9 * UnityEngine.Time.deltaTime;
+			var velocityY = this.rigidbody.velocity.y + 9 * Time.deltaTime;
 			var velocity = this.rigidbody.velocity;
 			velocity.y = velocityY;
 			this.rigidbody.velocity = velocity;
@@ -88,7 +90,7 @@ public class Mine : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// Touching an enemy always destroys the mine; it only explodes if explosives is set.
 	/// </summary>
-	public virtual void OnTriggerEnter(UnityEngine.Collider other)
+	public virtual void OnTriggerEnter(Collider other)
 	{
 		if (other.gameObject.CompareTag("Enemy"))
 		{
@@ -96,12 +98,12 @@ public class Mine : UnityEngine.MonoBehaviour
 			{
 				Explode();
 			}
-			UnityEngine.Object.Destroy(this.gameObject);
+			Object.Destroy(this.gameObject);
 		}
 	}
 	public virtual void Explode()
 	{
 		AudioController.Play("MineExplosion", this.gameObject.transform.position, null);
-		UnityEngine.Object.Instantiate(explosion, this.transform.position, this.transform.rotation);
+		Object.Instantiate(explosion, this.transform.position, this.transform.rotation);
 	}
 }

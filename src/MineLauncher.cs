@@ -1,20 +1,22 @@
+using UnityEngine;
+
 /// <summary>
 /// Drops a mine on a fresh Fire2 press, at most once per fireRate seconds, and not while dead or
 /// paused.
 /// </summary>
 [System.Serializable]
-public class MineLauncher : UnityEngine.MonoBehaviour
+public class MineLauncher : MonoBehaviour
 {
-	public UnityEngine.Transform projectile;
+	public Transform projectile;
 	public float fireRate = 0.3f;
 	public float projectileSpeed = 3000;
-	public UnityEngine.AudioClip dropMine;
+	public AudioClip dropMine;
 	private float nextFire2;
 	public virtual void Update()
 	{
 		if (!(CarController.playerDead))
 		{
-			if ((UnityEngine.Input.GetButtonDown("Fire2") && !(UnityEngine.Time.time <= nextFire2) && !(PauseMenu.paused)))
+			if ((Input.GetButtonDown("Fire2") && !(Time.time <= nextFire2) && !(PauseMenu.paused)))
 			{
 				Fire();
 			}
@@ -22,16 +24,16 @@ public class MineLauncher : UnityEngine.MonoBehaviour
 	}
 	public virtual void Fire()
 	{
-		nextFire2 = UnityEngine.Time.time + fireRate;
-		var clone = (UnityEngine.Transform)UnityEngine.Object.Instantiate(projectile, this.transform.position, UnityEngine.Quaternion.identity);
+		nextFire2 = Time.time + fireRate;
+		var clone = (Transform)Object.Instantiate(projectile, this.transform.position, Quaternion.identity);
 		// Under magRims the force points upward to match the mine's inverted gravity.
 		if (CarController.magRims == true)
 		{
-			clone.rigidbody.AddForce(UnityEngine.Vector3.up * projectileSpeed);
+			clone.rigidbody.AddForce(Vector3.up * projectileSpeed);
 		}
 		else
 		{
-			clone.rigidbody.AddForce(UnityEngine.Vector3.down * projectileSpeed);
+			clone.rigidbody.AddForce(Vector3.down * projectileSpeed);
 		}
 	}
 }

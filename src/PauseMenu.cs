@@ -1,9 +1,11 @@
+using UnityEngine;
+
 /// <summary>
 /// In-game pause menu. It freezes time and mutes audio, and it uses the same panel switching and
 /// settings saves as the main menu.
 /// </summary>
 [System.Serializable]
-public class PauseMenu : UnityEngine.MonoBehaviour
+public class PauseMenu : MonoBehaviour
 {
 	/// <summary>
 	/// Static, so other scripts such as the weapons can check it. QuitToMainMenu resets it because
@@ -11,25 +13,25 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 	/// </summary>
 	[System.NonSerialized]
 	static public bool paused;
-	public UnityEngine.GameObject pauseMenu;
-	public UnityEngine.GameObject mainMenu;
-	public UnityEngine.GameObject logbook;
-	public UnityEngine.GameObject optionsMenu;
-	public UnityEngine.GameObject audioMenu;
-	public UnityEngine.GameObject videoMenu;
-	public UnityEngine.GameObject tipsHUD;
-	public UnityEngine.Texture2D cursorTexture;
-	public UnityEngine.CursorMode cursorMode;
-	public UnityEngine.Vector2 hotSpot;
+	public GameObject pauseMenu;
+	public GameObject mainMenu;
+	public GameObject logbook;
+	public GameObject optionsMenu;
+	public GameObject audioMenu;
+	public GameObject videoMenu;
+	public GameObject tipsHUD;
+	public Texture2D cursorTexture;
+	public CursorMode cursorMode;
+	public Vector2 hotSpot;
 	public AudioOptions audioOptions;
 	public VideoOptions videoOptions;
 	private UICamera uiCamera;
 	public virtual void Awake()
 	{
-		cursorMode = UnityEngine.CursorMode.Auto;
-		hotSpot = new UnityEngine.Vector2(2, 1);
-		UnityEngine.Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
-		if (UnityEngine.Input.GetJoystickNames().Length != 0)
+		cursorMode = CursorMode.Auto;
+		hotSpot = new Vector2(2, 1);
+		Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
+		if (Input.GetJoystickNames().Length != 0)
 		{
 			uiCamera = (UICamera)this.transform.Find("Camera").GetComponent(typeof(UICamera));
 			uiCamera.useController = true;
@@ -37,18 +39,18 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 		}
 		// The cursor starts hidden during play and is shown only when the game is paused without a
 		// joystick.
-		UnityEngine.Screen.showCursor = false;
-		if (UnityEngine.PlayerPrefs.HasKey("SfxVolume"))
+		Screen.showCursor = false;
+		if (PlayerPrefs.HasKey("SfxVolume"))
 		{
-			AudioController.SetCategoryVolume("SFX", UnityEngine.PlayerPrefs.GetFloat("SfxVolume"));
+			AudioController.SetCategoryVolume("SFX", PlayerPrefs.GetFloat("SfxVolume"));
 		}
-		if (UnityEngine.PlayerPrefs.HasKey("MusicVolume"))
+		if (PlayerPrefs.HasKey("MusicVolume"))
 		{
-			AudioController.SetCategoryVolume("Music", UnityEngine.PlayerPrefs.GetFloat("MusicVolume"));
+			AudioController.SetCategoryVolume("Music", PlayerPrefs.GetFloat("MusicVolume"));
 		}
-		if (UnityEngine.PlayerPrefs.HasKey("AmbienceVolume"))
+		if (PlayerPrefs.HasKey("AmbienceVolume"))
 		{
-			AudioController.SetCategoryVolume("Ambience", UnityEngine.PlayerPrefs.GetFloat("AmbienceVolume"));
+			AudioController.SetCategoryVolume("Ambience", PlayerPrefs.GetFloat("AmbienceVolume"));
 		}
 	}
 	public virtual void Start()
@@ -56,32 +58,32 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		if ((UnityEngine.Input.GetButtonDown("Pause") || UnityEngine.Input.GetKeyDown("escape")))
+		if ((Input.GetButtonDown("Pause") || Input.GetKeyDown("escape")))
 		{
 			// While the tips HUD is visible, the pause key does nothing.
 			if (!(tipsHUD.activeSelf))
 			{
 				if (!(paused))
 				{
-					if (UnityEngine.Input.GetJoystickNames().Length != 0)
+					if (Input.GetJoystickNames().Length != 0)
 					{
-						UnityEngine.Screen.showCursor = false;
+						Screen.showCursor = false;
 					}
 					else
 					{
-						UnityEngine.Screen.showCursor = true;
+						Screen.showCursor = true;
 					}
 					// Setting timeScale to 0 stops Update logic that uses deltaTime and stops
 					// FixedUpdate, while this Update keeps running to read the unpause key.
 					AudioController.SetGlobalVolume(0);
-					UnityEngine.Time.timeScale = 0;
+					Time.timeScale = 0;
 					paused = true;
 					pauseMenu.SetActive(true);
 				}
 				else if ((paused && mainMenu.activeSelf))
 				{
-					UnityEngine.Screen.showCursor = false;
-					UnityEngine.Time.timeScale = 1f;
+					Screen.showCursor = false;
+					Time.timeScale = 1f;
 					paused = false;
 					pauseMenu.SetActive(false);
 					AudioController.SetGlobalVolume(1);
@@ -95,8 +97,8 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void ResumeGame()
 	{
-		UnityEngine.Screen.showCursor = false;
-		UnityEngine.Time.timeScale = 1f;
+		Screen.showCursor = false;
+		Time.timeScale = 1f;
 		paused = false;
 		pauseMenu.SetActive(false);
 		AudioController.SetGlobalVolume(1);
@@ -117,13 +119,13 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void QuitToMainMenu()
 	{
-		UnityEngine.Time.timeScale = 1f;
+		Time.timeScale = 1f;
 		paused = false;
-		UnityEngine.Application.LoadLevel("Main Menu");
+		Application.LoadLevel("Main Menu");
 	}
 	public virtual void ExitGame()
 	{
-		UnityEngine.Application.Quit();
+		Application.Quit();
 	}
 	public virtual void VideoOptions()
 	{
@@ -151,17 +153,17 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void BackFromVideoOptions()
 	{
-		UnityEngine.PlayerPrefs.SetInt("ScreenWidth", videoOptions.currentResolutionWidth);
-		UnityEngine.PlayerPrefs.SetInt("ScreenHeight", videoOptions.currentResolutionHeight);
-		UnityEngine.PlayerPrefs.SetInt("Antialiasing", UnityEngine.QualitySettings.antiAliasing);
-		UnityEngine.PlayerPrefs.SetInt("Vsync", UnityEngine.QualitySettings.vSyncCount);
-		if (UnityEngine.Screen.fullScreen)
+		PlayerPrefs.SetInt("ScreenWidth", videoOptions.currentResolutionWidth);
+		PlayerPrefs.SetInt("ScreenHeight", videoOptions.currentResolutionHeight);
+		PlayerPrefs.SetInt("Antialiasing", QualitySettings.antiAliasing);
+		PlayerPrefs.SetInt("Vsync", QualitySettings.vSyncCount);
+		if (Screen.fullScreen)
 		{
-			UnityEngine.PlayerPrefs.SetInt("Fullscreen", 1);
+			PlayerPrefs.SetInt("Fullscreen", 1);
 		}
 		else
 		{
-			UnityEngine.PlayerPrefs.SetInt("Fullscreen", 0);
+			PlayerPrefs.SetInt("Fullscreen", 0);
 		}
 		videoMenu.SetActive(false);
 		optionsMenu.SetActive(true);
@@ -171,9 +173,9 @@ public class PauseMenu : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void BackFromAudioOptions()
 	{
-		UnityEngine.PlayerPrefs.SetFloat("SfxVolume", audioOptions.sfxVolume);
-		UnityEngine.PlayerPrefs.SetFloat("MusicVolume", audioOptions.musicVolume);
-		UnityEngine.PlayerPrefs.SetFloat("AmbienceVolume", audioOptions.ambienceVolume);
+		PlayerPrefs.SetFloat("SfxVolume", audioOptions.sfxVolume);
+		PlayerPrefs.SetFloat("MusicVolume", audioOptions.musicVolume);
+		PlayerPrefs.SetFloat("AmbienceVolume", audioOptions.ambienceVolume);
 		audioMenu.SetActive(false);
 		optionsMenu.SetActive(true);
 	}
